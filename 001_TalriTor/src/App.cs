@@ -15,7 +15,6 @@ using TalriTor.LayersTag;
 using TalriTor.SetPrinter;
 using Settings = Solveria.Common.Settings;
 using System.Windows.Forms;
-using bimupdate_revit_pelritor;
 using TalriTor.Tools;
 using TalriTor.UnitConverter;
 using Solveria.Common;
@@ -39,8 +38,6 @@ namespace TalriTor
         private RibbonPanel projectToolPanel = null;
         private RibbonPanel familyToolPanel = null;
         private RibbonPanel settingPanel = null;
-        
-        private ObjectMonitor objectsMonitor = null;
 
         /// <summary>
         /// Keeps spaces, digits and every character from 'A' to 'z', which also lets through the
@@ -100,7 +97,7 @@ namespace TalriTor
             // skips it then.
             if (catalogueManager.HasPanelCatalogues)
             {
-                cataloguePanel = a.CreateRibbonPanel("Calralia", LocalizedStrings.PanelOnlineTools);
+                cataloguePanel = a.CreateRibbonPanel("Calralia", LocalizedStrings.PanelCatalogues);
                 catalogueManager.CreateCommands(cataloguePanel);
             }
 
@@ -108,6 +105,13 @@ namespace TalriTor
 
             appManager = new AppManager();
             appManager.RegisterAll(a);
+
+            projectToolPanel = a.CreateRibbonPanel("Calralia", LocalizedStrings.PanelProjectTools);
+            appManager.SetProjectButtons(projectToolPanel);
+            familyToolPanel = a.CreateRibbonPanel("Calralia", LocalizedStrings.PanelFamilyTools);
+            appManager.SetFamilyButtons(familyToolPanel);
+            settingPanel = a.CreateRibbonPanel("Calralia", LocalizedStrings.PanelSettings);
+            appManager.SetSetting(settingPanel);
 
             LoadWindLoadLibrary();
             SetTexturesPath(RevitAddon.Instance.TextureDir, a.ControlledApplication.VersionName);
@@ -288,7 +292,6 @@ namespace TalriTor
 
             if (cataloguePanel != null)
             {
-                // Panels that were never created are null and are skipped.
                 cataloguePanel.Title = LocalizedStrings.PanelCatalogues;
             }
             if (projectToolPanel != null)

@@ -7,10 +7,8 @@ using MelroBex;
 using MelroBex.UserData;
 using System.Globalization;
 using Autodesk.Revit.DB.IFC;
-using MelroBex.ProgressWindow;
 using System.Data.Common;
 using Autodesk.Revit.DB.ExtensibleStorage;
-using System.Windows.Media.Animation;
 
 namespace Solveria.Common
 {
@@ -174,9 +172,7 @@ namespace Solveria.Common
 
         /// <summary>
         /// Maps a stored data-type code to a spec id. The codes have gaps: 16, 17, 21 to 106 and
-        /// other values match nothing and throw. Some specs have more than one code (3 and 15 both
-        /// give Number, 5 and 201 both give Area, 13 and 154 both give AreaForce), so a spec id
-        /// cannot be turned back into a single code.
+        /// other values match nothing and throw.
         /// </summary>
         public static ForgeTypeId GetForgeParameter(int parameter)
         {
@@ -194,7 +190,7 @@ namespace Solveria.Common
             if (parameter == 12) return SpecTypeId.LinearForce;
             if (parameter == 13) return SpecTypeId.AreaForce;
             if (parameter == 14) return SpecTypeId.Moment;
-            if (parameter == 15) return SpecTypeId.Number;
+            if (parameter == 15) return SpecTypeId.Int.NumberOfPoles;
             if (parameter == 18) return SpecTypeId.Reference.LoadClassification;
             if (parameter == 19) return SpecTypeId.Reference.Image;
             if (parameter == 20) return SpecTypeId.String.MultilineText;
@@ -234,7 +230,7 @@ namespace Solveria.Common
             if (parameter == 148) return SpecTypeId.LinearMoment;
             if (parameter == 150) return SpecTypeId.ForceScale;
             if (parameter == 152) return SpecTypeId.LinearForceScale;
-            if (parameter == 154) return SpecTypeId.AreaForce;
+            if (parameter == 154) return SpecTypeId.AreaSpringCoefficient;
             if (parameter == 155) return SpecTypeId.PipingVolume;
             if (parameter == 156) return SpecTypeId.HvacViscosity;
             if (parameter == 157) return SpecTypeId.HeatTransferCoefficient;
@@ -280,7 +276,7 @@ namespace Solveria.Common
             if (parameter == 198) return SpecTypeId.Mass;
             if (parameter == 199) return SpecTypeId.MassPerUnitLength;
             if (parameter == 200) return SpecTypeId.MomentOfInertia;
-            if (parameter == 201) return SpecTypeId.Area;
+            if (parameter == 201) return SpecTypeId.SurfaceAreaPerUnitLength;
             if (parameter == 202) return SpecTypeId.Period;
             if (parameter == 203) return SpecTypeId.Pulsation;
             if (parameter == 204) return SpecTypeId.ReinforcementArea;
@@ -620,7 +616,7 @@ namespace Solveria.Common
                             // definition is added.
                             if (psetProp.Description == null) descr = string.Empty;
                             ParameterImporter.AddDefinitionToProject(targetDoc,
-                                importedElement.Category, psetProp.Name, psetProp.Guid, descr, textForge, isInstance, dataGroup, false);
+                                importedElement.Category, name, psetProp.Guid, descr, textForge, isInstance, dataGroup, false);
 
                             // The lookup by GUID is repeated because the parameter only exists on
                             // the element after the definition has been added. If it still returns
@@ -637,10 +633,8 @@ namespace Solveria.Common
                             // because the Convert parsers accept leading white space.
                             if (!psetProp.Value.StartsWith(" "))
                                 val = " " + val;
-                            // -2 is a negative unit code, so GetForgeUnits returns Custom for it.
-                            // Because it is not -1, a value written to a Double parameter goes
-                            // through the unit-conversion branch.
-                            SetParamValue(rvtParam, val, -2);
+                            // -1 stores the value as it is, without a unit conversion.
+                            SetParamValue(rvtParam, val, -1);
                         }
                     }
                 }

@@ -80,13 +80,13 @@ namespace TalriTor.UnitConverter
                 // A fresh Units object carries that system's defaults, so existing project format
                 // settings are replaced.
                 units = new Units(UnitSystem.Imperial);
-                typeText = Solveria.LocalizedStrings.MsgUnitMetric;
+                typeText = Solveria.LocalizedStrings.MsgUnitImperial;
 
             }
             else
             {
                 units = new Units(UnitSystem.Metric);
-                typeText = Solveria.LocalizedStrings.MsgUnitImperial;
+                typeText = Solveria.LocalizedStrings.MsgUnitMetric;
             }
 
             using (var trans = new Transaction(doc))

@@ -311,8 +311,8 @@ namespace TalriTor.Cadastre
                 elevation));
 
             XYZ translatedXYZ = transformation.OfPoint(new XYZ(
-                Utils.ConvertToFeet((translation.X - origin.X)),
-                Utils.ConvertToFeet((translation.Y - origin.Y)),
+                Utils.ConvertMetersToFeet((translation.X - origin.X)),
+                Utils.ConvertMetersToFeet((translation.Y - origin.Y)),
                 elevation));
 
             // Create the ImageTypeOptions.

@@ -5,7 +5,6 @@ using MelroBex;
 using Autodesk.Revit.UI;
 using MelroBex.Handlers;
 using MelroBex.Connectors;
-using System.Windows.Threading;
 
 using Autodesk.Revit.DB;
 
@@ -49,13 +48,12 @@ namespace TalriTor.Addon
 
         protected override void DoProcessFiles(UIApplication app, IEnumerable<string> aFiles, string aCommand)
         {
-            // The caller's command is kept so it can be restored when a file's root element is not
-            // recognised.
+            // The caller's command is kept: without one, each file's type comes from its own root element.
             var command = aCommand;
             foreach (var filePath in aFiles.Where(x => x.EndsWith(".xml")))
             {
                 // find out type of incoming object
-                if (String.IsNullOrEmpty(aCommand))
+                if (String.IsNullOrEmpty(command))
                 {
                     using (XmlReader reader = XmlReader.Create(filePath))
                     {

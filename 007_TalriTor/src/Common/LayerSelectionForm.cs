@@ -67,7 +67,7 @@ namespace TalriTor.Common
                 // changes no layer.
                 if (numLayers == coreEndIndex)
                 {
-                    ListViewItem listViewItemA = new ListViewItem("Vnější hranice nosné části");
+                    ListViewItem listViewItemA = new ListViewItem("Vnitřní hranice nosné části");
                     listViewItemA.BackColor = System.Drawing.Color.Gray;
                     listViewItemA.ForeColor = System.Drawing.Color.White;
                     listViewItemA.SubItems.Add("-1");
@@ -85,7 +85,7 @@ namespace TalriTor.Common
 
                 if (numLayers == coreStartIndex)
                 {
-                    ListViewItem listViewItemC = new ListViewItem("Vnitřní hranice nosné části");
+                    ListViewItem listViewItemC = new ListViewItem("Vnější hranice nosné části");
                     listViewItemC.BackColor = System.Drawing.Color.Gray;
                     listViewItemC.ForeColor = System.Drawing.Color.White;
                     listViewItemC.SubItems.Add("-1");

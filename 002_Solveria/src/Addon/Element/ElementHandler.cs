@@ -5,7 +5,6 @@ using System.Drawing;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Events;
 
-using BIM_Import = MelroBex.Handlers.Element.Import;
 
 using MelroBex.Handlers.Element;
 using MelroBex.Handlers;
@@ -14,12 +13,10 @@ using MelroBex.UserData;
 using MelroBex.SolveriaGeometry;
 
 using Color = System.Drawing.Color;
-using PointD = MelroBex.SolveriaGeometry.PointD;
 using Solveria.Common;
 using RevitBuiltInCat = Autodesk.Revit.DB.BuiltInCategory;
 using RevitIFCExportConfiguration = Autodesk.Revit.DB.IFC.IFCExportConfiguration;
 using Autodesk.Revit.UI;
-using MelroBex.Services;
 
 namespace Solveria.Addon.Element
 {
@@ -291,11 +288,10 @@ namespace Solveria.Addon.Element
             {
                 if (geometryObject is GeometryInstance gi)
                 {
-                    Transform transform = gi.Transform;
-                    // Instance geometry is taken in model coordinates with the instance transform
-                    // applied, then walked recursively so nested instances flatten into the same
-                    // target.
-                    GeometryElement instanceGeometryElement = gi.GetInstanceGeometry(transform);
+                    // Instance geometry is taken in model coordinates (GetInstanceGeometry already
+                    // applies the instance transform), then walked recursively so nested instances
+                    // flatten into the same target.
+                    GeometryElement instanceGeometryElement = gi.GetInstanceGeometry();
 
                     DumpGeometry(instanceGeometryElement, target);
                 }

@@ -1,0 +1,79 @@
+// Stand-in for Revit 2024's API (Autodesk.Revit.DB printing: PrintManager, PrintSetup, PrintSetting, ViewSheetSet, ViewSet): only the members this project calls. See README.
+// Nothing is printed: SubmitPrint records the job (printer, print setting, view) in RevitStandIn.Host.PrintJobs.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public enum PrintRange { Current = 0, Visible = 1, Select = 2 }
+
+    public interface IPrintSetting { }
+
+    /// <summary>A named print setting of the document.</summary>
+    public partial class PrintSetting : Element, IPrintSetting
+    {
+        /// <summary>Stand-in (host/test/model reader): add it with Document.AddElement.</summary>
+        public PrintSetting(Document document, string name) : base(document) { this.name = name; }
+    }
+
+    public partial class ViewSet : IEnumerable
+    {
+        readonly List<View> list = new List<View>();
+        public int Size => list.Count;
+        public bool IsEmpty => list.Count == 0;
+        public bool Insert(View item) { if (list.Contains(item)) return false; list.Add(item); return true; }
+        public bool Contains(View item) => list.Contains(item);
+        public IEnumerator GetEnumerator() => list.GetEnumerator();
+    }
+
+    /// <summary>A named set of views and sheets to print.</summary>
+    public partial class ViewSheetSet : Element
+    {
+        internal List<ElementId> viewIds = new List<ElementId>();
+        /// <summary>Stand-in (host/test/model reader): add it with Document.AddElement.</summary>
+        public ViewSheetSet(Document document, string name, IEnumerable<ElementId> views) : base(document) { this.name = name; viewIds.AddRange(views); }
+        public ViewSet Views
+        {
+            get { var s = new ViewSet(); foreach (var v in viewIds.Select(Document.GetElement).OfType<View>()) s.Insert(v); return s; }
+            set { Changing(); viewIds = value.Cast<View>().Select(v => v.Id).ToList(); }
+        }
+    }
+
+    public partial class PrintSetup
+    {
+        internal PrintSetup() { }
+        public IPrintSetting CurrentPrintSetting { get; set; }
+    }
+
+    public partial class PrintManager
+    {
+        readonly Document doc;
+        internal PrintManager(Document doc)
+        {
+            this.doc = doc;
+            try { PrinterName = new System.Drawing.Printing.PrinterSettings().PrinterName ?? ""; } catch { PrinterName = ""; }
+        }
+        public PrintRange PrintRange { get; set; } = PrintRange.Current;
+        public string PrinterName { get; private set; }
+        public PrintSetup PrintSetup { get; } = new PrintSetup();
+        public void SelectNewPrintDriver(string printerName) { PrinterName = printerName; }
+        public void Apply() { }
+
+        /// <summary>Records the job of one view or sheet.</summary>
+        public bool SubmitPrint(View view)
+        {
+            RevitStandIn.Host.PrintJobs.Add(new RevitStandIn.PrintJob(doc, PrinterName, (PrintSetup.CurrentPrintSetting as Element)?.Name ?? "<In-Session>", view.Name));
+            Console.WriteLine("Print: '" + view.Name + "' to '" + PrinterName + "'");
+            return true;
+        }
+    }
+
+    public partial class Document
+    {
+        PrintManager printManager;
+        public PrintManager PrintManager => printManager ?? (printManager = new PrintManager(this));
+        public ICollection<ElementId> GetPrintSettingIds() => AllElements.OfType<PrintSetting>().Select(e => e.Id).ToList();
+    }
+}

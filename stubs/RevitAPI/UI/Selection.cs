@@ -1,0 +1,55 @@
+// Stand-in for Revit 2024's API (Autodesk.Revit.UI.Selection): only the members this project calls. See README.
+using System;
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+
+namespace Autodesk.Revit.UI.Selection
+{
+    public enum ObjectType { Nothing = 0, Element = 1, PointOnElement = 2, Edge = 3, Face = 4, LinkedElement = 5, Subelement = 6 }
+
+    public interface ISelectionFilter
+    {
+        bool AllowElement(Element elem);
+        bool AllowReference(Reference reference, XYZ position);
+    }
+
+    public partial class Selection
+    {
+        readonly UIDocument uidoc;
+        ICollection<ElementId> ids = new List<ElementId>();
+        internal Selection(UIDocument uidoc) { this.uidoc = uidoc; }
+
+        public ICollection<ElementId> GetElementIds() => new List<ElementId>(ids);
+        public void SetElementIds(ICollection<ElementId> elementIds) { ids = new List<ElementId>(elementIds); }
+
+        public Reference PickObject(ObjectType objectType) => PickObject(objectType, null, null);
+        public Reference PickObject(ObjectType objectType, string statusPrompt) => PickObject(objectType, null, statusPrompt);
+        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter) => PickObject(objectType, selectionFilter, null);
+
+        /// <summary>Stand-in: takes the next pick the host queued (RevitStandIn.Host.QueuePick); picks the filter refuses are
+        /// skipped; a queued cancel or an empty queue ends the pick as Esc does.</summary>
+        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
+        {
+            if (!string.IsNullOrEmpty(statusPrompt)) Console.WriteLine("Pick: " + statusPrompt);
+            while (RevitStandIn.Host.picks.Count > 0)
+            {
+                var p = RevitStandIn.Host.picks.Dequeue();
+                if (p == null) break;
+                var r = p as Reference;
+                var e = uidoc.Document.GetElement(r != null ? r.ElementId : (ElementId)p);
+                if (e == null) continue;
+                if (r == null) r = new Reference(e) { GlobalPoint = PointOf(e) };
+                if (selectionFilter == null || selectionFilter.AllowElement(e)) return r;
+                Console.WriteLine("Pick: element " + e.Id + " is not allowed here.");
+            }
+            throw new Autodesk.Revit.Exceptions.OperationCanceledException("The user aborted the pick operation.");
+        }
+
+        static XYZ PointOf(Element e)
+        {
+            if (e.Location is LocationPoint lp) return lp.Point;
+            if (e.Location is LocationCurve lc) return (lc.Curve.GetEndPoint(0) + lc.Curve.GetEndPoint(1)) / 2;
+            return XYZ.Zero;
+        }
+    }
+}
