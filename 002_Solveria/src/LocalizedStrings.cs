@@ -19,6 +19,8 @@ namespace Solveria
 
         public static string BtnAdd => Text();
         public static string BtnCancel => Text();
+        public static string BtnDoorOrientation => Text();
+        public static string BtnDoorOrientationTooltip => Text();
         public static string BtnLayerTag => Text();
         public static string BtnLayerTagTooltip => Text();
         public static string BtnPrint => Text();

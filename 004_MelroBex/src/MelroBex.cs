@@ -52,8 +52,6 @@ namespace MelroBex
             Converters = { new StringEnumConverter() }
         });
 
-        internal static JToken Token(object o) => o as JToken ?? JToken.FromObject(o, Serializer);
-
-        internal static byte[] Bytes(object o) => Encoding.UTF8.GetBytes(Token(o).ToString(Formatting.None));
+        internal static byte[] Bytes(object o) => Encoding.UTF8.GetBytes((o as JToken ?? JToken.FromObject(o, Serializer)).ToString(Formatting.None));
     }
 }

@@ -151,11 +151,7 @@ namespace MelroBex
         [DllImport(KDLLImportName)] internal static extern IntPtr     Config_Create();
         [DllImport(KDLLImportName)] internal static extern void       Config_Delete( IntPtr aConfig );
         [DllImport(KDLLImportName)] [return: MarshalAs( UnmanagedType.BStr )] internal static extern string Config_GetProperty( IntPtr aConfig, [MarshalAs( UnmanagedType.LPWStr )] string aProperty );
-        /// <summary>
-        /// The property name crosses here as a narrow LPStr, while Config_GetProperty takes a wide
-        /// LPWStr.
-        /// </summary>
-        [DllImport(KDLLImportName)] [return: MarshalAs( UnmanagedType.I1 )] internal static extern bool Config_GetBoolProperty( IntPtr aConfig, [MarshalAs( UnmanagedType.LPStr )] string aProperty, [MarshalAs( UnmanagedType.I1 )] bool aDefaultValue );
+        [DllImport(KDLLImportName)] [return: MarshalAs( UnmanagedType.I1 )] internal static extern bool Config_GetBoolProperty( IntPtr aConfig, [MarshalAs( UnmanagedType.LPWStr )] string aProperty, [MarshalAs( UnmanagedType.I1 )] bool aDefaultValue );
         [DllImport(KDLLImportName)] [return: MarshalAs( UnmanagedType.I1 )] internal static extern bool Config_SetProperty( IntPtr aConfig, [MarshalAs( UnmanagedType.LPWStr )] string aProperty, [MarshalAs( UnmanagedType.LPWStr )] string aValue );
         [DllImport(KDLLImportName)] [return: MarshalAs( UnmanagedType.BStr )] internal static extern string Config_GetSetting( IntPtr aConfig, int aSetting );
 

@@ -21,7 +21,7 @@ namespace TalriTor.SetPrinter
             this.doc = doc;
             printManager = doc.PrintManager;
             // Select range makes SubmitPrint print only the view it is given, one view at a time.
-            printManager.PrintRange = PrintRange.Select;
+            printManager.PrintRange = Autodesk.Revit.DB.PrintRange.Select;
             defaultPrinter = printManager.PrinterName;
         }
 
@@ -37,7 +37,8 @@ namespace TalriTor.SetPrinter
                 PrinterSettings.StringCollection col = PrinterSettings.InstalledPrinters;
 
                 string[] names = new string[col.Count];
-                col.CopyTo(names, 0);
+                // Through ICollection: Mono does not implement StringCollection.CopyTo(string[], int).
+                ((System.Collections.ICollection)col).CopyTo(names, 0);
 
                 List<string> list = new List<string>();
                 foreach (string name in names)

@@ -5,6 +5,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
 using Solveria.Common;
+using Settings = Solveria.Common.Settings;
 
 namespace Solveria.Addon
 {

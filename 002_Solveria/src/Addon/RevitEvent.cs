@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
 using System.Threading;
+using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
 namespace Solveria.Addon
 {
     /// <summary>
-    /// Runs actions on Revit's thread through one ExternalEvent: Raise queues and returns, Raise&lt;T&gt;/RaiseSync wait.
+    /// Runs actions on Revit's thread through one ExternalEvent: Raise queues and returns (the action gets a transaction),
+    /// Raise&lt;T&gt;/RaiseSync wait (the action opens its own transactions).
     /// On Revit's thread with a known application (inside a handler or an event context) they run at once.
     /// </summary>
     public static class RevitEvent
@@ -68,9 +70,29 @@ namespace Solveria.Addon
             }
             Enqueue(app =>
             {
-                try { action(app); }
+                try { InTransaction(app, action); }
                 catch (Exception ex) { Console.WriteLine("RevitEvent: " + ex); }
             });
+        }
+
+        /// <summary>
+        /// A queued action may change the active document (a catalogue request deleting elements), so it runs in a
+        /// transaction of its own; committing one that changed nothing leaves no trace.
+        /// </summary>
+        private static void InTransaction(UIApplication app, Action<UIApplication> action)
+        {
+            Document doc = app.ActiveUIDocument?.Document;
+            if (doc == null || doc.IsModifiable)
+            {
+                action(app);
+                return;
+            }
+            using (var t = new Transaction(doc, "SolveRia - catalogue request"))
+            {
+                t.Start();
+                action(app);
+                t.Commit();
+            }
         }
 
         public static void Raise<T>(Func<UIApplication, T> func, out T result)

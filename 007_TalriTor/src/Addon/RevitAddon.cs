@@ -232,7 +232,7 @@ namespace TalriTor.Addon
 
         protected override Guid GetSettingsGuid()
         {
-            return Settings.SettingsGuid;
+            return Solveria.Common.Settings.SettingsGuid;
         }
 
         protected override RequestsHandler InitRequestsHandler()

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Xml;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using MelroBex.UserData;
 using Solveria.Catalogues.Objects;
 using Solveria.Common;
 using Solveria.Common.Objects;
@@ -165,10 +166,14 @@ namespace TalriTor.Common
         {
             if (userData == null)
                 return;
-            new UserDataStorage(doc).WriteData(element, userData.OuterXml);
-            if (psetsAsInstance == null)
-                return;
-            // TODO: SolveriaUserData from the XML -> property sets
+            using (var data = new SolveriaUserData())
+            {
+                data.Set(userData.OuterXml);
+                new UserDataStorage(doc).WriteData(element, data.ToString());
+                var psets = data.GetPropertySets();
+                if (psetsAsInstance != null && psets.Count > 0)
+                    importCommon.ImportPsetProperties(doc, element, psets, psetsAsInstance.Value);
+            }
         }
 
         public void Dispose()

@@ -4,109 +4,61 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Autodesk.Revit.DB
+namespace Autodesk.Revit.DB;
+
+public partial class FilteredElementCollector : IEnumerable<Element>, IDisposable
 {
-    public partial class FilteredElementCollector : IEnumerable<Element>, IDisposable
+    readonly Document doc;
+    IEnumerable<Element> items;
+    public FilteredElementCollector(Document document) { doc = document; items = document.AllElements.ToList(); }
+    public FilteredElementCollector(Document document, ElementId viewId)
     {
-        readonly Document doc;
-        IEnumerable<Element> items;
-        public FilteredElementCollector(Document document) { doc = document; items = document.AllElements.ToList(); }
-        public FilteredElementCollector(Document document, ElementId viewId)
-        {
-            doc = document;
-            items = document.AllElements.Where(e => !(e is ElementType) && (e.ownerViewId == ElementId.InvalidElementId || e.ownerViewId == viewId)).ToList();
-        }
-        public FilteredElementCollector(Document document, ICollection<ElementId> elementIds)
-        {
-            doc = document;
-            items = elementIds.Select(document.GetElement).Where(e => e != null).ToList();
-        }
-
-        FilteredElementCollector Where(Func<Element, bool> f) { items = items.Where(f); return this; }
-        public FilteredElementCollector OfClass(Type type) => Where(type.IsInstanceOfType);
-        public FilteredElementCollector OfCategory(BuiltInCategory category) => Where(e => e.category == category);
-        public FilteredElementCollector OfCategoryId(ElementId categoryId) => Where(e => e.category != BuiltInCategory.INVALID && (long)e.category == categoryId.Value);
-        public FilteredElementCollector WhereElementIsElementType() => Where(e => e is ElementType);
-        public FilteredElementCollector WhereElementIsNotElementType() => Where(e => !(e is ElementType));
-        public FilteredElementCollector WherePasses(ElementFilter filter) => Where(e => filter.PassesFilter(e));
-        public FilteredElementCollector Excluding(ICollection<ElementId> idsToExclude) => Where(e => !idsToExclude.Contains(e.Id));
-
-        public IList<Element> ToElements() => items.ToList();
-        public ICollection<ElementId> ToElementIds() => items.Select(e => e.Id).ToList();
-        public Element FirstElement() => items.FirstOrDefault();
-        public ElementId FirstElementId() => items.FirstOrDefault()?.Id ?? ElementId.InvalidElementId;
-        public int GetElementCount() => items.Count();
-        public IEnumerator<Element> GetEnumerator() => items.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-        public FilteredElementIterator GetElementIterator() => new FilteredElementIterator(items.GetEnumerator());
-        public void Dispose() { }
+        doc = document;
+        items = document.AllElements.Where(e => !(e is ElementType) && (e.ownerViewId == ElementId.InvalidElementId || e.ownerViewId == viewId)).ToList();
+    }
+    public FilteredElementCollector(Document document, ICollection<ElementId> elementIds)
+    {
+        doc = document;
+        items = elementIds.Select(document.GetElement).Where(e => e != null).ToList();
     }
 
-    public partial class FilteredElementIterator : IEnumerator<Element>
-    {
-        readonly IEnumerator<Element> inner;
-        internal FilteredElementIterator(IEnumerator<Element> inner) { this.inner = inner; }
-        public Element Current => inner.Current;
-        object IEnumerator.Current => Current;
-        public bool MoveNext() => inner.MoveNext();
-        public void Reset() => inner.Reset();
-        public void Dispose() { }
-    }
+    FilteredElementCollector Where(Func<Element, bool> f) { items = items.Where(f); return this; }
+    public FilteredElementCollector OfClass(Type type) => Where(type.IsInstanceOfType);
+    public FilteredElementCollector OfCategory(BuiltInCategory category) => Where(e => e.category == category);
+    public FilteredElementCollector WhereElementIsElementType() => Where(e => e is ElementType);
+    public FilteredElementCollector WhereElementIsNotElementType() => Where(e => !(e is ElementType));
+    public FilteredElementCollector WherePasses(ElementFilter filter) => Where(e => filter.PassesFilter(e));
 
-    public abstract partial class ElementFilter : IDisposable
-    {
-        public abstract bool PassesFilter(Element element);
-        public bool PassesFilter(Document document, ElementId elementId) => PassesFilter(document.GetElement(elementId));
-        public void Dispose() { }
-    }
+    public IList<Element> ToElements() => items.ToList();
+    public ICollection<ElementId> ToElementIds() => items.Select(e => e.Id).ToList();
+    public Element FirstElement() => items.FirstOrDefault();
+    public int GetElementCount() => items.Count();
+    public IEnumerator<Element> GetEnumerator() => items.GetEnumerator();
+    IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    public void Dispose() { }
+}
 
-    public partial class ElementCategoryFilter : ElementFilter
-    {
-        readonly ElementId category; readonly bool inverted;
-        public ElementCategoryFilter(BuiltInCategory category) : this(new ElementId(category)) { }
-        public ElementCategoryFilter(BuiltInCategory category, bool inverted) : this(new ElementId(category), inverted) { }
-        public ElementCategoryFilter(ElementId categoryId, bool inverted = false) { category = categoryId; this.inverted = inverted; }
-        public ElementId CategoryId => category;
-        public override bool PassesFilter(Element e) => e != null && (((long)e.category == category.Value) != inverted);
-    }
+public abstract partial class ElementFilter : IDisposable
+{
+    public abstract bool PassesFilter(Element element);
+    public void Dispose() { }
+}
 
-    public partial class ElementMulticategoryFilter : ElementFilter
-    {
-        readonly HashSet<long> categories; readonly bool inverted;
-        public ElementMulticategoryFilter(ICollection<BuiltInCategory> categories, bool inverted = false)
-        { this.categories = new HashSet<long>(categories.Select(c => (long)c)); this.inverted = inverted; }
-        public ElementMulticategoryFilter(ICollection<ElementId> categoryIds, bool inverted = false)
-        { categories = new HashSet<long>(categoryIds.Select(c => c.Value)); this.inverted = inverted; }
-        public override bool PassesFilter(Element e) => e != null && (categories.Contains((long)e.category) != inverted);
-    }
+public partial class ElementCategoryFilter : ElementFilter
+{
+    readonly ElementId category; readonly bool inverted;
+    public ElementCategoryFilter(BuiltInCategory category) : this(new ElementId(category)) { }
+    public ElementCategoryFilter(BuiltInCategory category, bool inverted) : this(new ElementId(category), inverted) { }
+    public ElementCategoryFilter(ElementId categoryId, bool inverted = false) { category = categoryId; this.inverted = inverted; }
+    public override bool PassesFilter(Element e) => e != null && (((long)e.category == category.Value) != inverted);
+}
 
-    public partial class ElementClassFilter : ElementFilter
-    {
-        readonly Type type; readonly bool inverted;
-        public ElementClassFilter(Type type, bool inverted = false) { this.type = type; this.inverted = inverted; }
-        public override bool PassesFilter(Element e) => e != null && (type.IsInstanceOfType(e) != inverted);
-    }
-
-    public partial class ElementIsElementTypeFilter : ElementFilter
-    {
-        readonly bool inverted;
-        public ElementIsElementTypeFilter(bool inverted = false) { this.inverted = inverted; }
-        public override bool PassesFilter(Element e) => e != null && ((e is ElementType) != inverted);
-    }
-
-    public partial class LogicalOrFilter : ElementFilter
-    {
-        readonly IList<ElementFilter> filters;
-        public LogicalOrFilter(ElementFilter filter1, ElementFilter filter2) { filters = new[] { filter1, filter2 }; }
-        public LogicalOrFilter(IList<ElementFilter> filters) { this.filters = filters; }
-        public override bool PassesFilter(Element e) => filters.Any(f => f.PassesFilter(e));
-    }
-
-    public partial class LogicalAndFilter : ElementFilter
-    {
-        readonly IList<ElementFilter> filters;
-        public LogicalAndFilter(ElementFilter filter1, ElementFilter filter2) { filters = new[] { filter1, filter2 }; }
-        public LogicalAndFilter(IList<ElementFilter> filters) { this.filters = filters; }
-        public override bool PassesFilter(Element e) => filters.All(f => f.PassesFilter(e));
-    }
+public partial class ElementMulticategoryFilter : ElementFilter
+{
+    readonly HashSet<long> categories; readonly bool inverted;
+    public ElementMulticategoryFilter(ICollection<BuiltInCategory> categories, bool inverted = false)
+    { this.categories = new HashSet<long>(categories.Select(c => (long)c)); this.inverted = inverted; }
+    public ElementMulticategoryFilter(ICollection<ElementId> categoryIds, bool inverted = false)
+    { categories = new HashSet<long>(categoryIds.Select(c => c.Value)); this.inverted = inverted; }
+    public override bool PassesFilter(Element e) => e != null && (categories.Contains((long)e.category) != inverted);
 }

@@ -4,496 +4,380 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Autodesk.Revit.DB
-{
-    public partial class XYZ
-    {
-        public static readonly XYZ Zero = new XYZ(0, 0, 0), BasisX = new XYZ(1, 0, 0), BasisY = new XYZ(0, 1, 0), BasisZ = new XYZ(0, 0, 1);
-        public XYZ() { }
-        public XYZ(double x, double y, double z) { X = x; Y = y; Z = z; }
-        public double X { get; }
-        public double Y { get; }
-        public double Z { get; }
-        public double this[int idx] => idx == 0 ? X : idx == 1 ? Y : Z;
-        public XYZ Add(XYZ s) => new XYZ(X + s.X, Y + s.Y, Z + s.Z);
-        public XYZ Subtract(XYZ s) => new XYZ(X - s.X, Y - s.Y, Z - s.Z);
-        public XYZ Multiply(double v) => new XYZ(X * v, Y * v, Z * v);
-        public XYZ Divide(double v) => new XYZ(X / v, Y / v, Z / v);
-        public XYZ Negate() => new XYZ(-X, -Y, -Z);
-        public double DotProduct(XYZ s) => X * s.X + Y * s.Y + Z * s.Z;
-        public XYZ CrossProduct(XYZ s) => new XYZ(Y * s.Z - Z * s.Y, Z * s.X - X * s.Z, X * s.Y - Y * s.X);
-        public double TripleProduct(XYZ middle, XYZ right) => DotProduct(middle.CrossProduct(right));
-        public double GetLength() => Math.Sqrt(DotProduct(this));
-        public double DistanceTo(XYZ s) => Subtract(s).GetLength();
-        public XYZ Normalize() { var l = GetLength(); return l < 1e-12 ? Zero : Divide(l); }
-        public bool IsZeroLength() => GetLength() < 1e-9;
-        public bool IsUnitLength() => Math.Abs(GetLength() - 1) < 1e-9;
-        public bool IsAlmostEqualTo(XYZ s) => IsAlmostEqualTo(s, 1e-9);
-        public bool IsAlmostEqualTo(XYZ s, double tolerance) => Subtract(s).GetLength() <= tolerance;
-        public double AngleTo(XYZ s) { var d = DotProduct(s) / (GetLength() * s.GetLength()); return Math.Acos(Math.Max(-1, Math.Min(1, d))); }
-        public double AngleOnPlaneTo(XYZ right, XYZ normal)
-        {
-            var a = Subtract(normal.Multiply(DotProduct(normal))); var b = right.Subtract(normal.Multiply(right.DotProduct(normal)));
-            var ang = Math.Atan2(normal.DotProduct(a.CrossProduct(b)), a.DotProduct(b));
-            return ang < 0 ? ang + 2 * Math.PI : ang;
-        }
-        public static XYZ operator +(XYZ a, XYZ b) => a.Add(b);
-        public static XYZ operator -(XYZ a, XYZ b) => a.Subtract(b);
-        public static XYZ operator -(XYZ a) => a.Negate();
-        public static XYZ operator *(XYZ a, double v) => a.Multiply(v);
-        public static XYZ operator *(double v, XYZ a) => a.Multiply(v);
-        public static XYZ operator /(XYZ a, double v) => a.Divide(v);
-        public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.000000000}, {1:0.000000000}, {2:0.000000000})", X, Y, Z);
-    }
+namespace Autodesk.Revit.DB;
 
-    public partial class UV
+public partial class XYZ
+{
+    public static readonly XYZ Zero = new XYZ(0, 0, 0), BasisX = new XYZ(1, 0, 0), BasisY = new XYZ(0, 1, 0), BasisZ = new XYZ(0, 0, 1);
+    public XYZ() { }
+    public XYZ(double x, double y, double z) { X = x; Y = y; Z = z; }
+    public double X { get; }
+    public double Y { get; }
+    public double Z { get; }
+    public double this[int idx] => idx == 0 ? X : idx == 1 ? Y : Z;
+    public XYZ Add(XYZ s) => new XYZ(X + s.X, Y + s.Y, Z + s.Z);
+    public XYZ Subtract(XYZ s) => new XYZ(X - s.X, Y - s.Y, Z - s.Z);
+    public XYZ Multiply(double v) => new XYZ(X * v, Y * v, Z * v);
+    public XYZ Divide(double v) => new XYZ(X / v, Y / v, Z / v);
+    public XYZ Negate() => new XYZ(-X, -Y, -Z);
+    public double DotProduct(XYZ s) => X * s.X + Y * s.Y + Z * s.Z;
+    public XYZ CrossProduct(XYZ s) => new XYZ(Y * s.Z - Z * s.Y, Z * s.X - X * s.Z, X * s.Y - Y * s.X);
+    public double GetLength() => Math.Sqrt(DotProduct(this));
+    public double DistanceTo(XYZ s) => Subtract(s).GetLength();
+    public XYZ Normalize() { var l = GetLength(); return l < 1e-12 ? Zero : Divide(l); }
+    public bool IsZeroLength() => GetLength() < 1e-9;
+    public bool IsAlmostEqualTo(XYZ s) => IsAlmostEqualTo(s, 1e-9);
+    public bool IsAlmostEqualTo(XYZ s, double tolerance) => Subtract(s).GetLength() <= tolerance;
+    public static XYZ operator +(XYZ a, XYZ b) => a.Add(b);
+    public static XYZ operator -(XYZ a, XYZ b) => a.Subtract(b);
+    public static XYZ operator -(XYZ a) => a.Negate();
+    public static XYZ operator *(XYZ a, double v) => a.Multiply(v);
+    public static XYZ operator *(double v, XYZ a) => a.Multiply(v);
+    public static XYZ operator /(XYZ a, double v) => a.Divide(v);
+    public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.000000000}, {1:0.000000000}, {2:0.000000000})", X, Y, Z);
+}
+
+public partial class UV
+{
+    public static readonly UV Zero = new UV(0, 0);
+    public UV() { }
+    public UV(double u, double v) { U = u; V = v; }
+    public double U { get; }
+    public double V { get; }
+    public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.000000000}, {1:0.000000000})", U, V);
+}
+
+/// <summary>Affine transform: BasisX/Y/Z columns and Origin.</summary>
+public partial class Transform
+{
+    public Transform(Transform source) { Origin = source.Origin; BasisX = source.BasisX; BasisY = source.BasisY; BasisZ = source.BasisZ; }
+    Transform() { }
+    public static Transform Identity => new Transform();
+    public XYZ Origin { get; set; } = XYZ.Zero;
+    public XYZ BasisX { get; set; } = XYZ.BasisX;
+    public XYZ BasisY { get; set; } = XYZ.BasisY;
+    public XYZ BasisZ { get; set; } = XYZ.BasisZ;
+    public bool IsIdentity => Origin.IsZeroLength() && BasisX.IsAlmostEqualTo(XYZ.BasisX) && BasisY.IsAlmostEqualTo(XYZ.BasisY) && BasisZ.IsAlmostEqualTo(XYZ.BasisZ);
+    public XYZ OfVector(XYZ v) => BasisX * v.X + BasisY * v.Y + BasisZ * v.Z;
+    public XYZ OfPoint(XYZ p) => Origin + OfVector(p);
+    public Transform Multiply(Transform right) =>
+        new Transform { Origin = OfPoint(right.Origin), BasisX = OfVector(right.BasisX), BasisY = OfVector(right.BasisY), BasisZ = OfVector(right.BasisZ) };
+    public static Transform operator *(Transform left, Transform right) => left.Multiply(right);
+    public static Transform CreateTranslation(XYZ vector) => new Transform { Origin = vector };
+    public static Transform CreateRotation(XYZ axis, double angle) => CreateRotationAtPoint(axis, angle, XYZ.Zero);
+    public static Transform CreateRotationAtPoint(XYZ axis, double angle, XYZ origin)
     {
-        public static readonly UV Zero = new UV(0, 0);
-        public UV() { }
-        public UV(double u, double v) { U = u; V = v; }
-        public double U { get; }
-        public double V { get; }
-        public static UV operator +(UV a, UV b) => new UV(a.U + b.U, a.V + b.V);
-        public static UV operator -(UV a, UV b) => new UV(a.U - b.U, a.V - b.V);
-        public static UV operator *(UV a, double v) => new UV(a.U * v, a.V * v);
-        public double GetLength() => Math.Sqrt(U * U + V * V);
-        public double DistanceTo(UV s) => (this - s).GetLength();
-        public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.000000000}, {1:0.000000000})", U, V);
+        var a = axis.Normalize();
+        XYZ R(XYZ v) => v * Math.Cos(angle) + a.CrossProduct(v) * Math.Sin(angle) + a * (a.DotProduct(v) * (1 - Math.Cos(angle)));
+        var t = new Transform { BasisX = R(XYZ.BasisX), BasisY = R(XYZ.BasisY), BasisZ = R(XYZ.BasisZ) };
+        t.Origin = origin - t.OfVector(origin);
+        return t;
     }
 }
 
-namespace Autodesk.Revit.DB
+public partial class BoundingBoxXYZ
 {
-    /// <summary>Affine transform: BasisX/Y/Z columns and Origin.</summary>
-    public partial class Transform
+    public BoundingBoxXYZ() { }
+    public XYZ Min { get; set; } = XYZ.Zero;
+    public XYZ Max { get; set; } = XYZ.Zero;
+    public Transform Transform { get; set; } = Transform.Identity;
+    public bool Enabled { get; set; } = true;
+    internal static BoundingBoxXYZ Of(IEnumerable<XYZ> points)
     {
-        public Transform(Transform source) { Origin = source.Origin; BasisX = source.BasisX; BasisY = source.BasisY; BasisZ = source.BasisZ; }
-        Transform() { }
-        public static Transform Identity => new Transform();
-        public XYZ Origin { get; set; } = XYZ.Zero;
-        public XYZ BasisX { get; set; } = XYZ.BasisX;
-        public XYZ BasisY { get; set; } = XYZ.BasisY;
-        public XYZ BasisZ { get; set; } = XYZ.BasisZ;
-        public bool IsIdentity => Origin.IsZeroLength() && BasisX.IsAlmostEqualTo(XYZ.BasisX) && BasisY.IsAlmostEqualTo(XYZ.BasisY) && BasisZ.IsAlmostEqualTo(XYZ.BasisZ);
-        public double Determinant => BasisX.TripleProduct(BasisY, BasisZ);
-        public bool HasReflection => Determinant < 0;
-        public XYZ OfVector(XYZ v) => BasisX * v.X + BasisY * v.Y + BasisZ * v.Z;
-        public XYZ OfPoint(XYZ p) => Origin + OfVector(p);
-        public Transform Multiply(Transform right) =>
-            new Transform { Origin = OfPoint(right.Origin), BasisX = OfVector(right.BasisX), BasisY = OfVector(right.BasisY), BasisZ = OfVector(right.BasisZ) };
-        public static Transform operator *(Transform left, Transform right) => left.Multiply(right);
-        public Transform Inverse
+        var p = points.ToList();
+        if (p.Count == 0) return null;
+        return new BoundingBoxXYZ
         {
-            get
+            Min = new XYZ(p.Min(q => q.X), p.Min(q => q.Y), p.Min(q => q.Z)),
+            Max = new XYZ(p.Max(q => q.X), p.Max(q => q.Y), p.Max(q => q.Z)),
+        };
+    }
+}
+
+public partial class Plane : GeometryObject
+{
+    Plane(XYZ origin, XYZ xVec, XYZ yVec) { Origin = origin; XVec = xVec.Normalize(); YVec = yVec.Normalize(); Normal = XVec.CrossProduct(YVec).Normalize(); }
+    public XYZ Origin { get; }
+    public XYZ Normal { get; }
+    public XYZ XVec { get; }
+    public XYZ YVec { get; }
+    public static Plane CreateByNormalAndOrigin(XYZ normal, XYZ origin)
+    {
+        var n = normal.Normalize();
+        var x = Math.Abs(n.Z) > 0.9 ? XYZ.BasisX - n * n.X : XYZ.BasisZ.CrossProduct(n);
+        x = x.Normalize();
+        return new Plane(origin, x, n.CrossProduct(x));
+    }
+}
+
+public abstract partial class GeometryObject
+{
+    internal virtual GeometryObject Transformed(Transform t) => this;
+}
+
+// ---------------------------------------------------------------- curves
+public abstract partial class Curve : GeometryObject
+{
+    internal double p0, p1;
+    /// <summary>Point at raw parameter t.</summary>
+    internal abstract XYZ At(double t);
+    internal abstract Curve Copy(double t0, double t1);
+    public double GetEndParameter(int index) => index == 0 ? p0 : p1;
+    public XYZ GetEndPoint(int index) => At(index == 0 ? p0 : p1);
+    public abstract double Length { get; }
+    public XYZ Evaluate(double parameter, bool normalized) => At(normalized ? p0 + parameter * (p1 - p0) : parameter);
+    public abstract Curve CreateTransformed(Transform transform);
+    public IList<XYZ> Tessellate()
+    {
+        int n = this is Line ? 1 : Math.Max(8, (int)Math.Ceiling(Math.Abs(p1 - p0) / (Math.PI / 36)));
+        return Enumerable.Range(0, n + 1).Select(i => At(p0 + (p1 - p0) * i / n)).ToList();
+    }
+    public double Distance(XYZ point) => Project(point).Distance;
+    public IntersectionResult Project(XYZ point)
+    {
+        var t = Math.Max(p0, Math.Min(p1, Closest(point)));
+        return new IntersectionResult { XYZPoint = At(t), Parameter = t, Distance = At(t).DistanceTo(point) };
+    }
+    /// <summary>Raw parameter of the nearest point on the unbounded curve.</summary>
+    internal abstract double Closest(XYZ point);
+    internal override GeometryObject Transformed(Transform t) => CreateTransformed(t);
+}
+
+public partial class IntersectionResult
+{
+    public XYZ XYZPoint { get; internal set; }
+    public double Parameter { get; internal set; }
+    public double Distance { get; internal set; }
+}
+
+public partial class Line : Curve
+{
+    Line(XYZ origin, XYZ direction, double t0, double t1) { Origin = origin; Direction = direction.Normalize(); p0 = t0; p1 = t1; }
+    public XYZ Origin { get; }
+    public XYZ Direction { get; }
+    internal override XYZ At(double t) => Origin + Direction * t;
+    internal override double Closest(XYZ point) => (point - Origin).DotProduct(Direction);
+    public override double Length => p1 - p0;
+    public static Line CreateBound(XYZ endpoint1, XYZ endpoint2)
+    {
+        var len = endpoint1.DistanceTo(endpoint2);
+        if (len < 1e-9) throw new Autodesk.Revit.Exceptions.ArgumentsInconsistentException("Curve length is too small for Revit's tolerance.");
+        return new Line(endpoint1, endpoint2 - endpoint1, 0, len);
+    }
+    internal override Curve Copy(double t0, double t1) => new Line(Origin, Direction, t0, t1);
+    public override Curve CreateTransformed(Transform transform) =>
+        new Line(transform.OfPoint(Origin), transform.OfVector(Direction), p0, p1);
+}
+
+public partial class Arc : Curve
+{
+    Arc(XYZ center, double radius, XYZ xDir, XYZ yDir, double a0, double a1)
+    { Center = center; Radius = radius; XDirection = xDir.Normalize(); YDirection = yDir.Normalize(); p0 = a0; p1 = a1; }
+    public XYZ Center { get; }
+    public double Radius { get; }
+    public XYZ XDirection { get; }
+    public XYZ YDirection { get; }
+    public XYZ Normal => XDirection.CrossProduct(YDirection);
+    internal override XYZ At(double t) => Center + (XDirection * Math.Cos(t) + YDirection * Math.Sin(t)) * Radius;
+    internal override double Closest(XYZ point)
+    {
+        var d = point - Center;
+        var a = Math.Atan2(d.DotProduct(YDirection), d.DotProduct(XDirection));
+        while (a < p0 - 1e-9) a += 2 * Math.PI;
+        while (a > p0 + 2 * Math.PI) a -= 2 * Math.PI;
+        // outside the arc: the nearer end
+        return a <= p1 ? a : (At(p0).DistanceTo(point) < At(p1).DistanceTo(point) ? p0 : p1);
+    }
+    public override double Length => Radius * (p1 - p0);
+    public static Arc Create(Plane plane, double radius, double startAngle, double endAngle) =>
+        new Arc(plane.Origin, radius, plane.XVec, plane.YVec, startAngle, endAngle);
+    public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc)
+    {
+        // circumcentre of the three points
+        XYZ a = end0 - pointOnArc, b = end1 - pointOnArc, n = a.CrossProduct(b);
+        if (n.GetLength() < 1e-12) throw new Autodesk.Revit.Exceptions.ArgumentsInconsistentException("The points are collinear.");
+        var c = pointOnArc + (b * a.DotProduct(a) - a * b.DotProduct(b)).CrossProduct(n) / (2 * n.DotProduct(n));
+        var x = (end0 - c).Normalize();
+        var y = n.Normalize().CrossProduct(x);
+        // orient so that pointOnArc lies between end0 and end1
+        double Ang(XYZ p) { var d = p - c; var t = Math.Atan2(d.DotProduct(y), d.DotProduct(x)); return t < 0 ? t + 2 * Math.PI : t; }
+        double am = Ang(pointOnArc), ae = Ang(end1);
+        if (am > ae) { y = y.Negate(); am = 2 * Math.PI - am; ae = 2 * Math.PI - ae; }
+        return new Arc(c, (end0 - c).GetLength(), x, y, 0, ae);
+    }
+    internal override Curve Copy(double t0, double t1) => new Arc(Center, Radius, XDirection, YDirection, t0, t1);
+    public override Curve CreateTransformed(Transform transform) =>
+        new Arc(transform.OfPoint(Center), Radius, transform.OfVector(XDirection), transform.OfVector(YDirection), p0, p1);
+}
+
+public partial class CurveLoop : IEnumerable<Curve>
+{
+    internal readonly List<Curve> curves = new List<Curve>();
+    public CurveLoop() { }
+    public static CurveLoop Create(IList<Curve> curves) { var l = new CurveLoop(); foreach (var c in curves) l.Append(c); return l; }
+    public static CurveLoop CreateViaCopy(CurveLoop original) => Create(original.curves);
+    public void Append(Curve curve)
+    {
+        if (curves.Count > 0 && !curves[curves.Count - 1].GetEndPoint(1).IsAlmostEqualTo(curve.GetEndPoint(0), 1e-6))
+            throw new Autodesk.Revit.Exceptions.ArgumentException("The curve is not contiguous with the curve loop.");
+        curves.Add(curve);
+    }
+    public bool IsOpen() => curves.Count == 0 || !curves[curves.Count - 1].GetEndPoint(1).IsAlmostEqualTo(curves[0].GetEndPoint(0), 1e-6);
+    public double GetExactLength() => curves.Sum(c => c.Length);
+    public bool IsCounterclockwise(XYZ normal) => Geom.SignedArea(Points(), normal) > 0;
+    public void Transform(Transform transform) { for (int i = 0; i < curves.Count; i++) curves[i] = curves[i].CreateTransformed(transform); }
+    /// <summary>Vertices of the loop (arcs tessellated), without repeating the first.</summary>
+    internal List<XYZ> Points() => curves.SelectMany(c => c.Tessellate().Take(c.Tessellate().Count - 1)).ToList();
+    public IEnumerator<Curve> GetEnumerator() => curves.GetEnumerator();
+    IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+}
+
+public partial class CurveArray : IEnumerable
+{
+    internal readonly List<Curve> list = new List<Curve>();
+    public CurveArray() { }
+    public int Size => list.Count;
+    public bool IsEmpty => list.Count == 0;
+    public void Append(Curve item) => list.Add(item);
+    public IEnumerator GetEnumerator() => list.GetEnumerator();
+}
+
+// ---------------------------------------------------------------- solids and faces
+public partial class GeometryElement : GeometryObject, IEnumerable<GeometryObject>
+{
+    internal readonly List<GeometryObject> items = new List<GeometryObject>();
+    internal GeometryElement(IEnumerable<GeometryObject> items) { this.items.AddRange(items); }
+    public GeometryElement GetTransformed(Transform transform) => new GeometryElement(items.Select(i => i.Transformed(transform)));
+    internal override GeometryObject Transformed(Transform t) => GetTransformed(t);
+    public IEnumerator<GeometryObject> GetEnumerator() => items.GetEnumerator();
+    IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+}
+
+public partial class GeometryInstance : GeometryObject
+{
+    readonly GeometryElement symbolGeometry;
+    internal GeometryInstance(GeometryElement symbolGeometry, Transform transform) { this.symbolGeometry = symbolGeometry; Transform = transform; }
+    public Transform Transform { get; }
+    public GeometryElement GetInstanceGeometry() => symbolGeometry.GetTransformed(Transform);
+    public GeometryElement GetInstanceGeometry(Transform transform) => symbolGeometry.GetTransformed(transform);
+    internal override GeometryObject Transformed(Transform t) => new GeometryInstance(symbolGeometry, t.Multiply(Transform));
+}
+
+/// <summary>A closed polyhedral solid: planar faces, each an outer loop (counterclockwise about the outward normal) and holes.</summary>
+public partial class Solid : GeometryObject
+{
+    internal Element owner;
+    internal Solid(IEnumerable<PlanarFace> faces)
+    {
+        Faces = new FaceArray();
+        foreach (var f in faces) { f.solid = this; Faces.list.Add(f); }
+    }
+    public FaceArray Faces { get; }
+    /// <summary>Volume by the divergence theorem over the (triangulated) faces.</summary>
+    public double Volume => Faces.list.Cast<PlanarFace>().Sum(f => f.Origin.DotProduct(f.FaceNormal) * f.Area) / 3;
+    public double SurfaceArea => Faces.list.Sum(f => f.Area);
+    internal IEnumerable<XYZ> Vertices => Faces.list.Cast<PlanarFace>().SelectMany(f => f.loops.SelectMany(l => l));
+    internal override GeometryObject Transformed(Transform t) =>
+        new Solid(Faces.list.Cast<PlanarFace>().Select(f => new PlanarFace(f.loops.Select(l => l.Select(t.OfPoint).ToList()).ToList()))) { owner = owner };
+}
+
+public partial class FaceArray : IEnumerable
+{
+    internal readonly List<Face> list = new List<Face>();
+    public int Size => list.Count;
+    public bool IsEmpty => list.Count == 0;
+    public IEnumerator GetEnumerator() => list.GetEnumerator();
+}
+
+
+
+public abstract partial class Face : GeometryObject
+{
+    internal Solid solid;
+    public abstract double Area { get; }
+    public abstract XYZ ComputeNormal(UV point);
+    public abstract IList<CurveLoop> GetEdgesAsCurveLoops();
+    public Reference Reference => solid?.owner == null ? null : new Reference(solid.owner) { geometry = this };
+}
+
+public partial class PlanarFace : Face
+{
+    internal readonly List<List<XYZ>> loops;
+    internal PlanarFace(List<List<XYZ>> loops)
+    {
+        this.loops = loops;
+        FaceNormal = Geom.Normal(loops[0]);
+        Origin = loops[0][0];
+    }
+    public XYZ FaceNormal { get; }
+    public XYZ Origin { get; }
+    public override double Area => Geom.SignedArea(loops[0], FaceNormal) + loops.Skip(1).Sum(l => Geom.SignedArea(l, FaceNormal));
+    public override XYZ ComputeNormal(UV point) => FaceNormal;
+    public override IList<CurveLoop> GetEdgesAsCurveLoops() =>
+        loops.Select(l => CurveLoop.Create(l.Select((p, i) => (Curve)Line.CreateBound(p, l[(i + 1) % l.Count])).ToList())).ToList();
+}
+
+
+public partial class Options
+{
+    public bool ComputeReferences { get; set; }
+    public View View { get; set; }
+}
+
+public static partial class GeometryCreationUtilities
+{
+    /// <summary>Extrudes planar profile loops (first outer, others holes) along a direction.</summary>
+    public static Solid CreateExtrusionGeometry(IList<CurveLoop> profileLoops, XYZ extrusionDir, double extrusionDist)
+    {
+        var dir = extrusionDir.Normalize();
+        var d = dir * extrusionDist;
+        // outer counterclockwise about dir, holes clockwise
+        var loops = profileLoops.Select((l, i) => { var p = l.Points(); return (Geom.SignedArea(p, dir) > 0) == (i == 0) ? p : Enumerable.Reverse(p).ToList(); }).ToList();
+        if (extrusionDist < 0) { loops = loops.Select(l => Enumerable.Reverse(l).ToList()).ToList(); }
+        var faces = new List<PlanarFace>
+        {
+            new PlanarFace(loops.Select(l => Enumerable.Reverse(l).ToList()).ToList()),
+            new PlanarFace(loops.Select(l => l.Select(p => p + d).ToList()).ToList()),
+        };
+        foreach (var l in loops)
+            for (int i = 0; i < l.Count; i++)
             {
-                double d = Determinant;
-                // rows of the inverse of [X Y Z] are the cross products divided by the determinant
-                var r0 = BasisY.CrossProduct(BasisZ) / d; var r1 = BasisZ.CrossProduct(BasisX) / d; var r2 = BasisX.CrossProduct(BasisY) / d;
-                var t = new Transform { BasisX = new XYZ(r0.X, r1.X, r2.X), BasisY = new XYZ(r0.Y, r1.Y, r2.Y), BasisZ = new XYZ(r0.Z, r1.Z, r2.Z) };
-                t.Origin = t.OfVector(Origin).Negate();
-                return t;
+                XYZ a = l[i], b = l[(i + 1) % l.Count];
+                faces.Add(new PlanarFace(new List<List<XYZ>> { new List<XYZ> { a, b, b + d, a + d } }));
             }
-        }
-        public static Transform CreateTranslation(XYZ vector) => new Transform { Origin = vector };
-        public static Transform CreateRotation(XYZ axis, double angle) => CreateRotationAtPoint(axis, angle, XYZ.Zero);
-        public static Transform CreateRotationAtPoint(XYZ axis, double angle, XYZ origin)
-        {
-            var a = axis.Normalize();
-            XYZ R(XYZ v) => v * Math.Cos(angle) + a.CrossProduct(v) * Math.Sin(angle) + a * (a.DotProduct(v) * (1 - Math.Cos(angle)));
-            var t = new Transform { BasisX = R(XYZ.BasisX), BasisY = R(XYZ.BasisY), BasisZ = R(XYZ.BasisZ) };
-            t.Origin = origin - t.OfVector(origin);
-            return t;
-        }
-        public static Transform CreateReflection(Plane plane)
-        {
-            var n = plane.Normal.Normalize();
-            XYZ M(XYZ v) => v - n * (2 * n.DotProduct(v));
-            var t = new Transform { BasisX = M(XYZ.BasisX), BasisY = M(XYZ.BasisY), BasisZ = M(XYZ.BasisZ) };
-            t.Origin = n * (2 * n.DotProduct(plane.Origin));
-            return t;
-        }
+        return new Solid(faces);
     }
+}
 
-    public partial class BoundingBoxXYZ
+/// <summary>Stand-in helpers for polygon math.</summary>
+internal static class Geom
+{
+    /// <summary>Signed area of a closed polygon about a normal (positive = counterclockwise).</summary>
+    internal static double SignedArea(IList<XYZ> p, XYZ normal)
     {
-        public BoundingBoxXYZ() { }
-        public XYZ Min { get; set; } = XYZ.Zero;
-        public XYZ Max { get; set; } = XYZ.Zero;
-        public Transform Transform { get; set; } = Transform.Identity;
-        public bool Enabled { get; set; } = true;
-        internal static BoundingBoxXYZ Of(IEnumerable<XYZ> points)
-        {
-            var p = points.ToList();
-            if (p.Count == 0) return null;
-            return new BoundingBoxXYZ
-            {
-                Min = new XYZ(p.Min(q => q.X), p.Min(q => q.Y), p.Min(q => q.Z)),
-                Max = new XYZ(p.Max(q => q.X), p.Max(q => q.Y), p.Max(q => q.Z)),
-            };
-        }
+        var s = XYZ.Zero;
+        for (int i = 0; i < p.Count; i++) s += p[i].CrossProduct(p[(i + 1) % p.Count]);
+        return s.DotProduct(normal.Normalize()) / 2;
     }
-
-    public partial class Plane : GeometryObject
+    internal static XYZ Normal(IList<XYZ> p)
     {
-        Plane(XYZ origin, XYZ xVec, XYZ yVec) { Origin = origin; XVec = xVec.Normalize(); YVec = yVec.Normalize(); Normal = XVec.CrossProduct(YVec).Normalize(); }
-        public XYZ Origin { get; }
-        public XYZ Normal { get; }
-        public XYZ XVec { get; }
-        public XYZ YVec { get; }
-        public static Plane CreateByNormalAndOrigin(XYZ normal, XYZ origin)
-        {
-            var n = normal.Normalize();
-            var x = Math.Abs(n.Z) > 0.9 ? XYZ.BasisX - n * n.X : XYZ.BasisZ.CrossProduct(n);
-            x = x.Normalize();
-            return new Plane(origin, x, n.CrossProduct(x));
-        }
-        public static Plane CreateByOriginAndBasis(XYZ origin, XYZ basisX, XYZ basisY) => new Plane(origin, basisX, basisY);
-        public static Plane CreateByThreePoints(XYZ point1, XYZ point2, XYZ point3) =>
-            CreateByNormalAndOrigin((point2 - point1).CrossProduct(point3 - point1), point1);
-        public void Project(XYZ point, out UV uv, out double distance)
-        {
-            var d = point - Origin;
-            uv = new UV(d.DotProduct(XVec), d.DotProduct(YVec));
-            distance = Math.Abs(d.DotProduct(Normal));
-        }
+        var s = XYZ.Zero;
+        for (int i = 0; i < p.Count; i++) s += p[i].CrossProduct(p[(i + 1) % p.Count]);
+        return s.Normalize();
     }
-
-    public abstract partial class GeometryObject
+    /// <summary>Point-in-polygon test in plan (XY).</summary>
+    internal static bool Inside(IList<XYZ> poly, XYZ pt)
     {
-        public bool IsElementGeometry => true;
-        public ElementId GraphicsStyleId { get; internal set; } = ElementId.InvalidElementId;
-        internal virtual GeometryObject Transformed(Transform t) => this;
+        bool c = false;
+        for (int i = 0, j = poly.Count - 1; i < poly.Count; j = i++)
+            if ((poly[i].Y > pt.Y) != (poly[j].Y > pt.Y) && pt.X < (poly[j].X - poly[i].X) * (pt.Y - poly[i].Y) / (poly[j].Y - poly[i].Y) + poly[i].X) c = !c;
+        return c;
     }
-
-    // ---------------------------------------------------------------- curves
-    public abstract partial class Curve : GeometryObject
+    /// <summary>A box solid between two corners, in a local frame.</summary>
+    internal static Solid Box(XYZ min, XYZ max, Transform t)
     {
-        internal double p0, p1;
-        internal bool bound = true;
-        /// <summary>Point at raw parameter t.</summary>
-        internal abstract XYZ At(double t);
-        internal abstract Curve Copy(double t0, double t1);
-        public bool IsBound => bound;
-        public double GetEndParameter(int index) => index == 0 ? p0 : p1;
-        public XYZ GetEndPoint(int index) => At(index == 0 ? p0 : p1);
-        public abstract double Length { get; }
-        public double ApproximateLength => Length;
-        public XYZ Evaluate(double parameter, bool normalized) => At(normalized ? p0 + parameter * (p1 - p0) : parameter);
-        public abstract Curve CreateTransformed(Transform transform);
-        public Curve CreateReversed() { var c = Reversed(); return c; }
-        internal abstract Curve Reversed();
-        public IList<XYZ> Tessellate()
-        {
-            int n = this is Line ? 1 : Math.Max(8, (int)Math.Ceiling(Math.Abs(p1 - p0) / (Math.PI / 36)));
-            return Enumerable.Range(0, n + 1).Select(i => At(p0 + (p1 - p0) * i / n)).ToList();
-        }
-        public double Distance(XYZ point) => Project(point).Distance;
-        public IntersectionResult Project(XYZ point)
-        {
-            // dense sampling + local refinement is enough for lines and arcs
-            double best = p0, bd = double.MaxValue;
-            for (int i = 0; i <= 64; i++) { var t = p0 + (p1 - p0) * i / 64; var d = At(t).DistanceTo(point); if (d < bd) { bd = d; best = t; } }
-            double step = (p1 - p0) / 64;
-            for (int k = 0; k < 40; k++, step /= 2)
-                foreach (var t in new[] { best - step, best + step })
-                    if (t >= p0 && t <= p1 && At(t).DistanceTo(point) < bd) { bd = At(t).DistanceTo(point); best = t; }
-            return new IntersectionResult { XYZPoint = At(best), Parameter = best, Distance = bd };
-        }
-        public void MakeBound(double startParameter, double endParameter) { p0 = startParameter; p1 = endParameter; bound = true; }
-        internal override GeometryObject Transformed(Transform t) => CreateTransformed(t);
-    }
-
-    public partial class IntersectionResult
-    {
-        public XYZ XYZPoint { get; internal set; }
-        public double Parameter { get; internal set; }
-        public double Distance { get; internal set; }
-    }
-
-    public partial class Line : Curve
-    {
-        Line(XYZ origin, XYZ direction, double t0, double t1) { Origin = origin; Direction = direction.Normalize(); p0 = t0; p1 = t1; }
-        public XYZ Origin { get; }
-        public XYZ Direction { get; }
-        internal override XYZ At(double t) => Origin + Direction * t;
-        public override double Length => p1 - p0;
-        public static Line CreateBound(XYZ endpoint1, XYZ endpoint2)
-        {
-            var len = endpoint1.DistanceTo(endpoint2);
-            if (len < 1e-9) throw new Autodesk.Revit.Exceptions.ArgumentsInconsistentException("Curve length is too small for Revit's tolerance.");
-            return new Line(endpoint1, endpoint2 - endpoint1, 0, len);
-        }
-        public static Line CreateUnbound(XYZ origin, XYZ direction) => new Line(origin, direction, -1e6, 1e6) { bound = false };
-        internal override Curve Copy(double t0, double t1) => new Line(Origin, Direction, t0, t1);
-        internal override Curve Reversed() => CreateBound(GetEndPoint(1), GetEndPoint(0));
-        public override Curve CreateTransformed(Transform transform) =>
-            new Line(transform.OfPoint(Origin), transform.OfVector(Direction), p0, p1) { bound = bound };
-    }
-
-    public partial class Arc : Curve
-    {
-        Arc(XYZ center, double radius, XYZ xDir, XYZ yDir, double a0, double a1)
-        { Center = center; Radius = radius; XDirection = xDir.Normalize(); YDirection = yDir.Normalize(); p0 = a0; p1 = a1; }
-        public XYZ Center { get; }
-        public double Radius { get; }
-        public XYZ XDirection { get; }
-        public XYZ YDirection { get; }
-        public XYZ Normal => XDirection.CrossProduct(YDirection);
-        internal override XYZ At(double t) => Center + (XDirection * Math.Cos(t) + YDirection * Math.Sin(t)) * Radius;
-        public override double Length => Radius * (p1 - p0);
-        public static Arc Create(Plane plane, double radius, double startAngle, double endAngle) =>
-            new Arc(plane.Origin, radius, plane.XVec, plane.YVec, startAngle, endAngle);
-        public static Arc Create(XYZ center, double radius, double startAngle, double endAngle, XYZ xAxis, XYZ yAxis) =>
-            new Arc(center, radius, xAxis, yAxis, startAngle, endAngle);
-        public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc)
-        {
-            // circumcentre of the three points
-            XYZ a = end0 - pointOnArc, b = end1 - pointOnArc, n = a.CrossProduct(b);
-            if (n.GetLength() < 1e-12) throw new Autodesk.Revit.Exceptions.ArgumentsInconsistentException("The points are collinear.");
-            var c = pointOnArc + (b * a.DotProduct(a) - a * b.DotProduct(b)).CrossProduct(n) / (2 * n.DotProduct(n));
-            var x = (end0 - c).Normalize();
-            var y = n.Normalize().CrossProduct(x);
-            // orient so that pointOnArc lies between end0 and end1
-            double Ang(XYZ p) { var d = p - c; var t = Math.Atan2(d.DotProduct(y), d.DotProduct(x)); return t < 0 ? t + 2 * Math.PI : t; }
-            double am = Ang(pointOnArc), ae = Ang(end1);
-            if (am > ae) { y = y.Negate(); am = 2 * Math.PI - am; ae = 2 * Math.PI - ae; }
-            return new Arc(c, (end0 - c).GetLength(), x, y, 0, ae);
-        }
-        internal override Curve Copy(double t0, double t1) => new Arc(Center, Radius, XDirection, YDirection, t0, t1);
-        internal override Curve Reversed() => new Arc(Center, Radius, XDirection, YDirection.Negate(), -p1, -p0);
-        public override Curve CreateTransformed(Transform transform) =>
-            new Arc(transform.OfPoint(Center), Radius, transform.OfVector(XDirection), transform.OfVector(YDirection), p0, p1);
-    }
-
-    public partial class CurveLoop : IEnumerable<Curve>
-    {
-        internal readonly List<Curve> curves = new List<Curve>();
-        public CurveLoop() { }
-        public static CurveLoop Create(IList<Curve> curves) { var l = new CurveLoop(); foreach (var c in curves) l.Append(c); return l; }
-        public static CurveLoop CreateViaCopy(CurveLoop original) => Create(original.curves);
-        public void Append(Curve curve)
-        {
-            if (curves.Count > 0 && !curves[curves.Count - 1].GetEndPoint(1).IsAlmostEqualTo(curve.GetEndPoint(0), 1e-6))
-                throw new Autodesk.Revit.Exceptions.ArgumentException("The curve is not contiguous with the curve loop.");
-            curves.Add(curve);
-        }
-        public int NumberOfCurves() => curves.Count;
-        public bool IsOpen() => curves.Count == 0 || !curves[curves.Count - 1].GetEndPoint(1).IsAlmostEqualTo(curves[0].GetEndPoint(0), 1e-6);
-        public double GetExactLength() => curves.Sum(c => c.Length);
-        public bool IsCounterclockwise(XYZ normal) => Geom.SignedArea(Points(), normal) > 0;
-        public void Transform(Transform transform) { for (int i = 0; i < curves.Count; i++) curves[i] = curves[i].CreateTransformed(transform); }
-        public bool HasPlane() => curves.Count > 0;
-        public Plane GetPlane()
-        {
-            var p = Points();
-            var n = Geom.Normal(p);
-            return Plane.CreateByNormalAndOrigin(n, p[0]);
-        }
-        /// <summary>Vertices of the loop (arcs tessellated), without repeating the first.</summary>
-        internal List<XYZ> Points() => curves.SelectMany(c => c.Tessellate().Take(c.Tessellate().Count - 1)).ToList();
-        public IEnumerator<Curve> GetEnumerator() => curves.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-    }
-
-    public partial class CurveArray : IEnumerable
-    {
-        internal readonly List<Curve> list = new List<Curve>();
-        public CurveArray() { }
-        public int Size => list.Count;
-        public bool IsEmpty => list.Count == 0;
-        public void Append(Curve item) => list.Add(item);
-        public Curve get_Item(int index) => list[index];
-        public IEnumerator GetEnumerator() => list.GetEnumerator();
-    }
-
-    // ---------------------------------------------------------------- solids and faces
-    public partial class GeometryElement : GeometryObject, IEnumerable<GeometryObject>
-    {
-        internal readonly List<GeometryObject> items = new List<GeometryObject>();
-        internal GeometryElement(IEnumerable<GeometryObject> items) { this.items.AddRange(items); }
-        public GeometryElement GetTransformed(Transform transform) => new GeometryElement(items.Select(i => i.Transformed(transform)));
-        internal override GeometryObject Transformed(Transform t) => GetTransformed(t);
-        public IEnumerator<GeometryObject> GetEnumerator() => items.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-    }
-
-    public partial class GeometryInstance : GeometryObject
-    {
-        readonly GeometryElement symbolGeometry;
-        internal GeometryInstance(GeometryElement symbolGeometry, Transform transform) { this.symbolGeometry = symbolGeometry; Transform = transform; }
-        public Transform Transform { get; }
-        public GeometryElement GetSymbolGeometry() => symbolGeometry;
-        public GeometryElement GetSymbolGeometry(Transform transform) => symbolGeometry.GetTransformed(transform);
-        public GeometryElement GetInstanceGeometry() => symbolGeometry.GetTransformed(Transform);
-        public GeometryElement GetInstanceGeometry(Transform transform) => symbolGeometry.GetTransformed(transform);
-        internal override GeometryObject Transformed(Transform t) => new GeometryInstance(symbolGeometry, t.Multiply(Transform));
-    }
-
-    /// <summary>A closed polyhedral solid: planar faces, each an outer loop (counterclockwise about the outward normal) and holes.</summary>
-    public partial class Solid : GeometryObject
-    {
-        internal Element owner;
-        internal Solid(IEnumerable<PlanarFace> faces)
-        {
-            Faces = new FaceArray();
-            foreach (var f in faces) { f.solid = this; Faces.list.Add(f); }
-        }
-        public FaceArray Faces { get; }
-        public EdgeArray Edges
-        {
-            get
-            {
-                var e = new EdgeArray();
-                var seen = new HashSet<string>();
-                foreach (PlanarFace f in Faces.list)
-                    foreach (var loop in f.loops)
-                        for (int i = 0; i < loop.Count; i++)
-                        {
-                            XYZ a = loop[i], b = loop[(i + 1) % loop.Count];
-                            var k1 = a + "|" + b; var k2 = b + "|" + a;
-                            if (seen.Add(k1) && seen.Add(k2)) e.list.Add(new Edge(Line.CreateBound(a, b)));
-                        }
-                return e;
-            }
-        }
-        /// <summary>Volume by the divergence theorem over the (triangulated) faces.</summary>
-        public double Volume => Faces.list.Cast<PlanarFace>().Sum(f => f.Origin.DotProduct(f.FaceNormal) * f.Area) / 3;
-        public double SurfaceArea => Faces.list.Sum(f => f.Area);
-        public XYZ ComputeCentroid()
-        {
-            var pts = Faces.list.Cast<PlanarFace>().SelectMany(f => f.loops[0]).ToList();
-            return pts.Aggregate(XYZ.Zero, (a, b) => a + b) / Math.Max(1, pts.Count);
-        }
-        internal IEnumerable<XYZ> Vertices => Faces.list.Cast<PlanarFace>().SelectMany(f => f.loops.SelectMany(l => l));
-        internal override GeometryObject Transformed(Transform t) =>
-            new Solid(Faces.list.Cast<PlanarFace>().Select(f => new PlanarFace(f.loops.Select(l => l.Select(t.OfPoint).ToList()).ToList()) { materialId = f.materialId })) { owner = owner };
-    }
-
-    public partial class FaceArray : IEnumerable
-    {
-        internal readonly List<Face> list = new List<Face>();
-        public int Size => list.Count;
-        public bool IsEmpty => list.Count == 0;
-        public Face get_Item(int index) => list[index];
-        public IEnumerator GetEnumerator() => list.GetEnumerator();
-    }
-
-    public partial class EdgeArray : IEnumerable
-    {
-        internal readonly List<Edge> list = new List<Edge>();
-        public int Size => list.Count;
-        public bool IsEmpty => list.Count == 0;
-        public Edge get_Item(int index) => list[index];
-        public IEnumerator GetEnumerator() => list.GetEnumerator();
-    }
-
-    public partial class Edge : GeometryObject
-    {
-        readonly Curve curve;
-        internal Edge(Curve curve) { this.curve = curve; }
-        public Curve AsCurve() => curve;
-        public double ApproximateLength => curve.Length;
-    }
-
-    public abstract partial class Face : GeometryObject
-    {
-        internal Solid solid;
-        internal ElementId materialId = ElementId.InvalidElementId;
-        public abstract double Area { get; }
-        public abstract XYZ ComputeNormal(UV point);
-        public abstract IList<CurveLoop> GetEdgesAsCurveLoops();
-        public ElementId MaterialElementId => materialId;
-        public Reference Reference => solid?.owner == null ? null : new Reference(solid.owner) { geometry = this };
-    }
-
-    public partial class PlanarFace : Face
-    {
-        internal readonly List<List<XYZ>> loops;
-        internal PlanarFace(List<List<XYZ>> loops)
-        {
-            this.loops = loops;
-            FaceNormal = Geom.Normal(loops[0]);
-            Origin = loops[0][0];
-            XVector = (loops[0][1] - loops[0][0]).Normalize();
-            YVector = FaceNormal.CrossProduct(XVector);
-        }
-        public XYZ FaceNormal { get; }
-        public XYZ Origin { get; }
-        public XYZ XVector { get; }
-        public XYZ YVector { get; }
-        public override double Area => Geom.SignedArea(loops[0], FaceNormal) + loops.Skip(1).Sum(l => Geom.SignedArea(l, FaceNormal));
-        public override XYZ ComputeNormal(UV point) => FaceNormal;
-        public override IList<CurveLoop> GetEdgesAsCurveLoops() =>
-            loops.Select(l => CurveLoop.Create(l.Select((p, i) => (Curve)Line.CreateBound(p, l[(i + 1) % l.Count])).ToList())).ToList();
-        public XYZ Evaluate(UV params_) => Origin + XVector * params_.U + YVector * params_.V;
-    }
-
-    public enum DetailLevels { Undefined = 0, Coarse = 1, Medium = 2, Fine = 3 }
-    public enum ViewDetailLevel { Undefined = 0, Coarse = 1, Medium = 2, Fine = 3 }
-
-    public partial class Options
-    {
-        public bool ComputeReferences { get; set; }
-        public bool IncludeNonVisibleObjects { get; set; }
-        public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Medium;
-        public View View { get; set; }
-    }
-
-    public static partial class GeometryCreationUtilities
-    {
-        /// <summary>Extrudes planar profile loops (first outer, others holes) along a direction.</summary>
-        public static Solid CreateExtrusionGeometry(IList<CurveLoop> profileLoops, XYZ extrusionDir, double extrusionDist)
-        {
-            var dir = extrusionDir.Normalize();
-            var d = dir * extrusionDist;
-            // outer counterclockwise about dir, holes clockwise
-            var loops = profileLoops.Select((l, i) => { var p = l.Points(); return (Geom.SignedArea(p, dir) > 0) == (i == 0) ? p : Enumerable.Reverse(p).ToList(); }).ToList();
-            if (extrusionDist < 0) { loops = loops.Select(l => Enumerable.Reverse(l).ToList()).ToList(); }
-            var faces = new List<PlanarFace>
-            {
-                new PlanarFace(loops.Select(l => Enumerable.Reverse(l).ToList()).ToList()),
-                new PlanarFace(loops.Select(l => l.Select(p => p + d).ToList()).ToList()),
-            };
-            foreach (var l in loops)
-                for (int i = 0; i < l.Count; i++)
-                {
-                    XYZ a = l[i], b = l[(i + 1) % l.Count];
-                    faces.Add(new PlanarFace(new List<List<XYZ>> { new List<XYZ> { a, b, b + d, a + d } }));
-                }
-            return new Solid(faces);
-        }
-    }
-
-    /// <summary>Stand-in helpers for polygon math.</summary>
-    internal static class Geom
-    {
-        /// <summary>Signed area of a closed polygon about a normal (positive = counterclockwise).</summary>
-        internal static double SignedArea(IList<XYZ> p, XYZ normal)
-        {
-            var s = XYZ.Zero;
-            for (int i = 0; i < p.Count; i++) s += p[i].CrossProduct(p[(i + 1) % p.Count]);
-            return s.DotProduct(normal.Normalize()) / 2;
-        }
-        internal static XYZ Normal(IList<XYZ> p)
-        {
-            var s = XYZ.Zero;
-            for (int i = 0; i < p.Count; i++) s += p[i].CrossProduct(p[(i + 1) % p.Count]);
-            return s.Normalize();
-        }
-        /// <summary>Point-in-polygon test in plan (XY).</summary>
-        internal static bool Inside(IList<XYZ> poly, XYZ pt)
-        {
-            bool c = false;
-            for (int i = 0, j = poly.Count - 1; i < poly.Count; j = i++)
-                if ((poly[i].Y > pt.Y) != (poly[j].Y > pt.Y) && pt.X < (poly[j].X - poly[i].X) * (pt.Y - poly[i].Y) / (poly[j].Y - poly[i].Y) + poly[i].X) c = !c;
-            return c;
-        }
-        /// <summary>A box solid between two corners, in a local frame.</summary>
-        internal static Solid Box(XYZ min, XYZ max, Transform t)
-        {
-            var loop = new List<XYZ> { min, new XYZ(max.X, min.Y, min.Z), new XYZ(max.X, max.Y, min.Z), new XYZ(min.X, max.Y, min.Z) }.Select(t.OfPoint).ToList();
-            var cl = CurveLoop.Create(loop.Select((p, i) => (Curve)Line.CreateBound(p, loop[(i + 1) % 4])).ToList());
-            return GeometryCreationUtilities.CreateExtrusionGeometry(new[] { cl }, t.BasisZ, max.Z - min.Z);
-        }
+        var loop = new List<XYZ> { min, new XYZ(max.X, min.Y, min.Z), new XYZ(max.X, max.Y, min.Z), new XYZ(min.X, max.Y, min.Z) }.Select(t.OfPoint).ToList();
+        var cl = CurveLoop.Create(loop.Select((p, i) => (Curve)Line.CreateBound(p, loop[(i + 1) % 4])).ToList());
+        return GeometryCreationUtilities.CreateExtrusionGeometry(new[] { cl }, t.BasisZ, max.Z - min.Z);
     }
 }

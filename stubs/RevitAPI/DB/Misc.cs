@@ -3,70 +3,61 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Autodesk.Revit.DB
+namespace Autodesk.Revit.DB;
+
+public partial class Reference
 {
-    public enum ElementReferenceType { REFERENCE_TYPE_NONE = 0, REFERENCE_TYPE_LINEAR = 1, REFERENCE_TYPE_SURFACE = 2, REFERENCE_TYPE_FOREIGN = 3, REFERENCE_TYPE_INSTANCE = 4, REFERENCE_TYPE_CUT_EDGE = 5, REFERENCE_TYPE_MESH = 6, REFERENCE_TYPE_SUBELEMENT = 7 }
+    internal GeometryObject geometry;
+    public Reference(Element element) { ElementId = element.Id; }
+    public ElementId ElementId { get; }
+    /// <summary>The picked point (set by Selection.PickObject), or null.</summary>
+    public XYZ GlobalPoint { get; internal set; }
+}
 
-    public partial class Reference
-    {
-        internal GeometryObject geometry;
-        public Reference(Element element) { ElementId = element.Id; }
-        public ElementId ElementId { get; }
-        public ElementId LinkedElementId => ElementId.InvalidElementId;
-        /// <summary>The picked point (set by Selection.PickObject), or null.</summary>
-        public XYZ GlobalPoint { get; internal set; }
-        public ElementReferenceType ElementReferenceType => geometry is Face ? ElementReferenceType.REFERENCE_TYPE_SURFACE : geometry is Curve || geometry is Edge ? ElementReferenceType.REFERENCE_TYPE_LINEAR : ElementReferenceType.REFERENCE_TYPE_NONE;
-        public string ConvertToStableRepresentation(Document document) => document.GetElement(ElementId)?.UniqueId ?? "";
-    }
+/// <summary>Where an element is: a point or a curve; changes go through the owning element (transaction check).</summary>
+public partial class Location
+{
+    internal Element owner;
+    public virtual bool Move(XYZ translation) => Apply(Transform.CreateTranslation(translation));
+    public virtual bool Rotate(Line axis, double angle) => Apply(Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin));
+    internal virtual bool Apply(Transform t) => false;
+}
 
-    /// <summary>Where an element is: a point or a curve; changes go through the owning element (transaction check).</summary>
-    public partial class Location
+public partial class LocationPoint : Location
+{
+    internal LocationPoint(Element owner) { this.owner = owner; }
+    public XYZ Point { get => owner.locPoint; set { owner.Changing(); owner.locPoint = value; } }
+    public double Rotation => owner.locRotation;
+    internal override bool Apply(Transform t)
     {
-        internal Element owner;
-        public virtual bool Move(XYZ translation) => Apply(Transform.CreateTranslation(translation));
-        public virtual bool Rotate(Line axis, double angle) => Apply(Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin));
-        internal virtual bool Apply(Transform t) => false;
-    }
-
-    public partial class LocationPoint : Location
-    {
-        internal LocationPoint(Element owner) { this.owner = owner; }
-        public XYZ Point { get => owner.locPoint; set { owner.Changing(); owner.locPoint = value; } }
-        public double Rotation => owner.locRotation;
-        internal override bool Apply(Transform t)
-        {
-            owner.Changing();
-            owner.locPoint = t.OfPoint(owner.locPoint);
-            var x = t.OfVector(XYZ.BasisX);
-            owner.locRotation += Math.Atan2(x.Y, x.X);
-            return true;
-        }
-    }
-
-    public partial class LocationCurve : Location
-    {
-        internal LocationCurve(Element owner) { this.owner = owner; }
-        public Curve Curve { get => owner.locCurve; set { owner.Changing(); owner.locCurve = value; } }
-        internal override bool Apply(Transform t) { owner.Changing(); owner.locCurve = owner.locCurve.CreateTransformed(t); return true; }
+        owner.Changing();
+        owner.locPoint = t.OfPoint(owner.locPoint);
+        var x = t.OfVector(XYZ.BasisX);
+        owner.locRotation += Math.Atan2(x.Y, x.X);
+        return true;
     }
 }
 
-namespace Autodesk.Revit.DB
+public partial class LocationCurve : Location
 {
-    public partial class ElementSet : System.Collections.IEnumerable
-    {
-        readonly List<Element> list = new List<Element>();
-        public int Size => list.Count;
-        public bool IsEmpty => list.Count == 0;
-        public bool Insert(Element item) { if (list.Contains(item)) return false; list.Add(item); return true; }
-        public bool Contains(Element item) => list.Contains(item);
-        public System.Collections.IEnumerator GetEnumerator() => list.GetEnumerator();
-    }
+    internal LocationCurve(Element owner) { this.owner = owner; }
+    public Curve Curve { get => owner.locCurve; set { owner.Changing(); owner.locCurve = value; } }
+    internal override bool Apply(Transform t) { owner.Changing(); owner.locCurve = owner.locCurve.CreateTransformed(t); return true; }
+}
 
-    public partial class AddInId
-    {
-        readonly Guid guid;
-        public AddInId(Guid val) { guid = val; }
-        public Guid GetGUID() => guid;
-    }
+public partial class ElementSet : System.Collections.IEnumerable
+{
+    readonly List<Element> list = new List<Element>();
+    public int Size => list.Count;
+    public bool IsEmpty => list.Count == 0;
+    public bool Insert(Element item) { if (list.Contains(item)) return false; list.Add(item); return true; }
+    public bool Contains(Element item) => list.Contains(item);
+    public System.Collections.IEnumerator GetEnumerator() => list.GetEnumerator();
+}
+
+public partial class AddInId
+{
+    readonly Guid guid;
+    public AddInId(Guid val) { guid = val; }
+    public Guid GetGUID() => guid;
 }

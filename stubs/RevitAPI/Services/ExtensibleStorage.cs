@@ -7,14 +7,14 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB.ExtensibleStorage
 {
-    public enum AccessLevel { Public = 1, Vendor = 2, Application = 3 }
+    public enum AccessLevel { Public = 1 }
     public enum ContainerType { Simple = 0, Array = 1, Map = 2 }
 
     public partial class Field
     {
         internal Field(Schema schema, string name, ContainerType container, Type keyType, Type valueType)
         { Schema = schema; FieldName = name; ContainerType = container; KeyType = keyType; ValueType = valueType; }
-        public Schema Schema { get; internal set; }
+        public Schema Schema { get; }
         public string FieldName { get; }
         public ContainerType ContainerType { get; }
         public Type KeyType { get; }
@@ -25,9 +25,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
     public partial class FieldBuilder
     {
-        internal readonly Field field;
-        internal FieldBuilder(Field field) { this.field = field; }
-        public FieldBuilder SetDocumentation(string documentation) => this;
+        internal FieldBuilder() { }
     }
 
     public partial class Schema
@@ -37,13 +35,8 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         internal Schema(Guid guid) { GUID = guid; }
         public Guid GUID { get; }
         public string SchemaName { get; internal set; }
-        public AccessLevel ReadAccessLevel { get; internal set; }
-        public AccessLevel WriteAccessLevel { get; internal set; }
-        public string VendorId { get; internal set; }
         public static Schema Lookup(Guid guid) { lock (schemas) return schemas.TryGetValue(guid, out var s) ? s : null; }
-        public static IList<Schema> ListSchemas() { lock (schemas) return schemas.Values.ToList(); }
         public Field GetField(string fieldName) => fields.FirstOrDefault(f => f.FieldName == fieldName);
-        public IList<Field> ListFields() => fields.ToList();
         internal void Register()
         {
             lock (schemas)
@@ -57,12 +50,11 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
     public partial class SchemaBuilder
     {
         readonly Schema schema;
-        public SchemaBuilder(Guid guid) { schema = new Schema(guid) { ReadAccessLevel = AccessLevel.Public, WriteAccessLevel = AccessLevel.Public }; }
+        public SchemaBuilder(Guid guid) { schema = new Schema(guid); }
         public SchemaBuilder SetSchemaName(string schemaName) { schema.SchemaName = schemaName; return this; }
-        public SchemaBuilder SetReadAccessLevel(AccessLevel readAccessLevel) { schema.ReadAccessLevel = readAccessLevel; return this; }
-        public SchemaBuilder SetWriteAccessLevel(AccessLevel writeAccessLevel) { schema.WriteAccessLevel = writeAccessLevel; return this; }
-        public SchemaBuilder SetVendorId(string vendorId) { schema.VendorId = vendorId; return this; }
-        public SchemaBuilder SetDocumentation(string documentation) => this;
+        /// <summary>Stand-in: access levels are not enforced.</summary>
+        public SchemaBuilder SetReadAccessLevel(AccessLevel readAccessLevel) => this;
+        public SchemaBuilder SetWriteAccessLevel(AccessLevel writeAccessLevel) => this;
         public FieldBuilder AddSimpleField(string fieldName, Type fieldType) => Add(fieldName, ContainerType.Simple, null, fieldType);
         public FieldBuilder AddArrayField(string fieldName, Type fieldType) => Add(fieldName, ContainerType.Array, null, fieldType);
         public FieldBuilder AddMapField(string fieldName, Type keyType, Type valueType) => Add(fieldName, ContainerType.Map, keyType, valueType);
@@ -71,7 +63,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             if (schema.GetField(name) != null) throw new Autodesk.Revit.Exceptions.ArgumentException("A field named \"" + name + "\" already exists.");
             var f = new Field(schema, name, c, key, value);
             schema.fields.Add(f);
-            return new FieldBuilder(f);
+            return new FieldBuilder();
         }
         public Schema Finish() { schema.Register(); return schema; }
     }
@@ -81,9 +73,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         internal readonly Dictionary<string, object> values = new Dictionary<string, object>();
         public Entity() { }
         public Entity(Schema schema) { Schema = schema ?? throw new Autodesk.Revit.Exceptions.ArgumentNullException("schema"); }
-        public Entity(Guid guid) : this(Schema.Lookup(guid)) { }
         public Schema Schema { get; }
-        public Guid SchemaGUID => Schema?.GUID ?? Guid.Empty;
         public bool IsValid() => Schema != null;
 
         public FieldType Get<FieldType>(string fieldName) => Get<FieldType>(FieldOf(fieldName));
@@ -129,13 +119,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             return c;
         }
     }
-
-    /// <summary>An element that only carries entities.</summary>
-    public partial class DataStorage : Element
-    {
-        DataStorage(Document document) : base(document) { }
-        public static DataStorage Create(Document document) => (DataStorage)document.AddElement(new DataStorage(document));
-    }
 }
 
 namespace Autodesk.Revit.DB
@@ -151,15 +134,7 @@ namespace Autodesk.Revit.DB
         {
             if (!entity.IsValid()) throw new Autodesk.Revit.Exceptions.ArgumentException("The entity is not valid.");
             Changing();
-            entities = new Dictionary<Guid, Entity>(entities) { [entity.SchemaGUID] = entity.Copy() };
+            entities = new Dictionary<Guid, Entity>(entities) { [entity.Schema.GUID] = entity.Copy() };
         }
-        public bool DeleteEntity(Schema schema)
-        {
-            if (!entities.ContainsKey(schema.GUID)) return false;
-            Changing();
-            entities = entities.Where(p => p.Key != schema.GUID).ToDictionary(p => p.Key, p => p.Value);
-            return true;
-        }
-        public IList<Guid> GetEntitySchemaGuids() => entities.Keys.ToList();
     }
 }

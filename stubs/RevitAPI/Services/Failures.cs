@@ -7,8 +7,8 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum FailureSeverity { None = 0, Warning = 1, Error = 2, DocumentCorruption = 3 }
-    public enum FailureProcessingResult { Continue = 0, ProceedWithRollBack = 1, ProceedWithCommit = 2, WaitForUserInput = 3 }
+    public enum FailureSeverity { None = 0, Warning = 1, Error = 2 }
+    public enum FailureProcessingResult { Continue = 0 }
 
     public interface IFailuresPreprocessor
     {
@@ -50,9 +50,8 @@ namespace Autodesk.Revit.DB
     {
         public FailureMessage(FailureDefinitionId id) { Id = id; }
         internal FailureDefinitionId Id { get; }
-        public FailureDefinitionId GetFailureDefinitionId() => Id;
-        public FailureSeverity GetSeverity() => FailureDefinitionId.Known.TryGetValue(Id, out var k) ? k.Key : FailureSeverity.Warning;
-        public string GetDescriptionText() => FailureDefinitionId.Known.TryGetValue(Id, out var k) ? k.Value : "";
+        internal FailureSeverity Severity => FailureDefinitionId.Known.TryGetValue(Id, out var k) ? k.Key : FailureSeverity.Warning;
+        internal string Text => FailureDefinitionId.Known.TryGetValue(Id, out var k) ? k.Value : "";
     }
 
     public partial class FailureMessageAccessor
@@ -60,31 +59,24 @@ namespace Autodesk.Revit.DB
         internal readonly FailureMessage message;
         internal FailureMessageAccessor(FailureMessage message) { this.message = message; }
         public FailureDefinitionId GetFailureDefinitionId() => message.Id;
-        public FailureSeverity GetSeverity() => message.GetSeverity();
-        public string GetDescriptionText() => message.GetDescriptionText();
     }
 
     public partial class FailuresAccessor
     {
         readonly Document doc;
         internal FailuresAccessor(Document doc) { this.doc = doc; }
-        public Document GetDocument() => doc;
         public IList<FailureMessageAccessor> GetFailureMessages() => doc.postedFailures.Select(m => new FailureMessageAccessor(m)).ToList();
-        public IList<FailureMessageAccessor> GetFailureMessages(FailureSeverity severity) => GetFailureMessages().Where(m => m.GetSeverity() == severity).ToList();
-        public FailureSeverity GetSeverity() => doc.postedFailures.Select(m => m.GetSeverity()).DefaultIfEmpty(FailureSeverity.None).Max();
         public void DeleteWarning(FailureMessageAccessor failure)
         {
-            if (failure.GetSeverity() != FailureSeverity.Warning) throw new Autodesk.Revit.Exceptions.ArgumentException("The failure is not a warning.");
+            if (failure.message.Severity != FailureSeverity.Warning) throw new Autodesk.Revit.Exceptions.ArgumentException("The failure is not a warning.");
             doc.postedFailures.Remove(failure.message);
         }
-        public void DeleteAllWarnings() => doc.postedFailures.RemoveAll(m => m.GetSeverity() == FailureSeverity.Warning);
     }
 
     public partial class FailureHandlingOptions
     {
-        IFailuresPreprocessor preprocessor;
+        internal IFailuresPreprocessor preprocessor;
         public FailureHandlingOptions SetFailuresPreprocessor(IFailuresPreprocessor preprocessor) { this.preprocessor = preprocessor; return this; }
-        public IFailuresPreprocessor GetFailuresPreprocessor() => preprocessor;
     }
 
     public partial class Document
@@ -108,8 +100,8 @@ namespace Autodesk.Revit.DB
         {
             var d = doc;
             if (d.postedFailures.Count == 0) return;
-            options?.GetFailuresPreprocessor()?.PreprocessFailures(new FailuresAccessor(d));
-            foreach (var m in d.postedFailures) Console.WriteLine("Revit " + m.GetSeverity().ToString().ToLower() + ": " + m.GetDescriptionText());
+            options?.preprocessor?.PreprocessFailures(new FailuresAccessor(d));
+            foreach (var m in d.postedFailures) Console.WriteLine("Revit " + m.Severity.ToString().ToLower() + ": " + m.Text);
             d.postedFailures.Clear();
         }
     }

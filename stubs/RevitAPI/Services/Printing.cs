@@ -21,10 +21,7 @@ namespace Autodesk.Revit.DB
     public partial class ViewSet : IEnumerable
     {
         readonly List<View> list = new List<View>();
-        public int Size => list.Count;
-        public bool IsEmpty => list.Count == 0;
         public bool Insert(View item) { if (list.Contains(item)) return false; list.Add(item); return true; }
-        public bool Contains(View item) => list.Contains(item);
         public IEnumerator GetEnumerator() => list.GetEnumerator();
     }
 
@@ -34,11 +31,7 @@ namespace Autodesk.Revit.DB
         internal List<ElementId> viewIds = new List<ElementId>();
         /// <summary>Stand-in (host/test/model reader): add it with Document.AddElement.</summary>
         public ViewSheetSet(Document document, string name, IEnumerable<ElementId> views) : base(document) { this.name = name; viewIds.AddRange(views); }
-        public ViewSet Views
-        {
-            get { var s = new ViewSet(); foreach (var v in viewIds.Select(Document.GetElement).OfType<View>()) s.Insert(v); return s; }
-            set { Changing(); viewIds = value.Cast<View>().Select(v => v.Id).ToList(); }
-        }
+        public ViewSet Views { get { var s = new ViewSet(); foreach (var v in viewIds.Select(Document.GetElement).OfType<View>()) s.Insert(v); return s; } }
     }
 
     public partial class PrintSetup
@@ -59,7 +52,6 @@ namespace Autodesk.Revit.DB
         public string PrinterName { get; private set; }
         public PrintSetup PrintSetup { get; } = new PrintSetup();
         public void SelectNewPrintDriver(string printerName) { PrinterName = printerName; }
-        public void Apply() { }
 
         /// <summary>Records the job of one view or sheet.</summary>
         public bool SubmitPrint(View view)

@@ -50,7 +50,7 @@ namespace RevitStandIn
                 {
                     sb.AppendLine("  Panel " + panel.Title);
                     foreach (var i in panel.items)
-                        sb.AppendLine(i == null ? "    ---" : "    " + i.Name + ": " + i.ItemText + " | " + i.ToolTip + (i.Enabled ? "" : " (disabled)"));
+                        sb.AppendLine(i == null ? "    ---" : "    " + i.Name + ": " + i.ItemText + " | " + i.ToolTip);
                 }
             }
             return sb.ToString();
@@ -65,7 +65,7 @@ namespace RevitStandIn
         {
             var b = FindButton(name);
             var uidoc = ActiveUIDocument;
-            bool available = b != null && b.Enabled;
+            bool available = b != null;
             if (available && string.IsNullOrEmpty(b.AvailabilityClassName)) available = uidoc != null;
             else if (available)
             {

@@ -5,7 +5,7 @@ using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.UI.Selection
 {
-    public enum ObjectType { Nothing = 0, Element = 1, PointOnElement = 2, Edge = 3, Face = 4, LinkedElement = 5, Subelement = 6 }
+    public enum ObjectType { Nothing = 0, Element = 1 }
 
     public interface ISelectionFilter
     {
@@ -21,10 +21,6 @@ namespace Autodesk.Revit.UI.Selection
 
         public ICollection<ElementId> GetElementIds() => new List<ElementId>(ids);
         public void SetElementIds(ICollection<ElementId> elementIds) { ids = new List<ElementId>(elementIds); }
-
-        public Reference PickObject(ObjectType objectType) => PickObject(objectType, null, null);
-        public Reference PickObject(ObjectType objectType, string statusPrompt) => PickObject(objectType, null, statusPrompt);
-        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter) => PickObject(objectType, selectionFilter, null);
 
         /// <summary>Stand-in: takes the next pick the host queued (RevitStandIn.Host.QueuePick); picks the filter refuses are
         /// skipped; a queued cancel or an empty queue ends the pick as Esc does.</summary>

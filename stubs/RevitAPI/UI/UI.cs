@@ -78,7 +78,7 @@ namespace Autodesk.Revit.UI
         public View ActiveView { get => Document.ActiveView; set => Document.ActiveView = value; }
     }
 
-    public enum ExternalEventRequest { Accepted = 0, Pending = 1, Denied = 2, TimedOut = 3 }
+    public enum ExternalEventRequest { Accepted = 0, Pending = 1, Denied = 2 }
 
     /// <summary>Raise queues the handler; the host runs the queue (RevitStandIn.Host.RunPendingEvents) on its main thread.</summary>
     public partial class ExternalEvent : IDisposable
@@ -89,14 +89,14 @@ namespace Autodesk.Revit.UI
         ExternalEvent(IExternalEventHandler handler) { this.handler = handler; }
         public static ExternalEvent Create(IExternalEventHandler handler) =>
             new ExternalEvent(handler ?? throw new Autodesk.Revit.Exceptions.ArgumentNullException("handler"));
-        public bool IsPending { get; private set; }
+        bool pending;
         public ExternalEventRequest Raise()
         {
             lock (queue)
             {
                 if (disposed) return ExternalEventRequest.Denied;
-                if (IsPending) return ExternalEventRequest.Pending;
-                IsPending = true;
+                if (pending) return ExternalEventRequest.Pending;
+                pending = true;
                 queue.Enqueue(this);
                 return ExternalEventRequest.Accepted;
             }
@@ -110,7 +110,7 @@ namespace Autodesk.Revit.UI
             for (int i = 0; i < count; i++)
             {
                 ExternalEvent e;
-                lock (queue) { e = queue.Dequeue(); e.IsPending = false; if (e.disposed) continue; }
+                lock (queue) { e = queue.Dequeue(); e.pending = false; if (e.disposed) continue; }
                 try { e.handler.Execute(app); }
                 catch (Exception ex) { Console.WriteLine("External event '" + e.handler.GetName() + "' failed: " + ex.Message); }
             }
@@ -119,13 +119,12 @@ namespace Autodesk.Revit.UI
     }
 
     // --- ribbon ---
-    public enum ContextualHelpType { None = 0, ContextId = 1, Url = 2, ChmFile = 3 }
+    public enum ContextualHelpType { Url = 2, ChmFile = 3 }
 
+    /// <summary>Stand-in: there is no help viewer, so the help is not kept.</summary>
     public partial class ContextualHelp
     {
-        public ContextualHelp(ContextualHelpType helpType, string helpPath) { HelpType = helpType; HelpPath = helpPath; }
-        public ContextualHelpType HelpType { get; set; }
-        public string HelpPath { get; set; }
+        public ContextualHelp(ContextualHelpType helpType, string helpPath) { }
     }
 
     public abstract partial class RibbonItemData
@@ -133,15 +132,11 @@ namespace Autodesk.Revit.UI
         protected RibbonItemData(string name) { Name = name; }
         public string Name { get; }
         public string Text { get; set; }
-        public string ToolTip { get; set; }
     }
 
     public abstract partial class ButtonData : RibbonItemData
     {
         protected ButtonData(string name, string text) : base(name) { Text = text; }
-        /// <summary>Stand-in: System.Drawing images (Revit takes WPF ImageSource).</summary>
-        public System.Drawing.Image Image { get; set; }
-        public System.Drawing.Image LargeImage { get; set; }
     }
 
     public partial class PushButtonData : ButtonData
@@ -150,34 +145,29 @@ namespace Autodesk.Revit.UI
         { AssemblyName = assemblyName; ClassName = className; }
         public string AssemblyName { get; set; }
         public string ClassName { get; set; }
-        public string AvailabilityClassName { get; set; }
     }
 
     public partial class RibbonItem
     {
-        internal ContextualHelp help;
-        internal RibbonItem(RibbonItemData data) { Name = data.Name; ItemText = data.Text; ToolTip = data.ToolTip; }
+        internal RibbonItem(RibbonItemData data) { Name = data.Name; ItemText = data.Text; }
         public string Name { get; }
         public string ItemText { get; set; }
         public string ToolTip { get; set; }
-        public bool Enabled { get; set; } = true;
-        public bool Visible { get; set; } = true;
-        public void SetContextualHelp(ContextualHelp contextualHelp) { help = contextualHelp; }
+        public void SetContextualHelp(ContextualHelp contextualHelp) { }
     }
 
     public partial class RibbonButton : RibbonItem
     {
-        internal RibbonButton(ButtonData data) : base(data) { Image = data.Image; LargeImage = data.LargeImage; }
-        public System.Drawing.Image Image { get; set; }
+        internal RibbonButton(ButtonData data) : base(data) { }
+        /// <summary>Stand-in: a System.Drawing image (Revit takes a WPF ImageSource).</summary>
         public System.Drawing.Image LargeImage { get; set; }
     }
 
     public partial class PushButton : RibbonButton
     {
-        internal PushButton(PushButtonData data) : base(data)
-        { AssemblyName = data.AssemblyName; ClassName = data.ClassName; AvailabilityClassName = data.AvailabilityClassName; }
-        public string AssemblyName { get; set; }
-        public string ClassName { get; set; }
+        internal PushButton(PushButtonData data) : base(data) { AssemblyName = data.AssemblyName; ClassName = data.ClassName; }
+        public string AssemblyName { get; }
+        public string ClassName { get; }
         public string AvailabilityClassName { get; set; }
     }
 
@@ -188,8 +178,6 @@ namespace Autodesk.Revit.UI
         internal RibbonPanel(string name) { Name = name; Title = name; }
         public string Name { get; }
         public string Title { get; set; }
-        public bool Enabled { get; set; } = true;
-        public bool Visible { get; set; } = true;
 
         public RibbonItem AddItem(RibbonItemData itemData)
         {
@@ -199,32 +187,25 @@ namespace Autodesk.Revit.UI
             return item;
         }
         public void AddSeparator() => items.Add(null);
-        public IList<RibbonItem> GetItems() => items.Where(i => i != null).ToList();
     }
 
     // --- TaskDialog: written to the console ---
-    public enum TaskDialogIcon { TaskDialogIconNone = 0, TaskDialogIconShield = 1, TaskDialogIconInformation = 2, TaskDialogIconError = 3, TaskDialogIconWarning = 4 }
-    [Flags] public enum TaskDialogCommonButtons { None = 0, Ok = 1, Yes = 2, No = 4, Cancel = 8, Retry = 16, Close = 32 }
-    public enum TaskDialogResult { None = 0, Ok = 1, Cancel = 2, Retry = 4, Yes = 6, No = 7, Close = 8 }
+    public enum TaskDialogIcon { TaskDialogIconNone = 0, TaskDialogIconWarning = 4 }
+    public enum TaskDialogResult { None = 0, Close = 8 }
 
     public partial class TaskDialog
     {
         public TaskDialog(string title) { Title = title; }
         public string Title { get; }
         public string MainInstruction { get; set; }
-        public string MainContent { get; set; }
         public TaskDialogIcon MainIcon { get; set; }
-        public TaskDialogCommonButtons CommonButtons { get; set; }
 
-        /// <summary>Stand-in: prints the dialog and answers with its first button (Ok, Yes, else Close).</summary>
+        /// <summary>Stand-in: prints the dialog, which has only its Close button.</summary>
         public TaskDialogResult Show()
         {
-            Console.WriteLine("TaskDialog [" + Title + "] " + MainInstruction + (string.IsNullOrEmpty(MainContent) ? "" : "\n  " + MainContent));
-            return CommonButtons.HasFlag(TaskDialogCommonButtons.Ok) ? TaskDialogResult.Ok
-                : CommonButtons.HasFlag(TaskDialogCommonButtons.Yes) ? TaskDialogResult.Yes : TaskDialogResult.Close;
+            Console.WriteLine("TaskDialog [" + Title + "] " + MainInstruction);
+            return TaskDialogResult.Close;
         }
         public static TaskDialogResult Show(string title, string mainInstruction) => new TaskDialog(title) { MainInstruction = mainInstruction }.Show();
-        public static TaskDialogResult Show(string title, string mainInstruction, TaskDialogCommonButtons buttons) =>
-            new TaskDialog(title) { MainInstruction = mainInstruction, CommonButtons = buttons }.Show();
     }
 }

@@ -187,8 +187,6 @@ void reloadLocalizations()
     strings.clear();
 }
 
-API void LocalizationManager_ReloadLocalizations(bool) { reloadLocalizations(); }
-
 API char16_t* LocalizationManager_GetCode(const char* key)
 {
     std::lock_guard<std::mutex> l(locMutex);
@@ -315,20 +313,4 @@ API char16_t* AddonBase_DecorateIfcExport(AddonBase*, const char16_t* path, cons
     src.close();
     if (deleteInputFile) std::remove(in.c_str());
     return bstr(out);
-}
-
-// ---- attribute types (same table as MelroBex.Handlers.AttributeType) ----
-
-static const char* const attributeTypes[] = { "material", "object", "sandwich", "story" };
-
-API char* AttributeTypeToString(int type)
-{
-    return strdup(type >= 0 && type < 4 ? attributeTypes[type] : "");
-}
-
-API int AttributeTypeFromString(const char* type)
-{
-    for (int i = 0; i < 4; ++i)
-        if (type && strcmp(type, attributeTypes[i]) == 0) return i;
-    return -1;
 }

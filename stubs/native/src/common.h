@@ -63,4 +63,3 @@ API void SolveriaUserData_Delete(SolveriaUserData* u);
 API int SolveriaUserData_ReadFromMemory(SolveriaUserData* u, const char* data, int length);
 API int SolveriaUserData_Serialize(SolveriaUserData* u, char* buffer, int length);
 API char* SolveriaUserData_GetLastParseErrorMsg(SolveriaUserData* u);
-API int AttributeTypeFromString(const char* type);

@@ -189,16 +189,21 @@ void sendResponse(int fd, const Response& res)
 const Response notFound{ 404, "not found\n" }, notAllowed{ 405, "method not allowed\n" },
     noHandler{ 503, "no handler registered\n" };
 
-Response fromCode(int code, const std::string& body, const char* type) // handler result code 0 = 200
+// A handler's result code (0 = done, 404 = not found, else failed) and its answer (may be "").
+Response fromCode(int code, const std::string& answer, const char* type)
 {
-    if (code == 0) return { 200, body, type };
-    return { code == 404 ? 404 : 500, "the add-in answered " + std::to_string(code) + "\n" };
+    int status = code == 0 ? 200 : code == 404 ? 404 : 500;
+    if (answer.empty()) return { status, code == 0 ? "ok\n" : "the add-in answered " + std::to_string(code) + "\n" };
+    return { status, answer, type };
 }
 
 Response attributes(AddonBase* a, const std::string& method, const std::vector<std::string>& seg,
                     const std::string& query, const std::string& body)
 {
-    int type = AttributeTypeFromString(seg[1].c_str());
+    static const char* const types[] = { "material", "object", "sandwich", "story" }; // = MelroBex.Handlers.AttributeType
+    int type = -1;
+    for (int i = 0; i < 4; ++i)
+        if (seg[1] == types[i]) type = i;
     if (type < 0) return { 404, "unknown attribute type\n" };
     if (!a->handleAttribute) return noHandler;
     int properties = queryInt(query, "properties", -1);
@@ -215,7 +220,8 @@ Response attributes(AddonBase* a, const std::string& method, const std::vector<s
         return fromCode(rc, takeBStr(out), "application/json");
     }
     if (seg.size() == 3 && method == "PUT")
-        return fromCode(a->handleSetAttribute(type, id, utf16(body).c_str()), "ok\n", "text/plain; charset=utf-8");
+        return fromCode(a->handleSetAttribute(type, id, utf16(body).c_str()), "", nullptr);
+    if (seg.size() != 4) return notAllowed;
     SolveriaUserData* ud = SolveriaUserData_Create();
     Response res = notAllowed;
     if (method == "GET")
@@ -223,7 +229,7 @@ Response attributes(AddonBase* a, const std::string& method, const std::vector<s
         int rc = a->getAttributeUserData(type, id, ud);
         std::string xml(SolveriaUserData_Serialize(ud, nullptr, 0), '\0');
         SolveriaUserData_Serialize(ud, &xml[0], int(xml.size()));
-        res = fromCode(rc, xml, "application/xml");
+        res = fromCode(rc, rc == 0 ? xml : "", "application/xml");
     }
     else if (method == "PUT")
     {
@@ -233,7 +239,7 @@ Response attributes(AddonBase* a, const std::string& method, const std::vector<s
             res = { 400, std::string("bad user data XML: ") + msg + "\n" };
             free(msg);
         }
-        else res = fromCode(a->setAttributeUserData(type, id, ud), "ok\n", "text/plain; charset=utf-8");
+        else res = fromCode(a->setAttributeUserData(type, id, ud), "", nullptr);
     }
     SolveriaUserData_Delete(ud);
     return res;
@@ -303,7 +309,7 @@ Response route(AddonBase* a, const std::shared_ptr<Request>& r)
                 get ? nullptr : (const unsigned char*)r->body.data(), get ? 0 : int(r->body.size()));
         }, err);
         if (!p) return err;
-        return fromCode(p->code, get ? p->body : "ok\n", "text/plain; charset=utf-8");
+        return get && p->code == 0 ? Response{ 200, p->body } : fromCode(p->code, "", nullptr);
     }
     return notFound;
 }

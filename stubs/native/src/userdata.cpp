@@ -139,14 +139,6 @@ API void SolveriaXMLPropertySets_Delete(XMLElementWrapper* s) { delete s; }
 API TiXmlElement* SolveriaXMLPropertySets_GetFirstSet(XMLElementWrapper* s) { return s->e->FirstChildElement("PropertySet"); }
 API TiXmlElement* SolveriaXMLPropertySets_NextSet(TiXmlElement* set) { return set ? set->NextSiblingElement("PropertySet") : nullptr; }
 
-API TiXmlElement* SolveriaXMLPropertySets_GetSet(XMLElementWrapper* s, const char16_t* name)
-{
-    std::string n = utf8(name);
-    for (TiXmlElement* e = s->e->FirstChildElement("PropertySet"); e; e = e->NextSiblingElement("PropertySet"))
-        if (e->Attribute("name") && n == e->Attribute("name")) return e;
-    return nullptr;
-}
-
 API char16_t* SolveriaXMLPropertySet_GetName(TiXmlElement* set)
 {
     return bstr(set && set->Attribute("name") ? set->Attribute("name") : "");

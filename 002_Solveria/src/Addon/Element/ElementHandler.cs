@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.UI.Events;
 
 
 using MelroBex.Handlers.Element;
@@ -15,7 +14,6 @@ using MelroBex.SolveriaGeometry;
 using Color = System.Drawing.Color;
 using Solveria.Common;
 using RevitBuiltInCat = Autodesk.Revit.DB.BuiltInCategory;
-using RevitIFCExportConfiguration = Autodesk.Revit.DB.IFC.IFCExportConfiguration;
 using Autodesk.Revit.UI;
 
 namespace Solveria.Addon.Element
@@ -144,7 +142,7 @@ namespace Solveria.Addon.Element
                     {
                         // Elements without a compound structure report one entry per material of
                         // the element, with no width weighting.
-                        var materialIds = ho.GetMaterialIds(excludeLayerBasedVolume: false);
+                        var materialIds = ho.GetMaterialIds(returnPaintMaterials: false);
 
                         foreach (var vMaterialId in materialIds)
                         {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using MelroBex.Handlers.Element.Definitions;
 using MelroBex.SolveriaGeometry;
 using MelroBex.UserData;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace MelroBex.Handlers.Element
@@ -12,7 +13,7 @@ namespace MelroBex.Handlers.Element
     /// </summary>
     public class TElementInfo
     {
-        public TElementHeader Header;
+        [JsonProperty(Order = -2)] public TElementHeader Header;
         public TGeometry Geometry;
         public TElementPlacement? ElementPlacement;
         public TObjectParameters Parameters;

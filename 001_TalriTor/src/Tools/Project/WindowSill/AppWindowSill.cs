@@ -54,15 +54,15 @@ namespace TalriTor.Tools.Project.WindowSill
         public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
         {
             Document doc = commandData.Application.ActiveUIDocument.Document;
-            var windows = new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_Windows).WhereElementIsNotElementType().OrderBy(x => x.Id.IntegerValue);
+            var windows = new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance)).OfCategory(BuiltInCategory.OST_Windows).Cast<FamilyInstance>().OrderBy(x => x.Id.IntegerValue);
 
             StringBuilder text = new StringBuilder();
-            foreach (Element window in windows)
+            foreach (FamilyInstance window in windows)
             {
-                // A window without the sill parameter (e.g. hosted in a roof) is listed without height.
+                // A window without the sill parameter is listed with "-" for its height.
                 Parameter sill = window.get_Parameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM);
-                string height = sill == null ? "-" : UnitUtils.ConvertFromInternalUnits(sill.AsDouble(), UnitTypeId.Millimeters).ToString("0");
-                text.AppendLine(string.Format(LocalizedStrings.WindowSillHeight, window.Name, window.Id.IntegerValue, height));
+                string height = sill == null ? "-" : Solveria.Common.Utils.ConvertToMillimeters(sill.AsDouble()).ToString("0");
+                text.AppendLine(string.Format(LocalizedStrings.WindowSillHeight, window.Symbol.FamilyName + ": " + window.Symbol.Name, window.Id.IntegerValue, height));
             }
 
             TaskDialog.Show(LocalizedStrings.BtnWindowSill, text.Length == 0 ? LocalizedStrings.NoWindowsInProject : text.ToString());
