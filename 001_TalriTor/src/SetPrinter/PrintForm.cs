@@ -129,13 +129,11 @@ namespace TalriTor.SetPrinter
         }
 
         /// <summary>
-        /// Close followed by Dispose, because the form may be closed while its Load handler is
-        /// still running.
+        /// Closes the form; called from its Load handler, ShowDialog then returns.
         /// </summary>
         private void FormClose()
         {
             Close();
-            Dispose();
         }
 
         private void addButton_Click(object sender, EventArgs e)

@@ -34,7 +34,7 @@ namespace TalriTor.Common
         /// Creates or updates the material (with a palette colour: the colour's material). Without a colour and with one
         /// wall, floor, roof or ceiling (or its type) selected, LayerSelectionForm offers the material for one of its layers.
         /// </summary>
-        public ElementId ImportMaterial(Material material, MaterialColor color)
+        public void ImportMaterial(Material material, MaterialColor color)
         {
             var id = CreateMaterial(material, color);
             var selection = app.ActiveUIDocument.Selection.GetElementIds();
@@ -46,7 +46,6 @@ namespace TalriTor.Common
                     using (var form = new LayerSelectionForm(type, doc, id))
                         form.ShowDialog();
             }
-            return id;
         }
 
         public void ImportPalette(Material material)
@@ -111,7 +110,7 @@ namespace TalriTor.Common
                 var viewType = new FilteredElementCollector(doc).OfClass(typeof(ViewFamilyType)).Cast<ViewFamilyType>().First(x => x.ViewFamily == ViewFamily.Drafting);
                 var view = ViewDrafting.Create(doc, viewType.Id);
                 view.Name = detail.Name;
-                doc.Import(detail.GetPath(detail.File), new DWGImportOptions { ThisViewOnly = true }, view, out ElementId importId);
+                doc.Import(detail.GetPath(detail.File), new DWGImportOptions { ThisViewOnly = true }, view, out ElementId _);
                 t.Commit();
             }
         }

@@ -102,7 +102,7 @@ public partial class Document : IDisposable
     public void Regenerate() => CheckModifiable();
 
     // --- transactions: a stack of scopes (group / transaction / sub-transaction), each with an undo log ---
-    internal sealed class Scope
+    internal sealed partial class Scope
     {
         public Transaction Tx;
         public readonly List<Action> Undo = new List<Action>();

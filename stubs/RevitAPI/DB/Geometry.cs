@@ -350,7 +350,7 @@ public static partial class GeometryCreationUtilities
 }
 
 /// <summary>Stand-in helpers for polygon math.</summary>
-internal static class Geom
+internal static partial class Geom
 {
     /// <summary>Signed area of a closed polygon about a normal (positive = counterclockwise).</summary>
     internal static double SignedArea(IList<XYZ> p, XYZ normal)

@@ -10,7 +10,7 @@ namespace Autodesk.Revit.DB;
 public enum StorageType { None = 0, Integer = 1, Double = 2, String = 3, ElementId = 4 }
 
 /// <summary>Stand-in storage of one parameter value held by an element.</summary>
-internal sealed class ParamValue
+internal sealed partial class ParamValue
 {
     public Definition Def;
     public object Value;
@@ -184,7 +184,7 @@ public partial class Element
 }
 
 /// <summary>Stand-in: names and data types of the built-in parameters.</summary>
-internal static class BuiltInParameters
+internal static partial class BuiltInParameters
 {
     static readonly Dictionary<BuiltInParameter, InternalDefinition> defs = new Dictionary<BuiltInParameter, InternalDefinition>();
     internal static InternalDefinition Definition(BuiltInParameter bip)

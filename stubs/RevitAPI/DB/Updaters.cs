@@ -62,7 +62,7 @@ public partial class UpdaterData
 
 public static partial class UpdaterRegistry
 {
-    internal sealed class Registration
+    internal sealed partial class Registration
     {
         public IUpdater Updater; public Document Document; public bool Optional, Enabled = true;
         public readonly List<KeyValuePair<ElementFilter, ChangeType>> Triggers = new List<KeyValuePair<ElementFilter, ChangeType>>();
