@@ -39,7 +39,7 @@ namespace Solveria.Common
             ShowProgress();
         }
 
-        public void Increment(int step = 1) => SetValue(bar.Value + step, bar.Maximum);
+        public void Increment(int step) => SetValue(bar.Value + step, bar.Maximum);
 
         public void CloseForm() => Close();
 

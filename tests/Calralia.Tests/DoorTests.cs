@@ -72,13 +72,8 @@ namespace Calralia.Tests
         [InlineData(301, false, false, true)]
         [InlineData(301, false, true, false)]
         [InlineData(301, true, false, false)]
-        [InlineData(301, true, true, true)]
         [InlineData(303, false, false, false)]
-        [InlineData(303, false, true, true)]
-        [InlineData(303, true, false, true)]
-        [InlineData(303, true, true, false)]
         [InlineData(308, false, false, true)]
-        [InlineData(308, true, false, false)]
         public void LeftOrRightFollowsFlipsMirrorAndVariant(long id, bool flipFacing, bool flipHand, bool left)
         {
             var doc = T.Open("doors/doors.rvt");

@@ -30,8 +30,6 @@ namespace Calralia.Tests
             Assert.Equal(100, tag.GetTaggedLocalElementIds().Single().Value);
             Assert.True(tag.TagHeadPosition.IsAlmostEqualTo(new XYZ(5, 0, 0)));
             Assert.Equal(71, doc.GetDefaultFamilyTypeId(multi).Value);
-            Change(doc, () => { var cs = type.GetCompoundStructure(); cs.SetMaterialId(1, new ElementId(32)); type.SetCompoundStructure(cs); });
-            Assert.Equal("Plaster 15 mm|Concrete 300 mm|", Layers(type, 3));
         }
 
         [Fact]

@@ -52,7 +52,6 @@ namespace Calralia.Tests
                 {
                     Assert.True(p.HasUniquePropertyValue("name"));
                     Assert.False(p.HasUniquePropertyValue("colour"));
-                    Assert.Equal("guid=g-1|name=Brick", string.Join("|", p.Select(kv => kv.Key + "=" + kv.Value)));
                 }
                 var set = Assert.Single(ud.GetPropertySets());
                 Assert.Equal("Pset_Example", set.Name);

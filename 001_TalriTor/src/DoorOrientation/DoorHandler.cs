@@ -6,6 +6,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
 using Solveria;
+using Solveria.Common;
 
 namespace TalriTor.DoorOrientation
 {
@@ -87,23 +88,7 @@ namespace TalriTor.DoorOrientation
     {
         private static readonly Guid SchemaGuid = new Guid("13e615c2-9b7d-49e7-af16-7560e1faa842");
 
-        private static Schema GetSchema()
-        {
-            Schema schema = Schema.Lookup(SchemaGuid);
-            if (schema != null) return schema;
-            SchemaBuilder builder = new SchemaBuilder(SchemaGuid);
-            builder.SetSchemaName("CalraliaDoorOrientation");
-            builder.SetWriteAccessLevel(AccessLevel.Public);
-            builder.AddArrayField("ExceptedFamilies", typeof(ElementId));
-            builder.AddSimpleField("DoorCreated", typeof(int));
-            return builder.Finish();
-        }
-
-        private static Entity Read(Document doc)
-        {
-            Entity entity = doc.ProjectInformation.GetEntity(GetSchema());
-            return entity.IsValid() ? entity : null;
-        }
+        private static Entity Read(Document doc) => UserDataStorage.ReadEntity(doc.ProjectInformation, SchemaGuid);
 
         /// <summary>The excepted door-family ids; null when nothing is stored.</summary>
         public IList<ElementId> GetDoorReversedData(Document doc) => Read(doc)?.Get<IList<ElementId>>("ExceptedFamilies");
@@ -113,15 +98,14 @@ namespace TalriTor.DoorOrientation
 
         public void SetDoorData(Document doc, IEnumerable<ElementId> ids, DoorCreated variant)
         {
-            Entity entity = new Entity(GetSchema());
+            Entity entity = new Entity(UserDataStorage.GetSchema(SchemaGuid, "CalraliaDoorOrientation", b =>
+            {
+                b.AddArrayField("ExceptedFamilies", typeof(ElementId));
+                b.AddSimpleField("DoorCreated", typeof(int));
+            }));
             entity.Set<IList<ElementId>>("ExceptedFamilies", ids.ToList());
             entity.Set("DoorCreated", (int)variant);
-            using (Transaction t = new Transaction(doc))
-            {
-                t.Start("SolveRia - Door settings");
-                doc.ProjectInformation.SetEntity(entity);
-                t.Commit();
-            }
+            UserDataStorage.Modify(doc, "SolveRia - Door settings", () => doc.ProjectInformation.SetEntity(entity));
         }
     }
 }

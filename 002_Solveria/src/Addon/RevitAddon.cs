@@ -16,7 +16,6 @@ namespace Solveria.Addon
     public class RevitAddon : MelroBex.Addon.AddonBase
     {
         private const string DataField = "Data";
-        protected readonly UIControlledApplication application;
 
         public static RevitAddon Instance { get; private set; }
         public AttributeHandler AttributeHandler { get; private set; }
@@ -26,7 +25,6 @@ namespace Solveria.Addon
         public RevitAddon(UIControlledApplication app, string configFile, MelroBex.BTVersion version) : base(configFile, version)
         {
             Instance = this;
-            application = app;
             RevitEvent.Init();
         }
 
@@ -73,9 +71,8 @@ namespace Solveria.Addon
         {
             RevitEvent.Raise(app =>
             {
-                Schema schema = Schema.Lookup(GetSettingsGuid());
-                Entity entity = schema == null ? null : app.ActiveUIDocument.Document.ProjectInformation.GetEntity(schema);
-                return entity != null && entity.IsValid() && entity.Get<IDictionary<string, string>>(DataField).TryGetValue(type + "/" + module, out string d) ? d : "";
+                IDictionary<string, string> map = UserDataStorage.ReadEntity(app.ActiveUIDocument.Document.ProjectInformation, GetSettingsGuid())?.Get<IDictionary<string, string>>(DataField);
+                return map != null && map.TryGetValue(type + "/" + module, out string d) ? d : "";
             }, out string data);
             return data;
         }

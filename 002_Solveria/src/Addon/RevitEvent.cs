@@ -18,7 +18,6 @@ namespace Solveria.Addon
         {
             public void Execute(UIApplication app)
             {
-                revitThread = Thread.CurrentThread;
                 using (StartEventContext(app))
                 {
                     while (true)
@@ -40,21 +39,18 @@ namespace Solveria.Addon
         private class Context : IDisposable
         {
             private readonly UIApplication previous = context;
-            public Context(UIApplication app) { context = lastApp = app; }
+            public Context(UIApplication app) { context = app; }
             public void Dispose() { context = previous; }
         }
 
         private static readonly Queue<Action<UIApplication>> queue = new Queue<Action<UIApplication>>();
         private static ExternalEvent externalEvent;
-        private static Thread revitThread;
-        private static UIApplication lastApp;
         [ThreadStatic] private static UIApplication context;
 
         /// <summary>Creates the external event; call it in a valid API context on Revit's thread (add-in start).</summary>
         internal static void Init()
         {
             if (externalEvent != null) return;
-            revitThread = Thread.CurrentThread;
             externalEvent = ExternalEvent.Create(new Handler());
         }
 
@@ -109,13 +105,6 @@ namespace Solveria.Addon
                 action(context);
                 return;
             }
-            if (Thread.CurrentThread == revitThread)
-            {
-                // Waiting here would block the very loop that runs the event: run it with the last known application.
-                if (lastApp == null) throw new InvalidOperationException("RevitEvent.RaiseSync: no Revit application known yet.");
-                action(lastApp);
-                return;
-            }
             Exception error = null;
             using (var done = new ManualResetEventSlim())
             {
@@ -132,7 +121,6 @@ namespace Solveria.Addon
 
         private static void Enqueue(Action<UIApplication> action)
         {
-            Init();
             lock (queue) queue.Enqueue(action);
             externalEvent.Raise();
         }

@@ -19,12 +19,7 @@ namespace Solveria.Common
         }
 
         /// <summary>The stored text, or "" when the element has none.</summary>
-        public string ReadData(Element element)
-        {
-            Schema schema = Schema.Lookup(SchemaGuid);
-            Entity entity = schema == null ? null : element.GetEntity(schema);
-            return entity != null && entity.IsValid() ? entity.Get<string>(DataField) ?? "" : "";
-        }
+        public string ReadData(Element element) => ReadEntity(element, SchemaGuid)?.Get<string>(DataField) ?? "";
 
         /// <summary>Stores the text on the element, in its own transaction unless one is open.</summary>
         public void WriteData(Element element, string data)
@@ -34,7 +29,15 @@ namespace Solveria.Common
             Modify(doc, "SolveRia - user data", () => element.SetEntity(entity));
         }
 
-        internal static Schema GetSchema(Guid guid, string name, Action<SchemaBuilder> addFields)
+        /// <summary>The element's entity of the schema, or null when it has none.</summary>
+        public static Entity ReadEntity(Element element, Guid schemaGuid)
+        {
+            Schema schema = Schema.Lookup(schemaGuid);
+            Entity entity = schema == null ? null : element.GetEntity(schema);
+            return entity != null && entity.IsValid() ? entity : null;
+        }
+
+        public static Schema GetSchema(Guid guid, string name, Action<SchemaBuilder> addFields)
         {
             Schema schema = Schema.Lookup(guid);
             if (schema != null) return schema;
@@ -47,7 +50,7 @@ namespace Solveria.Common
         }
 
         /// <summary>Runs a model change inside the open transaction, or in a new one when none is open.</summary>
-        internal static void Modify(Document doc, string name, Action change)
+        public static void Modify(Document doc, string name, Action change)
         {
             if (doc.IsModifiable)
             {

@@ -26,8 +26,6 @@ namespace MelroBex.Addon
 
         public event EventHandler OnLocalizationChanged;
 
-        protected RequestsHandler RequestsHandler { get; private set; }
-
         protected AddonBase(string configFile, BTVersion version)
         {
             SolveriaCommon.Config_Initialize(configFile);
@@ -43,7 +41,7 @@ namespace MelroBex.Addon
             iReloadCB = () => OnLocalizationChanged?.Invoke(this, EventArgs.Empty);
             SolveriaCommon.AddonBase_RegisterStatusHandler(iServer, null, null, null, null, null, iReloadCB);
             SolveriaCommon.AddonBase_InitServer(iServer, int.TryParse(GetConfigProperty("ServerPort"), out int port) ? port : 24000, 100);
-            RequestsHandler = InitRequestsHandler();
+            InitRequestsHandler();
         }
 
         protected virtual RequestsHandler InitRequestsHandler() => null;

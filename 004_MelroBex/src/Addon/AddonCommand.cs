@@ -9,7 +9,6 @@ namespace MelroBex.Addon
         public static readonly AddonCommand CADDetails = new AddonCommand("details");
         public static readonly AddonCommand RALs = new AddonCommand("rals");
         public static readonly AddonCommand SigningTool = new AddonCommand("signing");
-        public static readonly AddonCommand Palettes = new AddonCommand("palettes");
         public static readonly AddonCommand WindLoad = new AddonCommand("windload");
         public static readonly AddonCommand Settings = new AddonCommand("settings");
 

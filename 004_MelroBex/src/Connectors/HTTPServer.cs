@@ -13,11 +13,8 @@ namespace MelroBex.Connectors
     /// <summary>Handles the server's requests beside the built-in routes; the base adds none.</summary>
     public class RequestsHandler
     {
-        protected readonly HTTPServer server;
-
         public RequestsHandler(HTTPServer server)
         {
-            this.server = server;
         }
     }
 }

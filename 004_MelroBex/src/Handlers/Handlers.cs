@@ -40,16 +40,16 @@ namespace MelroBex.Handlers
     /// <summary>Completes a pending HTTP request of the native server, named by its id.</summary>
     public class HTTPRequestCallback
     {
-        public int Id { get; }
+        private readonly int iId;
 
         internal HTTPRequestCallback(int aId)
         {
-            Id = aId;
+            iId = aId;
         }
 
         public void Complete(int aHTTPCode, byte[] aData, string aContentType)
         {
-            SolveriaCommon.CompleteHTTPRequest(Id, aHTTPCode, aData, aData.Length, aContentType, null);
+            SolveriaCommon.CompleteHTTPRequest(iId, aHTTPCode, aData, aData.Length, aContentType, null);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using Newtonsoft.Json;
@@ -84,7 +83,7 @@ namespace MelroBex.UserData
     }
 
     /// <summary>The unique properties (name → value) of a user data; valid while the user data lives.</summary>
-    public class SolveriaXMLProperties : IDisposable, IEnumerable<KeyValuePair<string, string>>
+    public class SolveriaXMLProperties : IDisposable
     {
         private IntPtr iHandle;
 
@@ -102,17 +101,7 @@ namespace MelroBex.UserData
 
         public bool HasUniquePropertyValue(string aName) => SolveriaCommon.SolveriaXMLProperties_HasUniquePropertyValue(iHandle, aName);
 
-        public string GetUniquePropertyValue(string aName) => SolveriaCommon.SolveriaXMLProperties_GetUniquePropertyValue(iHandle, aName);
-
         public bool SetUniquePropertyValue(string aName, string aValue) => SolveriaCommon.SolveriaXMLProperties_SetUniquePropertyValue(iHandle, aName, aValue);
-
-        public IEnumerator<KeyValuePair<string, string>> GetEnumerator()
-        {
-            for (IntPtr e = SolveriaCommon.SolveriaXMLProperties_GetFirstUniqueProperty(iHandle); e != IntPtr.Zero; e = SolveriaCommon.TiXmlElement_NextSibling(e))
-                yield return new KeyValuePair<string, string>(SolveriaCommon.TiXmlElement_Name(e), SolveriaCommon.TiXmlElement_TextValue(e));
-        }
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class SolveriaPropertySets : List<SolveriaPropertySet>

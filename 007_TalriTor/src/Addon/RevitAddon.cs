@@ -86,11 +86,7 @@ namespace TalriTor.Addon
                                             break;
                                         }
                                     default:
-                                        if (command != null && command.Length > 0)
-                                        {
-                                            aCommand = command;
-
-                                        }
+                                        aCommand = command;
                                         break;
 
                                 }

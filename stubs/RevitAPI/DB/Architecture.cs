@@ -9,12 +9,8 @@ using Autodesk.Revit.DB.Architecture;
 
 namespace Autodesk.Revit.DB
 {
-    public enum SpatialElementBoundaryLocation { Finish = 0, Center = 1, CoreBoundary = 2, CoreCenter = 3 }
-
-    public partial class SpatialElementBoundaryOptions
-    {
-        public SpatialElementBoundaryLocation SpatialElementBoundaryLocation { get; set; } = SpatialElementBoundaryLocation.Finish;
-    }
+    /// <summary>Stand-in: boundaries are always at the wall finish (Revit's default).</summary>
+    public partial class SpatialElementBoundaryOptions { }
 
     public partial class BoundarySegment
     {
@@ -26,20 +22,20 @@ namespace Autodesk.Revit.DB
 
     public abstract partial class SpatialElement : Element
     {
-        protected internal SpatialElement(Document document) : base(document) { }
-        public string Number { get => Get("Number", ""); set => Set("Number", value); }
+        internal SpatialElement(Document document) : base(document) { }
+        public string Number => Get("Number", "");
         public Level Level => Document.GetElement(levelId) as Level;
         public override Location Location => locPoint == null ? null : new LocationPoint(this);
-        public double Area => Boundary(SpatialElementBoundaryLocation.Finish) is var b && b.Count > 0 ? Math.Abs(Geom.SignedArea(b.Select(s => s.GetCurve().GetEndPoint(0)).ToList(), XYZ.BasisZ)) : 0;
-        public double Perimeter => Boundary(SpatialElementBoundaryLocation.Finish).Sum(s => s.GetCurve().Length);
+        public double Area => Boundary() is var b && b.Count > 0 ? Math.Abs(Geom.SignedArea(b.Select(s => s.GetCurve().GetEndPoint(0)).ToList(), XYZ.BasisZ)) : 0;
+        public double Perimeter => Boundary().Sum(s => s.GetCurve().Length);
         public IList<IList<BoundarySegment>> GetBoundarySegments(SpatialElementBoundaryOptions options)
         {
-            var b = Boundary(options.SpatialElementBoundaryLocation);
+            var b = Boundary();
             return b.Count == 0 ? new List<IList<BoundarySegment>>() : new List<IList<BoundarySegment>> { b };
         }
 
         /// <summary>The enclosing loop of wall segments (counterclockwise), or empty when the point is not enclosed.</summary>
-        internal List<BoundarySegment> Boundary(SpatialElementBoundaryLocation where)
+        internal List<BoundarySegment> Boundary()
         {
             var result = new List<BoundarySegment>();
             var level = Level;
@@ -117,17 +113,7 @@ namespace Autodesk.Revit.DB
             }
             if (loop.Count > 1 && loop[0].w == loop[loop.Count - 1].w && (loop[0].b - loop[0].a).Normalize().IsAlmostEqualTo((loop[loop.Count - 1].b - loop[loop.Count - 1].a).Normalize(), 1e-9))
             { loop[0] = (loop[loop.Count - 1].a, loop[0].b, loop[0].w); loop.RemoveAt(loop.Count - 1); }
-            double Off(Wall w)
-            {
-                var cs = w.HostType?.structure;
-                double half = w.Width / 2;
-                if (where == SpatialElementBoundaryLocation.Finish) return half;
-                if (where == SpatialElementBoundaryLocation.Center || cs == null) return 0;
-                // core faces: exterior is on the wall's orientation side
-                double ext = cs.layers.Take(cs.GetFirstCoreLayerIndex()).Sum(l => l.Width), inn = cs.layers.Skip(cs.GetLastCoreLayerIndex() + 1).Sum(l => l.Width);
-                return where == SpatialElementBoundaryLocation.CoreCenter ? Math.Abs(ext - inn) / 2 : half - Math.Min(ext, inn);
-            }
-            var lines = loop.Select(s => { var d = (s.b - s.a).Normalize(); var n = new XYZ(-d.Y, d.X, 0) * Off(s.w); return (a: s.a + n, d, s.w); }).ToList();
+            var lines = loop.Select(s => { var d = (s.b - s.a).Normalize(); var n = new XYZ(-d.Y, d.X, 0) * (s.w.Width / 2); return (a: s.a + n, d, s.w); }).ToList();
             XYZ Meet(int i, int j)
             {
                 var (p, d) = (lines[i].a, lines[i].d); var (q, e) = (lines[j].a, lines[j].d);
@@ -152,16 +138,16 @@ namespace Autodesk.Revit.DB.Architecture
     {
         internal Room(Document document) : base(document) { category = BuiltInCategory.OST_Rooms; }
         public override string Name { get => Get("RoomName", "Room") + " " + Number; set => Set("RoomName", value); }
-        public Level UpperLimit { get => Document.GetElement(Get("UpperLimit", levelId)) as Level; set => Set("UpperLimit", value.Id); }
-        public double LimitOffset { get => Get("LimitOffset", 8.0); set => Set("LimitOffset", value); }
-        public double BaseOffset { get => Get("BaseOffset", 0.0); set => Set("BaseOffset", value); }
+        public Level UpperLimit => Document.GetElement(Get("UpperLimit", levelId)) as Level;
+        public double LimitOffset => Get("LimitOffset", 8.0);
+        public double BaseOffset => Get("BaseOffset", 0.0);
         double Bottom => (Level?.elevation ?? 0) + BaseOffset;
         double Top => (UpperLimit?.elevation ?? Level?.elevation ?? 0) + LimitOffset;
         public double UnboundedHeight => Top - Bottom;
         public double Volume => Area * UnboundedHeight;
         public bool IsPointInRoom(XYZ point)
         {
-            var b = Boundary(SpatialElementBoundaryLocation.Finish);
+            var b = Boundary();
             return b.Count > 0 && point.Z >= Bottom - 1e-9 && point.Z <= Top + 1e-9 && Geom.Inside(b.Select(s => s.GetCurve().GetEndPoint(0)).ToList(), point);
         }
         internal override Parameter BuiltInParam(BuiltInParameter bip)

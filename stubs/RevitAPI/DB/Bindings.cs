@@ -10,6 +10,7 @@ namespace Autodesk.Revit.DB;
 
 public partial class DefinitionFile : IDisposable
 {
+    DefinitionFile() { }
     /// <summary>Stand-in: reads the shared parameter file (Application.OpenSharedParameterFile calls this); null if it can't be read.</summary>
     internal static DefinitionFile Open(string path)
     {
@@ -23,7 +24,7 @@ public partial class DefinitionFile : IDisposable
             if (c[0] == "GROUP" && c.Length >= 3) groups[c[1]] = f.Groups.Add(c[2]);
             else if (c[0] == "PARAM" && c.Length >= 6 && groups.TryGetValue(c[5], out var g))
                 g.Definitions.list.Add(new ExternalDefinition(g, new Guid(c[1]), c[2], SpecOf(c[3]))
-                { Visible = c.Length <= 6 || c[6] != "0", Description = c.Length > 7 ? c[7] : "", UserModifiable = c.Length <= 8 || c[8] != "0" });
+                { Visible = c.Length <= 6 || c[6] != "0", Description = c.Length > 7 ? c[7] : "", UserModifiable = c.Length <= 8 || c[8] != "0", HideWhenNoValue = c.Length > 9 && c[9] == "1" });
             else if (c[0] != "META" && !c[0].StartsWith("*") && !c[0].StartsWith("#") && line.Trim().Length > 0) return null;
         }
         return f;
@@ -45,7 +46,7 @@ public partial class DefinitionFile : IDisposable
         lines.Add("*PARAM\tGUID\tNAME\tDATATYPE\tDATACATEGORY\tGROUP\tVISIBLE\tDESCRIPTION\tUSERMODIFIABLE\tHIDEWHENNOVALUE");
         for (int i = 0; i < gs.Count; i++)
             foreach (ExternalDefinition d in gs[i].Definitions)
-                lines.Add(string.Join("\t", "PARAM", d.GUID.ToString(), d.Name, TypeOf(d.GetDataType()), "", (i + 1).ToString(), d.Visible ? "1" : "0", d.Description, d.UserModifiable ? "1" : "0", "0"));
+                lines.Add(string.Join("\t", "PARAM", d.GUID.ToString(), d.Name, TypeOf(d.GetDataType()), "", (i + 1).ToString(), d.Visible ? "1" : "0", d.Description, d.UserModifiable ? "1" : "0", d.HideWhenNoValue ? "1" : "0"));
         File.WriteAllLines(Filename, lines);
     }
 
@@ -60,14 +61,10 @@ public partial class DefinitionGroups : IEnumerable<DefinitionGroup>
     readonly List<DefinitionGroup> list = new List<DefinitionGroup>();
     internal DefinitionGroups(DefinitionFile file) { this.file = file; }
     internal DefinitionGroup Add(string name) { var g = new DefinitionGroup(file, name); list.Add(g); return g; }
-    public int Size => list.Count;
-    public bool IsEmpty => list.Count == 0;
-    // Revit's Item is reachable both as groups[name] and as get_Item(name).
-    [System.Runtime.CompilerServices.IndexerName("ItemOf")] public DefinitionGroup this[string name] => get_Item(name);
     public DefinitionGroup get_Item(string name) => list.FirstOrDefault(g => g.Name == name);
     public DefinitionGroup Create(string name)
     {
-        if (this[name] != null) throw new Autodesk.Revit.Exceptions.ArgumentException("A group named \"" + name + "\" already exists.");
+        if (get_Item(name) != null) throw new Autodesk.Revit.Exceptions.ArgumentException("A group named \"" + name + "\" already exists.");
         var g = Add(name); file.Save(); return g;
     }
     public IEnumerator<DefinitionGroup> GetEnumerator() => list.GetEnumerator();
@@ -87,15 +84,11 @@ public partial class Definitions : IEnumerable<Definition>
     readonly DefinitionGroup group;
     internal readonly List<Definition> list = new List<Definition>();
     internal Definitions(DefinitionGroup group) { this.group = group; }
-    public int Size => list.Count;
-    public bool IsEmpty => list.Count == 0;
-    [System.Runtime.CompilerServices.IndexerName("ItemOf")] public Definition this[string name] => get_Item(name);
-    public Definition get_Item(string name) => list.FirstOrDefault(d => d.Name == name);
     public Definition Create(ExternalDefinitionCreationOptions option)
     {
-        if (this[option.Name] != null) throw new Autodesk.Revit.Exceptions.ArgumentException("A definition named \"" + option.Name + "\" already exists in the group.");
+        if (list.Any(d => d.Name == option.Name)) throw new Autodesk.Revit.Exceptions.ArgumentException("A definition named \"" + option.Name + "\" already exists in the group.");
         var d = new ExternalDefinition(group, option.GUID == Guid.Empty ? Guid.NewGuid() : option.GUID, option.Name, option.Type)
-        { Description = option.Description ?? "", Visible = option.Visible, UserModifiable = option.UserModifiable };
+        { Description = option.Description ?? "", Visible = option.Visible, UserModifiable = option.UserModifiable, HideWhenNoValue = option.HideWhenNoValue };
         list.Add(d);
         group.file.Save();
         return d;
@@ -111,8 +104,8 @@ public partial class ExternalDefinitionCreationOptions
     public ForgeTypeId Type { get; set; }
     public Guid GUID { get; set; }
     public string Description { get; set; } = "";
-    public bool Visible { get; set; } = true;
-    public bool UserModifiable { get; set; } = true;
+    public bool Visible { get; } = true;
+    public bool UserModifiable { get; } = true;
     public bool HideWhenNoValue { get; set; }
 }
 
@@ -125,6 +118,7 @@ public partial class ExternalDefinition : Definition
     public string Description { get; internal set; }
     public bool Visible { get; internal set; }
     public bool UserModifiable { get; internal set; }
+    internal bool HideWhenNoValue;
     public override ForgeTypeId GetDataType() => dataType;
 }
 
@@ -132,8 +126,6 @@ public partial class CategorySet : IEnumerable
 {
     internal readonly List<Category> list = new List<Category>();
     public CategorySet() { }
-    public int Size => list.Count;
-    public bool IsEmpty => list.Count == 0;
     public bool Insert(Category item) { if (item == null || Contains(item)) return false; list.Add(item); return true; }
     public bool Contains(Category item) => list.Any(c => c.Equals(item));
     public IEnumerator GetEnumerator() => list.GetEnumerator();
@@ -146,12 +138,10 @@ public abstract partial class ElementBinding : Binding
 }
 public partial class InstanceBinding : ElementBinding
 {
-    public InstanceBinding() { }
     public InstanceBinding(CategorySet categories) { Categories = categories; }
 }
 public partial class TypeBinding : ElementBinding
 {
-    public TypeBinding() { }
     public TypeBinding(CategorySet categories) { Categories = categories; }
 }
 
@@ -161,12 +151,8 @@ public partial class BindingMap : IEnumerable
     readonly Document doc;
     internal readonly List<KeyValuePair<InternalDefinition, ElementBinding>> items = new List<KeyValuePair<InternalDefinition, ElementBinding>>();
     internal BindingMap(Document doc) { this.doc = doc; }
-    public int Size => items.Count;
-    public bool IsEmpty => items.Count == 0;
     public bool Contains(Definition key) => Find(key) >= 0;
     int Find(Definition key) => items.FindIndex(p => p.Key == key || p.Key.Name == key.Name);
-    [System.Runtime.CompilerServices.IndexerName("ItemOf")] public Binding this[Definition key] => get_Item(key);
-    public Binding get_Item(Definition key) { var i = Find(key); return i < 0 ? null : items[i].Value; }
     public bool Insert(Definition key, Binding item) => Insert(key, item, key.GetGroupTypeId());
     public bool Insert(Definition key, Binding item, ForgeTypeId groupTypeId)
     {
@@ -174,7 +160,6 @@ public partial class BindingMap : IEnumerable
         Put(key, item, groupTypeId);
         return true;
     }
-    public bool ReInsert(Definition key, Binding item) => ReInsert(key, item, key.GetGroupTypeId());
     public bool ReInsert(Definition key, Binding item, ForgeTypeId groupTypeId) { Put(key, item, groupTypeId); return true; }
     void Put(Definition key, Binding item, ForgeTypeId group)
     {

@@ -8,19 +8,10 @@ namespace Autodesk.Revit.DB;
 
 public partial class FilteredElementCollector : IEnumerable<Element>, IDisposable
 {
-    readonly Document doc;
     IEnumerable<Element> items;
-    public FilteredElementCollector(Document document) { doc = document; items = document.AllElements.ToList(); }
-    public FilteredElementCollector(Document document, ElementId viewId)
-    {
-        doc = document;
+    public FilteredElementCollector(Document document) { items = document.AllElements.ToList(); }
+    public FilteredElementCollector(Document document, ElementId viewId) =>
         items = document.AllElements.Where(e => !(e is ElementType) && (e.ownerViewId == ElementId.InvalidElementId || e.ownerViewId == viewId)).ToList();
-    }
-    public FilteredElementCollector(Document document, ICollection<ElementId> elementIds)
-    {
-        doc = document;
-        items = elementIds.Select(document.GetElement).Where(e => e != null).ToList();
-    }
 
     FilteredElementCollector Where(Func<Element, bool> f) { items = items.Where(f); return this; }
     public FilteredElementCollector OfClass(Type type) => Where(type.IsInstanceOfType);
@@ -31,7 +22,6 @@ public partial class FilteredElementCollector : IEnumerable<Element>, IDisposabl
 
     public IList<Element> ToElements() => items.ToList();
     public ICollection<ElementId> ToElementIds() => items.Select(e => e.Id).ToList();
-    public Element FirstElement() => items.FirstOrDefault();
     public int GetElementCount() => items.Count();
     public IEnumerator<Element> GetEnumerator() => items.GetEnumerator();
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -46,19 +36,7 @@ public abstract partial class ElementFilter : IDisposable
 
 public partial class ElementCategoryFilter : ElementFilter
 {
-    readonly ElementId category; readonly bool inverted;
-    public ElementCategoryFilter(BuiltInCategory category) : this(new ElementId(category)) { }
-    public ElementCategoryFilter(BuiltInCategory category, bool inverted) : this(new ElementId(category), inverted) { }
-    public ElementCategoryFilter(ElementId categoryId, bool inverted = false) { category = categoryId; this.inverted = inverted; }
-    public override bool PassesFilter(Element e) => e != null && (((long)e.category == category.Value) != inverted);
-}
-
-public partial class ElementMulticategoryFilter : ElementFilter
-{
-    readonly HashSet<long> categories; readonly bool inverted;
-    public ElementMulticategoryFilter(ICollection<BuiltInCategory> categories, bool inverted = false)
-    { this.categories = new HashSet<long>(categories.Select(c => (long)c)); this.inverted = inverted; }
-    public ElementMulticategoryFilter(ICollection<ElementId> categoryIds, bool inverted = false)
-    { categories = new HashSet<long>(categoryIds.Select(c => c.Value)); this.inverted = inverted; }
-    public override bool PassesFilter(Element e) => e != null && (categories.Contains((long)e.category) != inverted);
+    readonly BuiltInCategory category;
+    public ElementCategoryFilter(BuiltInCategory category) { this.category = category; }
+    public override bool PassesFilter(Element e) => e != null && e.category == category;
 }

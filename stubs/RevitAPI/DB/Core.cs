@@ -11,7 +11,6 @@ public partial class ElementId : IEquatable<ElementId>
     public ElementId(long id) { Value = id; }
     public ElementId(int id) { Value = id; }
     public ElementId(BuiltInCategory category) { Value = (long)category; }
-    public ElementId(BuiltInParameter parameter) { Value = (long)parameter; }
     public long Value { get; }
     public int IntegerValue => (int)Value;
     public bool Equals(ElementId other) => !(other is null) && other.Value == Value;
@@ -31,18 +30,15 @@ public partial class Element : IDisposable
     internal ElementId levelId = ElementId.InvalidElementId;
     internal BuiltInCategory category = BuiltInCategory.INVALID;
     internal ElementId ownerViewId = ElementId.InvalidElementId;
-    internal bool deleted;
     internal XYZ locPoint;
     internal double locRotation;
     internal Curve locCurve;
 
     /// <summary>Stand-in: elements are made by the creation methods (or the model reader), then added with Document.AddElement.</summary>
-    protected internal Element(Document document) { Document = document; Id = ElementId.InvalidElementId; UniqueId = Guid.NewGuid().ToString(); }
+    internal Element(Document document) { Document = document; Id = ElementId.InvalidElementId; }
 
     public Document Document { get; internal set; }
     public ElementId Id { get; internal set; }
-    public string UniqueId { get; internal set; }
-    public bool IsValidObject => !deleted;
     public virtual string Name
     {
         get => name;
@@ -62,7 +58,7 @@ public partial class Element : IDisposable
     public void Dispose() { }
 
     /// <summary>Marks the element as changed in the open transaction (throws outside one).</summary>
-    protected internal void Changing() => Document?.Changing(this);
+    internal void Changing() => Document?.Changing(this);
 
     /// <summary>Simple stored properties (read/written by the model file as they are).</summary>
     internal Dictionary<string, object> props = new Dictionary<string, object>();
@@ -70,15 +66,14 @@ public partial class Element : IDisposable
     {
         if (!props.TryGetValue(key, out var v) || v == null) return def;
         if (v is T t) return t;
-        if (typeof(T).IsEnum) return (T)Enum.Parse(typeof(T), v.ToString());
         return v is IConvertible ? (T)Convert.ChangeType(v, typeof(T), System.Globalization.CultureInfo.InvariantCulture) : def;
     }
     internal void Set(string key, object value) { Changing(); props[key] = value; }
 
     internal ElementId groupId = ElementId.InvalidElementId;
     public ElementId GroupId => groupId;
-    public ElementId CreatedPhaseId { get => Get("CreatedPhaseId", ElementId.InvalidElementId); set => Set("CreatedPhaseId", value); }
-    public ElementId DemolishedPhaseId { get => Get("DemolishedPhaseId", ElementId.InvalidElementId); set => Set("DemolishedPhaseId", value); }
+    public ElementId CreatedPhaseId => Get("CreatedPhaseId", ElementId.InvalidElementId);
+    public ElementId DemolishedPhaseId => Get("DemolishedPhaseId", ElementId.InvalidElementId);
 
     public GeometryElement get_Geometry(Options options) => BuildGeometry(options);
     internal virtual GeometryElement BuildGeometry(Options options) => null;
@@ -112,12 +107,9 @@ public partial class Element : IDisposable
         var c = (Element)MemberwiseClone();
         c.ParamValues = ParamValues.ToDictionary(p => p.Key, p => p.Value.Clone());
         c.props = new Dictionary<string, object>(props);
-        CloneParts(c);
         return c;
     }
-    /// <summary>Other partial files deep-copy their own mutable per-element state here (snapshots, duplicates).</summary>
-    partial void CloneParts(Element copy);
-    internal virtual void CopyFrom(Element src)
+    internal void CopyFrom(Element src)
     {
         for (var t = GetType(); t != null && t != typeof(object); t = t.BaseType)
             foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
@@ -127,13 +119,13 @@ public partial class Element : IDisposable
 
 public partial class ElementType : Element
 {
-    protected internal ElementType(Document document) : base(document) { }
+    internal ElementType(Document document) : base(document) { }
     public virtual string FamilyName => "";
     public virtual ElementType Duplicate(string name)
     {
         if (Document.ElementTypeNameUsed(GetType(), name)) throw new Autodesk.Revit.Exceptions.ArgumentException("The name \"" + name + "\" is already in use.");
         var copy = (ElementType)ShallowCopy();
-        copy.Id = ElementId.InvalidElementId; copy.UniqueId = Guid.NewGuid().ToString(); copy.name = name;
+        copy.Id = ElementId.InvalidElementId; copy.name = name;
         copy.DuplicateState();
         return (ElementType)Document.AddElement(copy);
     }
@@ -156,18 +148,15 @@ public partial class Category
     public string Name => name;
     public CategoryType CategoryType => Parent?.CategoryType ?? (CategoryTypes.TryGetValue(BuiltInCategory, out var t) ? t : CategoryType.Model);
     public CategoryNameMap SubCategories => new CategoryNameMap(doc.categoryTable.Values.Where(c => c.Parent == this));
-    public Color LineColor { get => lineColor; set => Change(() => lineColor, v => lineColor = v, value); }
-    Color lineColor = new Color(0, 0, 0);
-    public Material Material { get => doc.GetElement(materialId) as Material; set => Change(() => materialId, v => materialId = v, value?.Id ?? ElementId.InvalidElementId); }
-    ElementId materialId = ElementId.InvalidElementId;
-    void Change<T>(Func<T> get, Action<T> set, T value)
+    public Color LineColor
     {
-        doc.CheckModifiable();
-        var old = get();
-        doc.Record(() => set(old));
-        set(value);
+        get => lineColor;
+        set { doc.CheckModifiable(); var old = lineColor; doc.Record(() => lineColor = old); lineColor = value; }
     }
-    /// <summary>The projection/cut graphics style element of this category (made on first use, as Revit has them built in).</summary>
+    Color lineColor = new Color(0, 0, 0);
+    /// <summary>Stand-in: no category has a material (nothing here sets one).</summary>
+    public Material Material => null;
+    /// <summary>The projection graphics style element of this category (made on first use, as Revit has them built in).</summary>
     public GraphicsStyle GetGraphicsStyle(GraphicsStyleType graphicsStyleType)
     {
         var g = doc.AllElements.OfType<GraphicsStyle>().FirstOrDefault(x => x.styleCategory == this && x.GraphicsStyleType == graphicsStyleType);
@@ -182,8 +171,6 @@ public partial class Category
     public override int GetHashCode() => Id.GetHashCode();
 
     public static Category GetCategory(Document document, BuiltInCategory categoryId) => Get(document, categoryId);
-    public static Category GetCategory(Document document, ElementId categoryId) =>
-        document.categoryTable.TryGetValue(categoryId.Value, out var c) ? c : Get(document, (BuiltInCategory)categoryId.IntegerValue);
     internal static Category Get(Document doc, BuiltInCategory bic)
     {
         if (doc == null || !Enum.IsDefined(typeof(BuiltInCategory), bic) || bic == BuiltInCategory.INVALID) return null;
@@ -222,14 +209,11 @@ public partial class CategoryNameMap : System.Collections.IEnumerable
 {
     readonly List<Category> list;
     internal CategoryNameMap(IEnumerable<Category> categories) { list = categories.ToList(); }
-    public int Size => list.Count;
-    public bool IsEmpty => list.Count == 0;
     public bool Contains(string key) => list.Any(c => c.Name == key);
-    public Category get_Item(string key) => list.FirstOrDefault(c => c.Name == key);
     public System.Collections.IEnumerator GetEnumerator() => list.GetEnumerator();
 }
 
-public enum CategoryType { Invalid = -1, Model = 1, Annotation = 2, Internal = 4, AnalyticalModel = 5 }
+public enum CategoryType { Model = 1, Annotation = 2, Internal = 4 }
 
 public enum BuiltInCategory
 {

@@ -1,10 +1,8 @@
-// Stand-in for Revit 2024's API (Autodesk.Revit.Creation.Document, Document-level settings, ElementTransformUtils): in-memory, only the members this project calls. See README.
+// Stand-in for Revit 2024's API (Autodesk.Revit.Creation.Document and Application): in-memory, only the members this project calls. See README.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Architecture;
-using Autodesk.Revit.DB.Structure;
 
 namespace Autodesk.Revit.Creation;
 
@@ -14,40 +12,13 @@ public partial class Document
     readonly Autodesk.Revit.DB.Document doc;
     internal Document(Autodesk.Revit.DB.Document doc) { this.doc = doc; }
 
-    public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, StructuralType structuralType) => FamilyInstance.Place(doc, location, symbol, null, null, null, structuralType);
-    public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Level level, StructuralType structuralType) => FamilyInstance.Place(doc, location, symbol, null, level, null, structuralType);
-    public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, StructuralType structuralType) => FamilyInstance.Place(doc, location, symbol, host, null, null, structuralType);
-    public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, Element host, Level level, StructuralType structuralType) => FamilyInstance.Place(doc, location, symbol, host, level, null, structuralType);
     /// <summary>A view-specific instance (detail component, annotation symbol).</summary>
     public FamilyInstance NewFamilyInstance(XYZ origin, FamilySymbol symbol, View specView)
     {
         if (specView == null) throw new Autodesk.Revit.Exceptions.ArgumentNullException("specView");
-        return FamilyInstance.Place(doc, origin, symbol, null, null, specView, StructuralType.NonStructural);
-    }
-
-    public Room NewRoom(Level level, UV point)
-    {
-        if (level == null) throw new Autodesk.Revit.Exceptions.ArgumentNullException("level");
-        var n = doc.AllElements.OfType<Room>().Select(r => int.TryParse(r.Number, out var i) ? i : 0).DefaultIfEmpty(0).Max() + 1;
-        var room = new Room(doc) { levelId = level.Id, locPoint = new XYZ(point.U, point.V, level.elevation) };
-        room.props["Number"] = n.ToString();
-        return (Room)doc.AddElement(room);
-    }
-
-    public FootPrintRoof NewFootPrintRoof(CurveArray footPrint, Level level, RoofType roofType, out ModelCurveArray footPrintToModelCurvesMapping)
-    {
-        if (level == null || roofType == null) throw new Autodesk.Revit.Exceptions.ArgumentNullException(level == null ? "level" : "roofType");
-        var loop = CurveLoop.Create(footPrint.list);
-        if (loop.IsOpen()) throw new Autodesk.Revit.Exceptions.ArgumentException("The footprint is not a closed loop.");
-        var roof = (FootPrintRoof)doc.AddElement(new FootPrintRoof(doc) { typeId = roofType.Id, levelId = level.Id, profile = new List<CurveLoop> { loop } });
-        footPrintToModelCurvesMapping = new ModelCurveArray();
-        var sp = SketchPlane.Create(doc, level.Id);
-        foreach (var c in footPrint.list)
-        {
-            var mc = (ModelCurve)NewModelCurve(c.CreateTransformed(Transform.CreateTranslation(new XYZ(0, 0, level.elevation - c.GetEndPoint(0).Z))), sp);
-            footPrintToModelCurvesMapping.list.Add(mc);
-        }
-        return roof;
+        if (symbol == null) throw new Autodesk.Revit.Exceptions.ArgumentNullException("symbol");
+        if (!symbol.IsActive) throw new Autodesk.Revit.Exceptions.ArgumentException("The symbol is not active.");
+        return (FamilyInstance)doc.AddElement(new FamilyInstance(doc) { typeId = symbol.Id, category = symbol.category, locPoint = origin, ownerViewId = specView.Id });
     }
 
     public Group NewGroup(ICollection<ElementId> elementIds)
@@ -70,31 +41,16 @@ public partial class Document
         var pl = sketchPlane.GetPlane();
         foreach (var p in geometryCurve.Tessellate())
             if (Math.Abs((p - pl.Origin).DotProduct(pl.Normal)) > 1e-6) throw new Autodesk.Revit.Exceptions.ArgumentException("Curve must be in the plane.");
-        var mc = geometryCurve is Arc ? (ModelCurve)new ModelArc(doc) : new ModelLine(doc);
-        mc.locCurve = geometryCurve;
-        mc.props["SketchPlane"] = sketchPlane.Id;
+        var mc = new ModelLine(doc) { locCurve = geometryCurve };
         mc.props["LineStyle"] = Category.Get(doc, BuiltInCategory.OST_Lines).GetGraphicsStyle(GraphicsStyleType.Projection).Id;
         return (ModelCurve)doc.AddElement(mc);
-    }
-
-    /// <summary>A rectangular opening in a straight wall between two diagonal corner points.</summary>
-    public Opening NewOpening(Wall wall, XYZ pntStart, XYZ pntEnd)
-    {
-        var o = new Opening(doc) { hostId = wall.Id, levelId = wall.levelId };
-        o.props["Rect"] = true; o.props["Min"] = pntStart; o.props["Max"] = pntEnd;
-        return (Opening)doc.AddElement(o);
-    }
-    public Opening NewOpening(Element hostElement, CurveArray profile, bool bPerpendicularFace)
-    {
-        var o = new Opening(doc) { hostId = hostElement.Id, levelId = hostElement.levelId };
-        o.props["Curves"] = profile.list.ToList();
-        return (Opening)doc.AddElement(o);
     }
 }
 
 /// <summary>app.Create: factory of application-wide objects.</summary>
 public partial class Application
 {
+    internal Application() { }
     public CategorySet NewCategorySet() => new CategorySet();
     public TypeBinding NewTypeBinding(CategorySet categorySet) => new TypeBinding(categorySet);
     public InstanceBinding NewInstanceBinding(CategorySet categorySet) => new InstanceBinding(categorySet);

@@ -1,4 +1,4 @@
-// Stand-in for Revit 2024's API (Autodesk.Revit.DB.Document): in-memory, only the members this project calls. See README.
+// Stand-in for Revit 2024's API (Autodesk.Revit.DB: Document, Settings, Categories, CopyPasteOptions, ElementTransformUtils, ElementMulticlassFilter): in-memory, only the members this project calls. See README.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,21 +14,17 @@ public partial class Document : IDisposable
     /// <summary>Set while the model reader fills the document (no transaction needed).</summary>
     internal bool loading;
 
-    /// <summary>Stand-in (host/test): a new project (made from the stand-in's default template: levels, plans, basic types) or an empty family document.</summary>
-    public Document(Application application, bool isFamilyDocument = false, string title = null) : this(application, isFamilyDocument, title, true) { }
-    internal Document(Application application, bool isFamilyDocument, string title, bool template)
+    /// <summary>A new project (from the stand-in's default template unless template is false: levels, plans, basic types) or an empty family document.</summary>
+    internal Document(Application application, bool isFamilyDocument = false, string title = null, bool template = true)
     {
         Application = application;
         IsFamilyDocument = isFamilyDocument;
         Title = title ?? (isFamilyDocument ? "Family1" : "Project1");
-        PathName = "";
         loading = true;
         if (!isFamilyDocument)
         {
             AddElement(new ProjectInfo(this));
             AddElement(new ProjectLocation(this));
-            AddElement(new Phase(this) { name = "Existing" });
-            AddElement(new Phase(this) { name = "New Construction" });
             if (template) RevitStandIn.ModelFile.ReadInto(this, System.Xml.Linq.XElement.Parse(RevitStandIn.ModelFile.Template));
         }
         loading = false;
@@ -37,28 +33,21 @@ public partial class Document : IDisposable
     public Application Application { get; internal set; }
     public bool IsFamilyDocument { get; internal set; }
     public string Title { get; internal set; }
-    public string PathName { get; internal set; }
     public View ActiveView { get; internal set; }
     public bool IsModifiable => scopes.Any(s => s.Tx != null);
-    public bool IsReadOnly => false;
-    public bool IsValidObject => !closed;
-    internal bool closed;
     public void Dispose() { }
-    public bool Close() => Close(true);
     /// <summary>Closes the document (nothing is written: the stand-in saves no model files).</summary>
     public bool Close(bool saveModified)
     {
         if (scopes.Count > 0) throw new Autodesk.Revit.Exceptions.InvalidOperationException("The document has an open transaction.");
-        closed = true;
         return true;
     }
 
     public Element GetElement(ElementId id) => id != null && elements.TryGetValue(id.Value, out var e) ? e : null;
-    public Element GetElement(string uniqueId) => elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);
     public Element GetElement(Reference reference) => reference == null ? null : GetElement(reference.ElementId);
 
     /// <summary>Stand-in: adds a made element, giving it the next id (needs an open transaction unless loading).</summary>
-    public Element AddElement(Element e, long id = 0)
+    internal Element AddElement(Element e, long id = 0)
     {
         CheckModifiable();
         // a model file's id taken by an element the document always has: that one moves to a new id
@@ -85,10 +74,8 @@ public partial class Document : IDisposable
             if (e == null || done.Contains(id)) continue;
             if (e is ProjectInfo) throw new Autodesk.Revit.Exceptions.ArgumentException("The element can't be deleted.");
             elements.Remove(id.Value);
-            e.deleted = true;
             done.Add(id);
-            Record(() => { elements[e.Id.Value] = e; e.deleted = false; });
-            if (!loading && scopes.Count > 0) scopes.Peek().Deleted.Add(e);
+            Record(() => elements[e.Id.Value] = e);
             foreach (var d in elements.Values.Where(x => x.DependsOn(id)).Select(x => x.Id).ToList()) todo.Enqueue(d);
         }
         return done;
@@ -99,8 +86,6 @@ public partial class Document : IDisposable
     internal bool ElementTypeNameUsed(Type t, string name) =>
         elements.Values.Any(e => e is ElementType && e.GetType() == t && e.name == name);
 
-    public void Regenerate() => CheckModifiable();
-
     // --- transactions: a stack of scopes (group / transaction / sub-transaction), each with an undo log ---
     internal sealed partial class Scope
     {
@@ -109,9 +94,7 @@ public partial class Document : IDisposable
         public readonly HashSet<long> Snapshotted = new HashSet<long>();
         public readonly List<ElementId> Added = new List<ElementId>();
         public readonly List<ElementId> Modified = new List<ElementId>();
-        public readonly List<Element> Deleted = new List<Element>();
         public readonly HashSet<long> Geometry = new HashSet<long>();
-        public readonly HashSet<string> Params = new HashSet<string>();
     }
     internal readonly Stack<Scope> scopes = new Stack<Scope>();
 
@@ -134,7 +117,6 @@ public partial class Document : IDisposable
         var s = scopes.Peek();
         if (parameter == null || parameter.StorageType == StorageType.Double || parameter.StorageType == StorageType.ElementId && parameter.Definition is InternalDefinition d && d.BuiltInParameter != BuiltInParameter.INVALID)
             s.Geometry.Add(e.Id.Value);
-        if (parameter != null) s.Params.Add(e.Id.Value + "/" + parameter.Id.Value);
         if (!s.Snapshotted.Add(e.Id.Value)) return;
         var snap = e.ShallowCopy();
         s.Undo.Add(() => e.CopyFrom(snap));
@@ -158,9 +140,7 @@ public partial class Document : IDisposable
         p.Snapshotted.Clear();
         p.Added.AddRange(s.Added);
         p.Modified.AddRange(s.Modified.Where(m => !p.Modified.Contains(m)));
-        p.Deleted.AddRange(s.Deleted);
         p.Geometry.UnionWith(s.Geometry);
-        p.Params.UnionWith(s.Params);
     }
 }
 
@@ -192,8 +172,7 @@ public partial class Document
 
 public partial class Settings
 {
-    readonly Document doc;
-    internal Settings(Document doc) { this.doc = doc; Categories = new Categories(doc); }
+    internal Settings(Document doc) { Categories = new Categories(doc); }
     public Categories Categories { get; }
 }
 
@@ -202,7 +181,6 @@ public partial class Categories : System.Collections.IEnumerable
     readonly Document doc;
     internal Categories(Document doc) { this.doc = doc; }
     public Category get_Item(BuiltInCategory categoryId) => Category.Get(doc, categoryId);
-    public Category get_Item(string name) => Category.CategoryNames.Where(p => p.Value == name).Select(p => Category.Get(doc, p.Key)).FirstOrDefault();
     public Category NewSubcategory(Category parentCategory, string name)
     {
         doc.CheckModifiable();
@@ -214,8 +192,6 @@ public partial class Categories : System.Collections.IEnumerable
     }
     // Revit's Item is reachable both as categories[x] and as get_Item(x) (the code uses both).
     [System.Runtime.CompilerServices.IndexerName("ItemOf")] public Category this[BuiltInCategory categoryId] => get_Item(categoryId);
-    [System.Runtime.CompilerServices.IndexerName("ItemOf")] public Category this[string name] => get_Item(name);
-    public int Size => Category.CategoryNames.Count;
     public System.Collections.IEnumerator GetEnumerator() => Category.CategoryNames.Keys.Select(k => Category.Get(doc, k)).GetEnumerator();
 }
 
@@ -240,7 +216,6 @@ public partial class Document
     internal readonly Dictionary<string, ElementId> defaults = new Dictionary<string, ElementId>();
     public ElementId GetDefaultElementTypeId(ElementTypeGroup defaultTypeId)
     {
-        if (defaults.TryGetValue(defaultTypeId.ToString(), out var id) && GetElement(id) != null) return id;
         return AllElements.OfType<ElementType>().Where(t => ElementType.GroupOf(t) == defaultTypeId).OrderBy(t => t.Id.Value).FirstOrDefault()?.Id ?? ElementId.InvalidElementId;
     }
     public ElementId GetDefaultFamilyTypeId(ElementId familyCategoryId)
@@ -279,9 +254,7 @@ public partial class Document
 public enum DuplicateTypeAction { UseDestinationTypes = 0, Abort = 1 }
 public partial class DuplicateTypeNamesHandlerArgs
 {
-    internal DuplicateTypeNamesHandlerArgs(Document document, IList<ElementId> typeIds) { Document = document; this.typeIds = typeIds; }
-    readonly IList<ElementId> typeIds;
-    public Document Document { get; }
+    internal DuplicateTypeNamesHandlerArgs() { }
 }
 public interface IDuplicateTypeNamesHandler
 {
@@ -305,7 +278,7 @@ public static partial class ElementTransformUtils
         // types the elements use come along unless the destination has one of the same class and name
         var types = elems.Select(e => sourceDocument.GetElement(e.typeId)).OfType<ElementType>().Where(t => !elems.Contains(t)).Distinct().ToList();
         var clashes = types.Where(t => destinationDocument.AllElements.Any(d => d.GetType() == t.GetType() && d.name == t.name)).ToList();
-        if (clashes.Count > 0 && options?.handler?.OnDuplicateTypeNamesFound(new DuplicateTypeNamesHandlerArgs(destinationDocument, clashes.Select(t => t.Id).ToList())) == DuplicateTypeAction.Abort)
+        if (clashes.Count > 0 && options?.handler?.OnDuplicateTypeNamesFound(new DuplicateTypeNamesHandlerArgs()) == DuplicateTypeAction.Abort)
             throw new Autodesk.Revit.Exceptions.OperationCanceledException("The copy was aborted because of duplicate type names.");
         foreach (var t in clashes) map[t.Id.Value] = destinationDocument.AllElements.First(d => d.GetType() == t.GetType() && d.name == t.name).Id;
         foreach (var t in types.Except(clashes)) destinationDocument.Copy(t, map);

@@ -1,4 +1,4 @@
-// Stand-in for Revit 2024's API (Autodesk.Revit.DB elements: levels, views, sketch planes, text, lines, groups, images, imports, tags, phases, project info/location): in-memory, only the members this project calls. See README.
+// Stand-in for Revit 2024's API (Autodesk.Revit.DB elements: levels, views, sketch planes, text, lines, groups, images, imports, tags, openings, project info/location): in-memory, only the members this project calls. See README.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,7 +10,7 @@ public partial class Level : Element
 {
     internal double elevation;
     internal Level(Document document) : base(document) { category = BuiltInCategory.OST_Levels; }
-    public double Elevation { get => elevation; set { Changing(); elevation = value; } }
+    public double Elevation => elevation;
     public double ProjectElevation => elevation;
     public static Level Create(Document document, double elevation)
     {
@@ -24,8 +24,8 @@ public partial class Level : Element
     internal override bool DependsOn(ElementId id) => false;
 }
 
-public enum ViewType { Undefined = 0, FloorPlan = 1, CeilingPlan = 2, Elevation = 3, ThreeD = 4, Schedule = 5, DrawingSheet = 6, DraftingView = 10, Legend = 11, AreaPlan = 116, Section = 117, Detail = 118 }
-public enum ViewFamily { Invalid = 0, ThreeDimensional = 102, Schedule = 106, Legend = 110, StructuralPlan = 113, Elevation = 114, Section = 115, Detail = 116, FloorPlan = 117, CeilingPlan = 118, AreaPlan = 119, Drafting = 120, Sheet = 121 }
+public enum ViewType { FloorPlan = 1, CeilingPlan = 2, DrawingSheet = 6, DraftingView = 10, AreaPlan = 116 }
+public enum ViewFamily { ThreeDimensional = 102, FloorPlan = 117, CeilingPlan = 118, AreaPlan = 119, Drafting = 120, Sheet = 121 }
 
 public partial class ViewFamilyType : ElementType
 {
@@ -36,18 +36,12 @@ public partial class ViewFamilyType : ElementType
 public partial class View : Element
 {
     internal ViewType viewType;
-    protected internal View(Document document, ViewType viewType) : base(document) { this.viewType = viewType; category = BuiltInCategory.OST_Views; }
+    internal View(Document document, ViewType viewType) : base(document) { this.viewType = viewType; category = BuiltInCategory.OST_Views; }
     public ViewType ViewType => viewType;
-    public bool IsTemplate { get; internal set; }
     public int Scale { get => Get("Scale", 100); set => Set("Scale", value); }
     public ElementId ViewTemplateId { get => Get("ViewTemplateId", ElementId.InvalidElementId); set => Set("ViewTemplateId", value); }
     public Level GenLevel => Document.GetElement(levelId) as Level;
-    public SketchPlane SketchPlane
-    {
-        get => Document.GetElement(Get("SketchPlane", ElementId.InvalidElementId)) as SketchPlane;
-        set => Set("SketchPlane", value?.Id ?? ElementId.InvalidElementId);
-    }
-    public bool GetCategoryHidden(ElementId categoryId) => Get("Hidden", new long[0]).Contains(categoryId.Value);
+    public SketchPlane SketchPlane => Document.GetElement(Get("SketchPlane", ElementId.InvalidElementId)) as SketchPlane;
     public void SetCategoryHidden(ElementId categoryId, bool hide)
     {
         var h = Get("Hidden", new long[0]).Where(c => c != categoryId.Value);
@@ -108,15 +102,6 @@ public partial class ViewDrafting : View
 public partial class ViewSheet : View
 {
     internal ViewSheet(Document document) : base(document, ViewType.DrawingSheet) { category = BuiltInCategory.OST_Sheets; }
-    public string SheetNumber { get => Get("SheetNumber", ""); set => Set("SheetNumber", value); }
-    public static ViewSheet Create(Document document, ElementId titleBlockTypeId)
-    {
-        var s = Make(document, new ViewSheet(document), ElementId.InvalidElementId, "Unnamed");
-        var n = 101;
-        while (document.AllElements.OfType<ViewSheet>().Any(v => v.SheetNumber == "A" + n)) n++;
-        s.props["SheetNumber"] = "A" + n;
-        return s;
-    }
     internal override Parameter BuiltInParam(BuiltInParameter bip) =>
         bip == BuiltInParameter.SHEET_NUMBER ? Prop(bip, "SheetNumber", "") :
         bip == BuiltInParameter.SHEET_NAME ? P(bip, () => name, v => name = (string)v) : base.BuiltInParam(bip);
@@ -128,16 +113,6 @@ public partial class SketchPlane : Element
     internal SketchPlane(Document document) : base(document) { }
     public Plane GetPlane() => plane;
     public static SketchPlane Create(Document document, Plane plane) => (SketchPlane)document.AddElement(new SketchPlane(document) { plane = plane });
-    public static SketchPlane Create(Document document, ElementId levelId)
-    {
-        var l = document.GetElement(levelId) as Level ?? throw new Autodesk.Revit.Exceptions.ArgumentException("levelId is not a level.");
-        return (SketchPlane)document.AddElement(new SketchPlane(document) { plane = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, new XYZ(0, 0, l.elevation)), levelId = levelId, name = l.Name });
-    }
-}
-
-public partial class Phase : Element
-{
-    internal Phase(Document document) : base(document) { }
 }
 
 public partial class ProjectInfo : Element
@@ -147,33 +122,24 @@ public partial class ProjectInfo : Element
 
 public partial class ProjectPosition
 {
-    public ProjectPosition(double ew, double ns, double elevation, double angle) { EastWest = ew; NorthSouth = ns; Elevation = elevation; Angle = angle; }
-    public double EastWest { get; set; }
-    public double NorthSouth { get; set; }
-    public double Elevation { get; set; }
-    public double Angle { get; set; }
+    internal ProjectPosition(double angle) { Angle = angle; }
+    public double Angle { get; }
 }
 
-/// <summary>The shared coordinates: the project's offset and its rotation (angle to true north).</summary>
+/// <summary>The shared coordinates: the stand-in's projects keep Revit's default, the internal origin with no rotation (angle to true north 0).</summary>
 public partial class ProjectLocation : Element
 {
     internal ProjectLocation(Document document) : base(document) { name = "Internal"; }
-    public ProjectPosition GetProjectPosition(XYZ point)
-    {
-        var p = Position;
-        var r = Transform.CreateRotation(XYZ.BasisZ, p.Angle).OfPoint(point);
-        return new ProjectPosition(p.EastWest + r.X, p.NorthSouth + r.Y, p.Elevation + r.Z, p.Angle);
-    }
-    ProjectPosition Position { get { var a = Get("Position", new double[4]); return new ProjectPosition(a[0], a[1], a[2], a[3]); } }
+    public ProjectPosition GetProjectPosition(XYZ point) => new ProjectPosition(0);
 }
 
 // ---------------------------------------------------------------- annotation: text
-public enum HorizontalTextAlignment { Left = 0, Center = 1, Right = 2 }
-public enum VerticalTextAlignment { Top = 0, Middle = 1, Bottom = 2 }
+public enum HorizontalTextAlignment { Left = 0 }
+public enum VerticalTextAlignment { Top = 0, Middle = 1 }
 public enum ElementTypeGroup
 {
-    WallType = 0, FloorType = 1, RoofType = 2, CeilingType = 3, TextNoteType = 4, DimensionType = 5, ViewTypeFloorPlan = 30,
-    ViewTypeCeilingPlan = 31, ViewTypeDrafting = 40, ViewTypeSheet = 41, ViewType3D = 37, AttachedDetailGroupType = 60, ModelGroupType = 61, DetailGroupType = 62,
+    WallType = 0, FloorType = 1, RoofType = 2, CeilingType = 3, TextNoteType = 4, ViewTypeFloorPlan = 30,
+    ViewTypeCeilingPlan = 31, ViewTypeDrafting = 40, ViewTypeSheet = 41, ViewType3D = 37, ModelGroupType = 61,
 }
 
 public partial class TextNoteType : ElementType
@@ -195,17 +161,15 @@ public partial class TextNoteType : ElementType
 public partial class TextNoteOptions
 {
     public TextNoteOptions() { }
-    public TextNoteOptions(ElementId typeId) { TypeId = typeId; }
     public ElementId TypeId { get; set; } = ElementId.InvalidElementId;
     public HorizontalTextAlignment HorizontalAlignment { get; set; }
-    public VerticalTextAlignment VerticalAlignment { get; set; }
     public double Rotation { get; set; }
 }
 
 public abstract partial class TextElement : Element
 {
-    protected internal TextElement(Document document) : base(document) { category = BuiltInCategory.OST_TextNotes; }
-    public string Text { get => Get("Text", ""); set => Set("Text", value); }
+    internal TextElement(Document document) : base(document) { category = BuiltInCategory.OST_TextNotes; }
+    public string Text => Get("Text", "");
     public double Width { get => Get("Width", 0.0); set => Set("Width", value); }
     public HorizontalTextAlignment HorizontalAlignment { get => Get("HorizontalAlignment", HorizontalTextAlignment.Left); set => Set("HorizontalAlignment", value); }
     public VerticalTextAlignment VerticalAlignment { get => Get("VerticalAlignment", VerticalTextAlignment.Top); set => Set("VerticalAlignment", value); }
@@ -215,35 +179,29 @@ public abstract partial class TextElement : Element
 public partial class TextNote : TextElement
 {
     internal TextNote(Document document) : base(document) { }
-    public TextNoteType TextNoteType { get => Document.GetElement(typeId) as TextNoteType; set { Changing(); typeId = value.Id; } }
-    public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, ElementId typeId) =>
-        Create(document, viewId, position, text, new TextNoteOptions(typeId));
     public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, TextNoteOptions options)
     {
         if (!(document.GetElement(options.TypeId) is TextNoteType)) throw new Autodesk.Revit.Exceptions.ArgumentException("The type of the text note is not a TextNoteType.");
         if (!(document.GetElement(viewId) is View)) throw new Autodesk.Revit.Exceptions.ArgumentException("viewId is not a view.");
         var n = new TextNote(document) { typeId = options.TypeId, ownerViewId = viewId, locPoint = position, locRotation = options.Rotation };
-        n.props["Text"] = text; n.props["HorizontalAlignment"] = options.HorizontalAlignment; n.props["VerticalAlignment"] = options.VerticalAlignment;
+        n.props["Text"] = text; n.props["HorizontalAlignment"] = options.HorizontalAlignment;
         return (TextNote)document.AddElement(n);
     }
 }
 
 // ---------------------------------------------------------------- lines and styles
-public enum GraphicsStyleType { Projection = 1, Cut = 2 }
+public enum GraphicsStyleType { Projection = 1 }
 
 public partial class GraphicsStyle : Element
 {
     internal Category styleCategory;
     internal GraphicsStyle(Document document) : base(document) { }
-    public Category GraphicsStyleCategory => styleCategory;
     public GraphicsStyleType GraphicsStyleType { get; internal set; }
 }
 
 public abstract partial class CurveElement : Element
 {
-    protected internal CurveElement(Document document) : base(document) { category = BuiltInCategory.OST_Lines; }
-    public Curve GeometryCurve => locCurve;
-    public SketchPlane SketchPlane => Document.GetElement(Get("SketchPlane", ElementId.InvalidElementId)) as SketchPlane;
+    internal CurveElement(Document document) : base(document) { category = BuiltInCategory.OST_Lines; }
     public Element LineStyle
     {
         get => Document.GetElement(Get("LineStyle", ElementId.InvalidElementId));
@@ -254,16 +212,6 @@ public abstract partial class CurveElement : Element
 }
 public partial class ModelCurve : CurveElement { internal ModelCurve(Document document) : base(document) { } }
 public partial class ModelLine : ModelCurve { internal ModelLine(Document document) : base(document) { } }
-public partial class ModelArc : ModelCurve { internal ModelArc(Document document) : base(document) { } }
-
-public partial class ModelCurveArray : IEnumerable
-{
-    internal readonly List<ModelCurve> list = new List<ModelCurve>();
-    public int Size => list.Count;
-    public bool IsEmpty => list.Count == 0;
-    public ModelCurve get_Item(int index) => list[index];
-    public IEnumerator GetEnumerator() => list.GetEnumerator();
-}
 
 // ---------------------------------------------------------------- groups
 public partial class GroupType : ElementType
@@ -276,13 +224,13 @@ public partial class Group : Element
 {
     internal List<ElementId> members = new List<ElementId>();
     internal Group(Document document) : base(document) { }
-    public GroupType GroupType { get => Document.GetElement(typeId) as GroupType; set { Changing(); typeId = value.Id; } }
+    public GroupType GroupType => Document.GetElement(typeId) as GroupType;
     public IList<ElementId> GetMemberIds() => members.ToList();
     public override Location Location => new LocationPoint(this);
 }
 
 // ---------------------------------------------------------------- raster images
-public enum ImageTypeSource { Import = 0, Link = 1 }
+public enum ImageTypeSource { Import = 0 }
 
 public partial class ImageTypeOptions
 {
@@ -293,14 +241,12 @@ public partial class ImageTypeOptions
 public partial class ImageType : ElementType
 {
     internal ImageType(Document document) : base(document) { category = BuiltInCategory.OST_RasterImages; }
-    public string Path => Get("Path", "");
     public int WidthInPixels => Get("WidthInPixels", 0);
     public int HeightInPixels => Get("HeightInPixels", 0);
     public static ImageType Create(Document document, ImageTypeOptions options)
     {
         if (!System.IO.File.Exists(options.Path)) throw new Autodesk.Revit.Exceptions.ArgumentException("The image file does not exist: " + options.Path);
         var t = new ImageType(document) { name = System.IO.Path.GetFileName(options.Path) };
-        t.props["Path"] = options.Path;
         try { using (var b = System.Drawing.Image.FromFile(options.Path)) { t.props["WidthInPixels"] = b.Width; t.props["HeightInPixels"] = b.Height; } }
         catch (Exception) { throw new Autodesk.Revit.Exceptions.InvalidOperationException("The image file can't be read: " + options.Path); }
         return (ImageType)document.AddElement(t);
@@ -324,8 +270,7 @@ public partial class ImageInstance : Element
         i.props["Width"] = t.WidthInPixels / 72.0 / 12; i.props["Height"] = t.HeightInPixels / 72.0 / 12;
         return (ImageInstance)document.AddElement(i);
     }
-    public double Width { get => Get("Width", 0.0); set => Set("Width", value); }
-    public double Height { get => Get("Height", 0.0); set => Set("Height", value); }
+    public double Width => Get("Width", 0.0);
     public override Location Location => new LocationPoint(this);
     internal override Parameter BuiltInParam(BuiltInParameter bip) =>
         bip == BuiltInParameter.RASTER_SHEETWIDTH ? Prop(bip, "Width", 0.0) :
@@ -353,44 +298,21 @@ public partial class CADLinkType : ElementType
 }
 
 // ---------------------------------------------------------------- tags
-public enum TagMode { TM_ADDBY_CATEGORY = 0, TM_ADDBY_MULTICATEGORY = 1, TM_ADDBY_MATERIAL = 2 }
-public enum TagOrientation { Horizontal = 0, Vertical = 1, AnyModelDirection = 2 }
+public enum TagOrientation { Horizontal = 0 }
 
 public partial class IndependentTag : Element
 {
     internal ElementId taggedId = ElementId.InvalidElementId;
     internal IndependentTag(Document document) : base(document) { }
-    public static IndependentTag Create(Document document, ElementId ownerDBViewId, Reference referenceToTag, bool addLeader, TagMode tagMode, TagOrientation tagOrientation, XYZ pnt)
-    {
-        var target = document.GetElement(referenceToTag) ?? throw new Autodesk.Revit.Exceptions.ArgumentException("The reference can't be tagged.");
-        var cat = tagMode == TagMode.TM_ADDBY_MULTICATEGORY ? new ElementId(BuiltInCategory.OST_MultiCategoryTags) : tagMode == TagMode.TM_ADDBY_MATERIAL ? new ElementId(BuiltInCategory.OST_MaterialTags) : TagCategoryOf(target);
-        var symbol = document.GetDefaultFamilyTypeId(cat);
-        if (symbol == ElementId.InvalidElementId) throw new Autodesk.Revit.Exceptions.InvalidOperationException("No tag type is loaded for the element's category.");
-        return Create(document, symbol, ownerDBViewId, referenceToTag, addLeader, tagOrientation, pnt);
-    }
     public static IndependentTag Create(Document document, ElementId symbolId, ElementId ownerDBViewId, Reference referenceToTag, bool addLeader, TagOrientation tagOrientation, XYZ pnt)
     {
         var s = document.GetElement(symbolId) as FamilySymbol ?? throw new Autodesk.Revit.Exceptions.ArgumentException("symbolId is not a tag type.");
         if (!(document.GetElement(ownerDBViewId) is View)) throw new Autodesk.Revit.Exceptions.ArgumentException("ownerDBViewId is not a view.");
         var target = document.GetElement(referenceToTag) ?? throw new Autodesk.Revit.Exceptions.ArgumentException("The reference can't be tagged.");
         var t = new IndependentTag(document) { typeId = symbolId, ownerViewId = ownerDBViewId, taggedId = target.Id, locPoint = pnt, category = s.category };
-        t.props["HasLeader"] = addLeader; t.props["TagOrientation"] = tagOrientation;
         return (IndependentTag)document.AddElement(t);
     }
-    static ElementId TagCategoryOf(Element e)
-    {
-        switch (e.category)
-        {
-            case BuiltInCategory.OST_Walls: return new ElementId(BuiltInCategory.OST_WallTags);
-            case BuiltInCategory.OST_Doors: return new ElementId(BuiltInCategory.OST_DoorTags);
-            case BuiltInCategory.OST_Windows: return new ElementId(BuiltInCategory.OST_WindowTags);
-            case BuiltInCategory.OST_Rooms: return new ElementId(BuiltInCategory.OST_RoomTags);
-            default: return new ElementId(BuiltInCategory.OST_MultiCategoryTags);
-        }
-    }
-    public bool HasLeader { get => Get("HasLeader", false); set => Set("HasLeader", value); }
-    public TagOrientation TagOrientation { get => Get("TagOrientation", TagOrientation.Horizontal); set => Set("TagOrientation", value); }
-    public XYZ TagHeadPosition { get => locPoint; set { Changing(); locPoint = value; } }
+    public XYZ TagHeadPosition => locPoint;
     public ICollection<ElementId> GetTaggedLocalElementIds() => new List<ElementId> { taggedId };
     internal override bool DependsOn(ElementId id) => base.DependsOn(id) || taggedId == id;
 }

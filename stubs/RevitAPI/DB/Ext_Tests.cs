@@ -6,13 +6,12 @@ namespace Autodesk.Revit.DB
 {
     public partial class UpdaterInfo
     {
-        public string UpdaterName { get; internal set; }
-        public string AdditionalInformation { get; internal set; }
+        internal UpdaterInfo() { }
     }
 
     public static partial class UpdaterRegistry
     {
         public static IList<UpdaterInfo> GetRegisteredUpdaterInfos() =>
-            registrations.Select(r => new UpdaterInfo { UpdaterName = r.Updater.GetUpdaterName(), AdditionalInformation = r.Updater.GetAdditionalInformation() }).ToList();
+            registrations.Select(r => new UpdaterInfo()).ToList();
     }
 }

@@ -9,12 +9,10 @@ namespace Autodesk.Revit.DB;
 public partial class XYZ
 {
     public static readonly XYZ Zero = new XYZ(0, 0, 0), BasisX = new XYZ(1, 0, 0), BasisY = new XYZ(0, 1, 0), BasisZ = new XYZ(0, 0, 1);
-    public XYZ() { }
     public XYZ(double x, double y, double z) { X = x; Y = y; Z = z; }
     public double X { get; }
     public double Y { get; }
     public double Z { get; }
-    public double this[int idx] => idx == 0 ? X : idx == 1 ? Y : Z;
     public XYZ Add(XYZ s) => new XYZ(X + s.X, Y + s.Y, Z + s.Z);
     public XYZ Subtract(XYZ s) => new XYZ(X - s.X, Y - s.Y, Z - s.Z);
     public XYZ Multiply(double v) => new XYZ(X * v, Y * v, Z * v);
@@ -30,17 +28,13 @@ public partial class XYZ
     public bool IsAlmostEqualTo(XYZ s, double tolerance) => Subtract(s).GetLength() <= tolerance;
     public static XYZ operator +(XYZ a, XYZ b) => a.Add(b);
     public static XYZ operator -(XYZ a, XYZ b) => a.Subtract(b);
-    public static XYZ operator -(XYZ a) => a.Negate();
     public static XYZ operator *(XYZ a, double v) => a.Multiply(v);
-    public static XYZ operator *(double v, XYZ a) => a.Multiply(v);
     public static XYZ operator /(XYZ a, double v) => a.Divide(v);
     public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.000000000}, {1:0.000000000}, {2:0.000000000})", X, Y, Z);
 }
 
 public partial class UV
 {
-    public static readonly UV Zero = new UV(0, 0);
-    public UV() { }
     public UV(double u, double v) { U = u; V = v; }
     public double U { get; }
     public double V { get; }
@@ -50,7 +44,6 @@ public partial class UV
 /// <summary>Affine transform: BasisX/Y/Z columns and Origin.</summary>
 public partial class Transform
 {
-    public Transform(Transform source) { Origin = source.Origin; BasisX = source.BasisX; BasisY = source.BasisY; BasisZ = source.BasisZ; }
     Transform() { }
     public static Transform Identity => new Transform();
     public XYZ Origin { get; set; } = XYZ.Zero;
@@ -62,7 +55,6 @@ public partial class Transform
     public XYZ OfPoint(XYZ p) => Origin + OfVector(p);
     public Transform Multiply(Transform right) =>
         new Transform { Origin = OfPoint(right.Origin), BasisX = OfVector(right.BasisX), BasisY = OfVector(right.BasisY), BasisZ = OfVector(right.BasisZ) };
-    public static Transform operator *(Transform left, Transform right) => left.Multiply(right);
     public static Transform CreateTranslation(XYZ vector) => new Transform { Origin = vector };
     public static Transform CreateRotation(XYZ axis, double angle) => CreateRotationAtPoint(axis, angle, XYZ.Zero);
     public static Transform CreateRotationAtPoint(XYZ axis, double angle, XYZ origin)
@@ -80,8 +72,6 @@ public partial class BoundingBoxXYZ
     public BoundingBoxXYZ() { }
     public XYZ Min { get; set; } = XYZ.Zero;
     public XYZ Max { get; set; } = XYZ.Zero;
-    public Transform Transform { get; set; } = Transform.Identity;
-    public bool Enabled { get; set; } = true;
     internal static BoundingBoxXYZ Of(IEnumerable<XYZ> points)
     {
         var p = points.ToList();
@@ -96,18 +86,10 @@ public partial class BoundingBoxXYZ
 
 public partial class Plane : GeometryObject
 {
-    Plane(XYZ origin, XYZ xVec, XYZ yVec) { Origin = origin; XVec = xVec.Normalize(); YVec = yVec.Normalize(); Normal = XVec.CrossProduct(YVec).Normalize(); }
+    Plane(XYZ origin, XYZ normal) { Origin = origin; Normal = normal; }
     public XYZ Origin { get; }
     public XYZ Normal { get; }
-    public XYZ XVec { get; }
-    public XYZ YVec { get; }
-    public static Plane CreateByNormalAndOrigin(XYZ normal, XYZ origin)
-    {
-        var n = normal.Normalize();
-        var x = Math.Abs(n.Z) > 0.9 ? XYZ.BasisX - n * n.X : XYZ.BasisZ.CrossProduct(n);
-        x = x.Normalize();
-        return new Plane(origin, x, n.CrossProduct(x));
-    }
+    public static Plane CreateByNormalAndOrigin(XYZ normal, XYZ origin) => new Plane(origin, normal.Normalize());
 }
 
 public abstract partial class GeometryObject
@@ -121,33 +103,15 @@ public abstract partial class Curve : GeometryObject
     internal double p0, p1;
     /// <summary>Point at raw parameter t.</summary>
     internal abstract XYZ At(double t);
-    internal abstract Curve Copy(double t0, double t1);
     public double GetEndParameter(int index) => index == 0 ? p0 : p1;
     public XYZ GetEndPoint(int index) => At(index == 0 ? p0 : p1);
     public abstract double Length { get; }
-    public XYZ Evaluate(double parameter, bool normalized) => At(normalized ? p0 + parameter * (p1 - p0) : parameter);
     public abstract Curve CreateTransformed(Transform transform);
-    public IList<XYZ> Tessellate()
-    {
-        int n = this is Line ? 1 : Math.Max(8, (int)Math.Ceiling(Math.Abs(p1 - p0) / (Math.PI / 36)));
-        return Enumerable.Range(0, n + 1).Select(i => At(p0 + (p1 - p0) * i / n)).ToList();
-    }
-    public double Distance(XYZ point) => Project(point).Distance;
-    public IntersectionResult Project(XYZ point)
-    {
-        var t = Math.Max(p0, Math.Min(p1, Closest(point)));
-        return new IntersectionResult { XYZPoint = At(t), Parameter = t, Distance = At(t).DistanceTo(point) };
-    }
+    public IList<XYZ> Tessellate() => new List<XYZ> { At(p0), At(p1) };
+    public double Distance(XYZ point) => At(Math.Max(p0, Math.Min(p1, Closest(point)))).DistanceTo(point);
     /// <summary>Raw parameter of the nearest point on the unbounded curve.</summary>
     internal abstract double Closest(XYZ point);
     internal override GeometryObject Transformed(Transform t) => CreateTransformed(t);
-}
-
-public partial class IntersectionResult
-{
-    public XYZ XYZPoint { get; internal set; }
-    public double Parameter { get; internal set; }
-    public double Distance { get; internal set; }
 }
 
 public partial class Line : Curve
@@ -164,50 +128,8 @@ public partial class Line : Curve
         if (len < 1e-9) throw new Autodesk.Revit.Exceptions.ArgumentsInconsistentException("Curve length is too small for Revit's tolerance.");
         return new Line(endpoint1, endpoint2 - endpoint1, 0, len);
     }
-    internal override Curve Copy(double t0, double t1) => new Line(Origin, Direction, t0, t1);
     public override Curve CreateTransformed(Transform transform) =>
         new Line(transform.OfPoint(Origin), transform.OfVector(Direction), p0, p1);
-}
-
-public partial class Arc : Curve
-{
-    Arc(XYZ center, double radius, XYZ xDir, XYZ yDir, double a0, double a1)
-    { Center = center; Radius = radius; XDirection = xDir.Normalize(); YDirection = yDir.Normalize(); p0 = a0; p1 = a1; }
-    public XYZ Center { get; }
-    public double Radius { get; }
-    public XYZ XDirection { get; }
-    public XYZ YDirection { get; }
-    public XYZ Normal => XDirection.CrossProduct(YDirection);
-    internal override XYZ At(double t) => Center + (XDirection * Math.Cos(t) + YDirection * Math.Sin(t)) * Radius;
-    internal override double Closest(XYZ point)
-    {
-        var d = point - Center;
-        var a = Math.Atan2(d.DotProduct(YDirection), d.DotProduct(XDirection));
-        while (a < p0 - 1e-9) a += 2 * Math.PI;
-        while (a > p0 + 2 * Math.PI) a -= 2 * Math.PI;
-        // outside the arc: the nearer end
-        return a <= p1 ? a : (At(p0).DistanceTo(point) < At(p1).DistanceTo(point) ? p0 : p1);
-    }
-    public override double Length => Radius * (p1 - p0);
-    public static Arc Create(Plane plane, double radius, double startAngle, double endAngle) =>
-        new Arc(plane.Origin, radius, plane.XVec, plane.YVec, startAngle, endAngle);
-    public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc)
-    {
-        // circumcentre of the three points
-        XYZ a = end0 - pointOnArc, b = end1 - pointOnArc, n = a.CrossProduct(b);
-        if (n.GetLength() < 1e-12) throw new Autodesk.Revit.Exceptions.ArgumentsInconsistentException("The points are collinear.");
-        var c = pointOnArc + (b * a.DotProduct(a) - a * b.DotProduct(b)).CrossProduct(n) / (2 * n.DotProduct(n));
-        var x = (end0 - c).Normalize();
-        var y = n.Normalize().CrossProduct(x);
-        // orient so that pointOnArc lies between end0 and end1
-        double Ang(XYZ p) { var d = p - c; var t = Math.Atan2(d.DotProduct(y), d.DotProduct(x)); return t < 0 ? t + 2 * Math.PI : t; }
-        double am = Ang(pointOnArc), ae = Ang(end1);
-        if (am > ae) { y = y.Negate(); am = 2 * Math.PI - am; ae = 2 * Math.PI - ae; }
-        return new Arc(c, (end0 - c).GetLength(), x, y, 0, ae);
-    }
-    internal override Curve Copy(double t0, double t1) => new Arc(Center, Radius, XDirection, YDirection, t0, t1);
-    public override Curve CreateTransformed(Transform transform) =>
-        new Arc(transform.OfPoint(Center), Radius, transform.OfVector(XDirection), transform.OfVector(YDirection), p0, p1);
 }
 
 public partial class CurveLoop : IEnumerable<Curve>
@@ -222,12 +144,11 @@ public partial class CurveLoop : IEnumerable<Curve>
             throw new Autodesk.Revit.Exceptions.ArgumentException("The curve is not contiguous with the curve loop.");
         curves.Add(curve);
     }
-    public bool IsOpen() => curves.Count == 0 || !curves[curves.Count - 1].GetEndPoint(1).IsAlmostEqualTo(curves[0].GetEndPoint(0), 1e-6);
     public double GetExactLength() => curves.Sum(c => c.Length);
     public bool IsCounterclockwise(XYZ normal) => Geom.SignedArea(Points(), normal) > 0;
     public void Transform(Transform transform) { for (int i = 0; i < curves.Count; i++) curves[i] = curves[i].CreateTransformed(transform); }
-    /// <summary>Vertices of the loop (arcs tessellated), without repeating the first.</summary>
-    internal List<XYZ> Points() => curves.SelectMany(c => c.Tessellate().Take(c.Tessellate().Count - 1)).ToList();
+    /// <summary>Vertices of the loop, without repeating the first.</summary>
+    internal List<XYZ> Points() => curves.Select(c => c.GetEndPoint(0)).ToList();
     public IEnumerator<Curve> GetEnumerator() => curves.GetEnumerator();
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 }
@@ -236,8 +157,6 @@ public partial class CurveArray : IEnumerable
 {
     internal readonly List<Curve> list = new List<Curve>();
     public CurveArray() { }
-    public int Size => list.Count;
-    public bool IsEmpty => list.Count == 0;
     public void Append(Curve item) => list.Add(item);
     public IEnumerator GetEnumerator() => list.GetEnumerator();
 }
@@ -259,7 +178,6 @@ public partial class GeometryInstance : GeometryObject
     internal GeometryInstance(GeometryElement symbolGeometry, Transform transform) { this.symbolGeometry = symbolGeometry; Transform = transform; }
     public Transform Transform { get; }
     public GeometryElement GetInstanceGeometry() => symbolGeometry.GetTransformed(Transform);
-    public GeometryElement GetInstanceGeometry(Transform transform) => symbolGeometry.GetTransformed(transform);
     internal override GeometryObject Transformed(Transform t) => new GeometryInstance(symbolGeometry, t.Multiply(Transform));
 }
 
@@ -284,8 +202,6 @@ public partial class Solid : GeometryObject
 public partial class FaceArray : IEnumerable
 {
     internal readonly List<Face> list = new List<Face>();
-    public int Size => list.Count;
-    public bool IsEmpty => list.Count == 0;
     public IEnumerator GetEnumerator() => list.GetEnumerator();
 }
 
@@ -320,8 +236,6 @@ public partial class PlanarFace : Face
 
 public partial class Options
 {
-    public bool ComputeReferences { get; set; }
-    public View View { get; set; }
 }
 
 public static partial class GeometryCreationUtilities

@@ -7,14 +7,13 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB;
 
-public enum MaterialFunctionAssignment { None = 0, Structure = 1, Substrate = 2, Insulation = 3, Finish1 = 4, Finish2 = 5, Membrane = 100, StructuralDeck = 200 }
+public enum MaterialFunctionAssignment { Structure = 1, Finish1 = 4, Finish2 = 5 }
 public enum ShellLayerType { Exterior = 0, Interior = 1 }
-public enum WallKind { Unknown = -1, Basic = 0, Curtain = 1, Stacked = 2 }
-public enum WallLocationLine { WallCenterline = 0, CoreCenterline = 1, FinishFaceExterior = 2, FinishFaceInterior = 3, CoreExterior = 4, CoreInterior = 5 }
+public enum WallKind { Basic = 0, Curtain = 1, Stacked = 2 }
+public enum WallLocationLine { CoreCenterline = 1, FinishFaceExterior = 2, FinishFaceInterior = 3, CoreExterior = 4, CoreInterior = 5 }
 
 public partial class CompoundStructureLayer
 {
-    public CompoundStructureLayer() { }
     public CompoundStructureLayer(double width, MaterialFunctionAssignment function, ElementId materialId) { Width = width; Function = function; MaterialId = materialId; }
     internal CompoundStructureLayer(CompoundStructureLayer other) : this(other.Width, other.Function, other.MaterialId) { }
     public double Width { get; set; }
@@ -71,7 +70,7 @@ public partial class CompoundStructure : IDisposable
 public partial class HostObjAttributes : ElementType
 {
     internal CompoundStructure structure;
-    protected internal HostObjAttributes(Document document) : base(document) { }
+    internal HostObjAttributes(Document document) : base(document) { }
     public CompoundStructure GetCompoundStructure() => structure?.Copy();
     public void SetCompoundStructure(CompoundStructure structure)
     {
@@ -89,7 +88,6 @@ public partial class WallType : HostObjAttributes
 {
     internal WallType(Document document) : base(document) { category = BuiltInCategory.OST_Walls; }
     public WallKind Kind { get; internal set; } = WallKind.Basic;
-    public double Width => Thickness;
     public override string FamilyName => Kind == WallKind.Curtain ? "Curtain Wall" : Kind == WallKind.Stacked ? "Stacked Wall" : "Basic Wall";
 }
 public partial class FloorType : HostObjAttributes
@@ -111,7 +109,7 @@ public partial class CeilingType : HostObjAttributes
 /// <summary>Walls, floors, roofs, ceilings: a solid of their type's thickness.</summary>
 public abstract partial class HostObject : Element
 {
-    protected internal HostObject(Document document) : base(document) { }
+    internal HostObject(Document document) : base(document) { }
     internal HostObjAttributes HostType => Document.GetElement(typeId) as HostObjAttributes;
     internal abstract Solid BuildSolid();
     /// <summary>Area of one face of the layers (walls: side; floors/roofs: plan), without openings.</summary>
@@ -185,13 +183,10 @@ public partial class Wall : HostObject
         var w = new Wall(document) { typeId = wallTypeId, levelId = levelId, height = height, baseOffset = offset, flipped = flip, structural = structural, locCurve = curve };
         return (Wall)document.AddElement(w);
     }
-    public static Wall Create(Document document, Curve curve, ElementId levelId, bool structural) =>
-        Create(document, curve, document.GetDefaultElementTypeId(ElementTypeGroup.WallType), levelId, 10, 0, false, structural);
 
-    public WallType WallType { get => Document.GetElement(typeId) as WallType; set { Changing(); typeId = value.Id; } }
+    public WallType WallType => Document.GetElement(typeId) as WallType;
     public double Width => HostType?.Thickness ?? 0;
     public bool Flipped => flipped;
-    public void Flip() { Changing(); flipped = !flipped; }
     public override Location Location => new LocationCurve(this);
     /// <summary>Exterior normal: left of the location line's direction (right when flipped).</summary>
     public XYZ Orientation
@@ -259,7 +254,7 @@ public abstract partial class CeilingAndFloor : HostObject
 {
     internal List<CurveLoop> profile = new List<CurveLoop>();
     internal double heightOffset;
-    protected internal CeilingAndFloor(Document document) : base(document) { }
+    internal CeilingAndFloor(Document document) : base(document) { }
     internal double PlanArea => profile.Count == 0 ? 0 : Math.Abs(Geom.SignedArea(profile[0].Points(), XYZ.BasisZ)) - profile.Skip(1).Sum(l => Math.Abs(Geom.SignedArea(l.Points(), XYZ.BasisZ)));
     internal override double GrossArea => PlanArea;
     internal override double OpeningArea => Inserts().OfType<Opening>().Sum(o => o.OpeningArea);
@@ -288,14 +283,7 @@ public partial class Floor : CeilingAndFloor
 {
     internal Floor(Document document) : base(document) { category = BuiltInCategory.OST_Floors; }
     internal override bool Downward => true;
-    public FloorType FloorType { get => Document.GetElement(typeId) as FloorType; set { Changing(); typeId = value.Id; } }
-    public static Floor Create(Document document, IList<CurveLoop> profile, ElementId floorTypeId, ElementId levelId)
-    {
-        if (!(document.GetElement(floorTypeId) is FloorType)) throw new Autodesk.Revit.Exceptions.ArgumentException("floorTypeId is not a floor type.");
-        if (!(document.GetElement(levelId) is Level)) throw new Autodesk.Revit.Exceptions.ArgumentException("levelId is not a level.");
-        var f = new Floor(document) { typeId = floorTypeId, levelId = levelId, profile = profile.Select(CurveLoop.CreateViaCopy).ToList() };
-        return (Floor)document.AddElement(f);
-    }
+    public FloorType FloorType => Document.GetElement(typeId) as FloorType;
     internal override Parameter BuiltInParam(BuiltInParameter bip) =>
         bip == BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM ? P(bip, () => heightOffset, v => heightOffset = (double)v) :
         bip == BuiltInParameter.FLOOR_ATTR_THICKNESS_PARAM ? P(bip, () => HostType?.Thickness ?? 0) : base.BuiltInParam(bip);
@@ -305,13 +293,6 @@ public partial class Ceiling : CeilingAndFloor
 {
     internal Ceiling(Document document) : base(document) { category = BuiltInCategory.OST_Ceilings; heightOffset = 8; }
     internal override bool Downward => false;
-    public static Ceiling Create(Document document, IList<CurveLoop> profile, ElementId ceilingTypeId, ElementId levelId)
-    {
-        if (!(document.GetElement(ceilingTypeId) is CeilingType)) throw new Autodesk.Revit.Exceptions.ArgumentException("ceilingTypeId is not a ceiling type.");
-        if (!(document.GetElement(levelId) is Level)) throw new Autodesk.Revit.Exceptions.ArgumentException("levelId is not a level.");
-        var c = new Ceiling(document) { typeId = ceilingTypeId, levelId = levelId, profile = profile.Select(CurveLoop.CreateViaCopy).ToList() };
-        return (Ceiling)document.AddElement(c);
-    }
     internal override Parameter BuiltInParam(BuiltInParameter bip) =>
         bip == BuiltInParameter.CEILING_HEIGHTABOVELEVEL_PARAM ? P(bip, () => heightOffset, v => heightOffset = (double)v) : base.BuiltInParam(bip);
 }
@@ -320,8 +301,8 @@ public abstract partial class RoofBase : HostObject
 {
     internal List<CurveLoop> profile = new List<CurveLoop>();
     internal double baseOffset;
-    protected internal RoofBase(Document document) : base(document) { category = BuiltInCategory.OST_Roofs; }
-    public RoofType RoofType { get => Document.GetElement(typeId) as RoofType; set { Changing(); typeId = value.Id; } }
+    internal RoofBase(Document document) : base(document) { category = BuiltInCategory.OST_Roofs; }
+    public RoofType RoofType => Document.GetElement(typeId) as RoofType;
     internal override double GrossArea => profile.Count == 0 ? 0 : Math.Abs(Geom.SignedArea(profile[0].Points(), XYZ.BasisZ)) - profile.Skip(1).Sum(l => Math.Abs(Geom.SignedArea(l.Points(), XYZ.BasisZ)));
     internal override double OpeningArea => Inserts().OfType<Opening>().Sum(o => o.OpeningArea);
     internal override Solid BuildSolid()

@@ -1,7 +1,6 @@
-// Stand-in for Revit 2024's API (Autodesk.Revit.DB: Location, Reference, settings): in-memory, only the members this project calls. See README.
+// Stand-in for Revit 2024's API (Autodesk.Revit.DB: Reference, Location, ElementSet, AddInId): in-memory, only the members this project calls. See README.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Autodesk.Revit.DB;
 
@@ -17,16 +16,16 @@ public partial class Reference
 /// <summary>Where an element is: a point or a curve; changes go through the owning element (transaction check).</summary>
 public partial class Location
 {
-    internal Element owner;
-    public virtual bool Move(XYZ translation) => Apply(Transform.CreateTranslation(translation));
+    internal readonly Element owner;
+    internal Location(Element owner) { this.owner = owner; }
     public virtual bool Rotate(Line axis, double angle) => Apply(Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin));
     internal virtual bool Apply(Transform t) => false;
 }
 
 public partial class LocationPoint : Location
 {
-    internal LocationPoint(Element owner) { this.owner = owner; }
-    public XYZ Point { get => owner.locPoint; set { owner.Changing(); owner.locPoint = value; } }
+    internal LocationPoint(Element owner) : base(owner) { }
+    public XYZ Point => owner.locPoint;
     public double Rotation => owner.locRotation;
     internal override bool Apply(Transform t)
     {
@@ -40,24 +39,18 @@ public partial class LocationPoint : Location
 
 public partial class LocationCurve : Location
 {
-    internal LocationCurve(Element owner) { this.owner = owner; }
-    public Curve Curve { get => owner.locCurve; set { owner.Changing(); owner.locCurve = value; } }
+    internal LocationCurve(Element owner) : base(owner) { }
+    public Curve Curve => owner.locCurve;
     internal override bool Apply(Transform t) { owner.Changing(); owner.locCurve = owner.locCurve.CreateTransformed(t); return true; }
 }
 
 public partial class ElementSet : System.Collections.IEnumerable
 {
     readonly List<Element> list = new List<Element>();
-    public int Size => list.Count;
-    public bool IsEmpty => list.Count == 0;
-    public bool Insert(Element item) { if (list.Contains(item)) return false; list.Add(item); return true; }
-    public bool Contains(Element item) => list.Contains(item);
     public System.Collections.IEnumerator GetEnumerator() => list.GetEnumerator();
 }
 
 public partial class AddInId
 {
-    readonly Guid guid;
-    public AddInId(Guid val) { guid = val; }
-    public Guid GetGUID() => guid;
+    public AddInId(Guid val) { }
 }

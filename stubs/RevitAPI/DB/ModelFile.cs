@@ -4,24 +4,22 @@
 // <RevitModel kind="project|family" name="title" units="Metric|Imperial" activeView="id" category="OST_Doors (family files)">
 //   <Element class="Level" id="10" name="Level 1" elevation="0"/>
 //   <Element class="WallType" id="20" name="Brick 300" exteriorShell="1" interiorShell="0" variableLayer="-1">
-//     <Layer function="Finish1|Structure|Insulation|..." width="0.05" material="30"/> ...   (exterior to interior)
+//     <Layer function="Structure|Finish1|Finish2" width="0.05" material="30"/> ...   (exterior to interior)
 //   <Element class="Wall" id="100" type="20" level="10" height="9.84" baseOffset="0" topOffset="0" topLevel="11"
-//            flipped="false" structural="false" locationLine="0"><Curve kind="Line" start="0,0,0" end="16.4,0,0"/></Element>
+//            flipped="false" structural="false" locationLine="0"><Curve start="0,0,0" end="16.4,0,0"/></Element>   (curves are lines)
 //   <Element class="Floor|Ceiling|FootPrintRoof" type=".." level=".." offset="0"><Loop><Curve .../>...</Loop></Element>
 //   <Element class="Family" id="200" name="Door 900" category="OST_Doors"/>
 //   <Element class="FamilySymbol" id="201" name="900 x 2100" family="200"><Param name="DOOR_WIDTH" type="Double">2.95</Param></Element>
 //   <Element class="FamilyInstance" type="201" level="10" host="100" point="5,0,0" rotation="0" facingFlipped="false" handFlipped="false" mirrored="false"/>
 //   <Element class="Room" level="10" point="5,5,0"><Prop name="Number">101</Prop><Prop name="RoomName">Kitchen</Prop></Element>
-//   <Element class="Material" id="30" name="Brick"><Prop name="Color" type="Color">200,80,60</Prop><Prop name="AppearanceAssetId" type="ElementId">31</Prop></Element>
-//   <Element class="FillPatternElement" name="Diagonal" target="Drafting|Model"/>
+//   <Element class="Material" id="30" name="Brick"><Prop name="AppearanceAssetId" type="ElementId">31</Prop></Element>
+//   <Element class="FillPatternElement" name="Diagonal"/>
 //   <Element class="ViewFamilyType" name="Floor Plan" viewFamily="FloorPlan"/>  <Element class="ViewPlan" level="10" type=".." viewType="FloorPlan"/>
-//   also: ViewDrafting, ViewSheet, TextNoteType, TextNote (view, point), ModelLine (<Curve>),
-//   Group (type, members="1,2"), GroupType, ImageType, ImageInstance, Opening (host, min, max), TopographySurface (<Point>x,y,z</Point>),
-//   Phase, ProjectInfo, ProjectLocation; PrintSetting (name), ViewSheetSet (name, views="id id"), AppearanceAssetElement
-//   (name, one <Asset>: see Services/Visual.cs); more classes can be added to Readers (AddReaders).
+//   also: ViewSheet, TextNoteType, Opening (host, min, max), PrintSetting (name), ViewSheetSet (name, views="id id"),
+//   AppearanceAssetElement (name, one <Asset>: see Services/Visual.cs).
 //   Any element: name, category, type, level, view (owner view) attributes; <Param name="BUILT_IN_NAME|name" type="String|Double|Integer|ElementId"
-//   guid="(shared)" spec="(data type id)">value</Param>; <Prop name="Key" type="String|Double|Integer|Boolean|ElementId|Color|XYZ|Doubles">value</Prop>.
-//   Document: <Category id="50" name="Thin Lines" parent="OST_Lines" color="0,0,0"/>, <Default group="WallType|OST_Doors" id=".."/>,
+//   guid="(shared)" spec="(data type id)">value</Param>; <Prop name="Key" type="String|Double|Integer|ElementId">value</Prop>.
+//   Document: <Category id="50" name="Thin Lines" parent="OST_Lines"/>,
 //   <Binding name="Layer 1" guid="…" spec="…" binding="Type|Instance" group="…" categories="OST_Walls,OST_Floors"/>.
 // A family file's <RevitModel kind="family"> holds its Family (made from name/category if absent) and its FamilySymbol types.
 using System;
@@ -35,16 +33,14 @@ using Autodesk.Revit.DB.Architecture;
 
 namespace RevitStandIn;
 
-public static partial class ModelFile
+internal static partial class ModelFile
 {
-    /// <summary>Element readers by class name; other files add theirs in AddReaders.</summary>
-    public static readonly Dictionary<string, Func<Document, XElement, Element>> Readers = new Dictionary<string, Func<Document, XElement, Element>>
+    /// <summary>Element readers by class name.</summary>
+    static readonly Dictionary<string, Func<Document, XElement, Element>> Readers = new Dictionary<string, Func<Document, XElement, Element>>
     {
         ["Level"] = (d, x) => new Level(d) { elevation = D(x, "elevation") },
-        ["Phase"] = (d, x) => new Phase(d),
         ["ViewFamilyType"] = (d, x) => new ViewFamilyType(d) { ViewFamily = E<ViewFamily>(x, "viewFamily") },
         ["ViewPlan"] = (d, x) => new ViewPlan(d, E(x, "viewType", ViewType.FloorPlan)),
-        ["ViewDrafting"] = (d, x) => new ViewDrafting(d),
         ["ViewSheet"] = (d, x) => new ViewSheet(d),
         ["WallType"] = (d, x) => Layers(new WallType(d) { Kind = E(x, "kind", WallKind.Basic) }, x),
         ["FloorType"] = (d, x) => Layers(new FloorType(d), x),
@@ -67,34 +63,20 @@ public static partial class ModelFile
         },
         ["Room"] = (d, x) => new Room(d) { locPoint = P(x, "point") },
         ["Material"] = (d, x) => new Material(d),
-        ["FillPatternElement"] = (d, x) => new FillPatternElement(d)
-        {
-            pattern = new FillPattern((string)x.Attribute("name"), E(x, "target", FillPatternTarget.Drafting), FillPatternHostOrientation.ToView),
-        },
+        ["FillPatternElement"] = (d, x) => new FillPatternElement(d),
         ["TextNoteType"] = (d, x) => { var t = new TextNoteType(d); t.SeedParameters(); return t; },
-        ["TextNote"] = (d, x) => new TextNote(d) { locPoint = P(x, "point"), locRotation = D(x, "rotation") },
-        ["ModelLine"] = (d, x) => new ModelLine(d) { locCurve = Curve(x.Element("Curve")) },
-        ["GroupType"] = (d, x) => new GroupType(d),
-        ["Group"] = (d, x) => new Group(d) { members = ((string)x.Attribute("members") ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(s => new ElementId(long.Parse(s))).ToList() },
-        ["ImageType"] = (d, x) => new ImageType(d),
-        ["ImageInstance"] = (d, x) => new ImageInstance(d) { locPoint = P(x, "point") },
         ["Opening"] = (d, x) => { var o = new Opening(d) { hostId = Id(x, "host") }; o.props["Rect"] = true; o.props["Min"] = P(x, "min"); o.props["Max"] = P(x, "max"); return o; },
-        ["TopographySurface"] = (d, x) => new TopographySurface(d) { points = x.Elements("Point").Select(p => Xyz(p.Value)).ToList() },
-        ["IndependentTag"] = (d, x) => new IndependentTag(d) { taggedId = Id(x, "tagged"), locPoint = P(x, "point") },
         ["AppearanceAssetElement"] = AppearanceAssetElement.Read,
         ["PrintSetting"] = (d, x) => new PrintSetting(d, (string)x.Attribute("name")),
         ["ViewSheetSet"] = (d, x) => new ViewSheetSet(d, (string)x.Attribute("name"), ((string)x.Attribute("views") ?? "").Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries).Select(v => new ElementId(long.Parse(v)))),
     };
-    static ModelFile() { AddReaders(); }
-    /// <summary>Other files register the readers of their element classes here.</summary>
-    static partial void AddReaders();
 
     /// <summary>Reads a .rvt/.rfa file of the stand-in's format into a new document.</summary>
-    public static Document Read(Application app, string path)
+    internal static Document Read(Application app, string path)
     {
         var root = XElement.Load(path);
         var family = (string)root.Attribute("kind") == "family";
-        var doc = new Document(app, family, (string)root.Attribute("name") ?? System.IO.Path.GetFileName(path), false) { PathName = System.IO.Path.GetFullPath(path) };
+        var doc = new Document(app, family, (string)root.Attribute("name") ?? System.IO.Path.GetFileName(path), false);
         doc.loading = true;
         try { ReadInto(doc, root); }
         finally { doc.loading = false; }
@@ -107,7 +89,6 @@ public static partial class ModelFile
         }
         return doc;
     }
-    public static Document Load(string path, Application app) => Read(app, path);
 
     /// <summary>Adds the elements and settings of a model file's root to a document (the document must be loading).</summary>
     internal static void ReadInto(Document doc, XElement root)
@@ -116,33 +97,30 @@ public static partial class ModelFile
         foreach (var c in root.Elements("Category"))
         {
             var parent = Category.Get(doc, E(c, "parent", BuiltInCategory.OST_Lines));
-            var cat = doc.NewCategory(parent, (string)c.Attribute("name"), Id(c, "id").Value);
-            if (c.Attribute("color") != null) cat.LineColor = Col((string)c.Attribute("color"));
+            doc.NewCategory(parent, (string)c.Attribute("name"), Id(c, "id").Value);
         }
         foreach (var x in root.Elements("Element"))
         {
             var cls = (string)x.Attribute("class");
             if (!Readers.TryGetValue(cls, out var make)) throw new Autodesk.Revit.Exceptions.InvalidOperationException("Unknown element class in model file: " + cls);
-            Element e = cls == "ProjectInfo" ? doc.ProjectInformation : cls == "ProjectLocation" ? doc.ActiveProjectLocation : make(doc, x);
+            var e = make(doc, x);
             if (x.Attribute("name") != null) e.name = (string)x.Attribute("name");
             if (x.Attribute("category") != null) e.category = E<BuiltInCategory>(x, "category");
             if (x.Attribute("type") != null) e.typeId = Id(x, "type");
             if (x.Attribute("level") != null) e.levelId = Id(x, "level");
             if (x.Attribute("view") != null) e.ownerViewId = Id(x, "view");
             foreach (var p in x.Elements("Prop")) e.props[(string)p.Attribute("name")] = Value((string)p.Attribute("type") ?? "String", p.Value);
-            if (e.Id == ElementId.InvalidElementId) doc.AddElement(e, (long)D(x, "id"));
+            doc.AddElement(e, (long)D(x, "id"));
             foreach (var p in x.Elements("Param")) SetParam(e, p);
         }
         foreach (var s in doc.AllElements.OfType<FamilySymbol>()) if (doc.GetElement(s.familyId) is Family f) s.category = f.category;
         foreach (var i in doc.AllElements.OfType<FamilyInstance>()) if (i.category == BuiltInCategory.INVALID && i.Symbol != null) i.category = i.Symbol.category;
-        foreach (var g in doc.AllElements.OfType<Group>()) foreach (var m in g.members) { var e = doc.GetElement(m); if (e != null) e.groupId = g.Id; }
         foreach (var v in doc.AllElements.OfType<View>().Where(v => !v.props.ContainsKey("SketchPlane")).ToList())
         {
             var z = (doc.GetElement(v.levelId) as Level)?.elevation ?? 0;
             var sp = doc.AddElement(new SketchPlane(doc) { plane = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, new XYZ(0, 0, z)), ownerViewId = v.Id });
             v.props["SketchPlane"] = sp.Id;
         }
-        foreach (var d in root.Elements("Default")) doc.defaults[(string)d.Attribute("group")] = Id(d, "id");
         foreach (var b in root.Elements("Binding"))
         {
             var def = new InternalDefinition((string)b.Attribute("name"), new ForgeTypeId((string)b.Attribute("spec") ?? SpecTypeId.String.Text.TypeId))
@@ -178,11 +156,7 @@ public static partial class ModelFile
         {
             case "Double": return double.Parse(s, CultureInfo.InvariantCulture);
             case "Integer": return int.Parse(s, CultureInfo.InvariantCulture);
-            case "Boolean": return bool.Parse(s);
             case "ElementId": return new ElementId(long.Parse(s, CultureInfo.InvariantCulture));
-            case "Color": return Col(s);
-            case "XYZ": return Xyz(s);
-            case "Doubles": return s.Split(',').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray();
             default: return s;
         }
     }
@@ -198,9 +172,7 @@ public static partial class ModelFile
         return t;
     }
     static List<CurveLoop> Loops(XElement x) => x.Elements("Loop").Select(l => CurveLoop.Create(l.Elements("Curve").Select(Curve).ToList())).ToList();
-    static Curve Curve(XElement c) => c == null ? null : (string)c.Attribute("kind") == "Arc"
-        ? (Curve)Arc.Create(P(c, "start"), P(c, "end"), P(c, "mid"))
-        : Line.CreateBound(P(c, "start"), P(c, "end"));
+    static Curve Curve(XElement c) => c == null ? null : Line.CreateBound(P(c, "start"), P(c, "end"));
 
     static double D(XElement x, string a, double def = 0) => x.Attribute(a) == null ? def : double.Parse((string)x.Attribute(a), CultureInfo.InvariantCulture);
     static bool B(XElement x, string a) => (bool?)x.Attribute(a) ?? false;
@@ -208,7 +180,6 @@ public static partial class ModelFile
     static T E<T>(XElement x, string a, T def = default(T)) where T : struct => x.Attribute(a) == null ? def : (T)Enum.Parse(typeof(T), (string)x.Attribute(a));
     static XYZ P(XElement x, string a) => x.Attribute(a) == null ? null : Xyz((string)x.Attribute(a));
     static XYZ Xyz(string s) { var v = s.Split(',').Select(t => double.Parse(t, CultureInfo.InvariantCulture)).ToArray(); return new XYZ(v[0], v[1], v.Length > 2 ? v[2] : 0); }
-    static Color Col(string s) { var v = s.Split(',').Select(byte.Parse).ToArray(); return new Color(v[0], v[1], v[2]); }
 
     /// <summary>The default template of a new project: two levels and their plans, view types, basic layered types, a text type, line styles.</summary>
     internal const string Template = @"<RevitModel kind='project' units='Metric' activeView='40'>

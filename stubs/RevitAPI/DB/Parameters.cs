@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 
 namespace Autodesk.Revit.DB;
@@ -33,10 +32,6 @@ public partial class Parameter
     public Definition Definition { get; }
     public StorageType StorageType { get; }
     public bool IsReadOnly => set == null;
-    public bool HasValue => get() != null;
-    public bool IsShared => (Definition as InternalDefinition)?.guid != null;
-    public Guid GUID => (Definition as InternalDefinition)?.guid ?? throw new Autodesk.Revit.Exceptions.InvalidOperationException("The parameter is not a shared parameter.");
-    public ElementId Id => Definition is InternalDefinition i && i.BuiltInParameter != BuiltInParameter.INVALID ? new ElementId(i.BuiltInParameter) : Definition.ElementId;
 
     public string AsString() => StorageType == StorageType.String ? (string)get() : null;
     public double AsDouble() => StorageType == StorageType.Double && get() is double d ? d : 0;
@@ -75,10 +70,6 @@ public partial class Parameter
 public partial class ParameterSet : IEnumerable
 {
     internal readonly List<Parameter> items = new List<Parameter>();
-    public int Size => items.Count;
-    public bool IsEmpty => items.Count == 0;
-    public bool Insert(Parameter item) { items.Add(item); return true; }
-    public bool Contains(Parameter item) => items.Contains(item);
     public IEnumerator GetEnumerator() => items.GetEnumerator();
 }
 
@@ -87,7 +78,6 @@ public abstract partial class Definition
     public abstract string Name { get; }
     internal StorageType? storage;
     internal StorageType StorageType => storage ?? StorageOf(GetDataType());
-    internal virtual ElementId ElementId => ElementId.InvalidElementId;
     public abstract ForgeTypeId GetDataType();
     public virtual ForgeTypeId GetGroupTypeId() => group ?? GroupTypeId.General;
     internal ForgeTypeId group;
@@ -104,10 +94,8 @@ public abstract partial class Definition
 public partial class InternalDefinition : Definition
 {
     readonly string name; readonly ForgeTypeId dataType;
-    internal InternalDefinition(string name, ForgeTypeId dataType, BuiltInParameter bip = BuiltInParameter.INVALID, ElementId id = null)
-    { this.name = name; this.dataType = dataType; BuiltInParameter = bip; elementId = id ?? ElementId.InvalidElementId; }
-    readonly ElementId elementId;
-    internal override ElementId ElementId => elementId;
+    internal InternalDefinition(string name, ForgeTypeId dataType, BuiltInParameter bip = BuiltInParameter.INVALID)
+    { this.name = name; this.dataType = dataType; BuiltInParameter = bip; }
     public override string Name => name;
     public BuiltInParameter BuiltInParameter { get; }
     public override ForgeTypeId GetDataType() => dataType;
@@ -123,7 +111,6 @@ public partial class Element
         return ParamValues.TryGetValue(parameterId.ToString(), out var v) ? new Parameter(this, v) : null;
     }
     public Parameter get_Parameter(Guid guid) => AllParameters().FirstOrDefault(p => (p.Definition as InternalDefinition)?.guid == guid);
-    public Parameter get_Parameter(Definition definition) => AllParameters().FirstOrDefault(p => p.Definition == definition || p.Definition.Name == definition.Name);
     public Parameter LookupParameter(string name) => AllParameters().FirstOrDefault(p => p.Definition.Name == name);
     public ParameterSet Parameters { get { var s = new ParameterSet(); s.items.AddRange(AllParameters()); return s; } }
 
@@ -214,8 +201,8 @@ internal static partial class BuiltInParameters
         ["INSTANCE_SILL_HEIGHT_PARAM"] = "Sill Height|L", ["LEADER_ARROWHEAD"] = "Leader Arrowhead|E", ["LEADER_OFFSET_SHEET"] = "Leader/Border Offset|L",
         ["LEVEL_ELEV"] = "Elevation|L", ["LEVEL_PARAM"] = "Level|E", ["LINE_COLOR"] = "Color|I",
         ["LINE_PEN"] = "Line Weight|I", ["MATERIAL_ID_PARAM"] = "Material|E", ["MATERIAL_NAME"] = "Name|T",
-        ["PHASE_CREATED"] = "Phase Created|E", ["PHASE_DEMOLISHED"] = "Phase Demolished|E", ["PROJECT_NAME"] = "Project Name|T",
-        ["PROJECT_NUMBER"] = "Project Number|T", ["RASTER_SHEETHEIGHT"] = "Height|L", ["RASTER_SHEETWIDTH"] = "Width|L",
+        ["PHASE_CREATED"] = "Phase Created|E", ["PHASE_DEMOLISHED"] = "Phase Demolished|E",
+        ["RASTER_SHEETHEIGHT"] = "Height|L", ["RASTER_SHEETWIDTH"] = "Width|L",
         ["ROOF_ATTR_THICKNESS_PARAM"] = "Thickness|L", ["ROOF_BASE_LEVEL_PARAM"] = "Base Level|E", ["ROOF_LEVEL_OFFSET_PARAM"] = "Base Offset From Level|L",
         ["ROOM_AREA"] = "Area|A", ["ROOM_LEVEL_ID"] = "Level|E", ["ROOM_LOWER_OFFSET"] = "Base Offset|L",
         ["ROOM_NAME"] = "Name|T", ["ROOM_NUMBER"] = "Number|T", ["ROOM_PERIMETER"] = "Perimeter|L",
@@ -243,7 +230,7 @@ public enum BuiltInParameter
     FLOOR_ATTR_THICKNESS_PARAM = -1001020, FLOOR_HEIGHTABOVELEVEL_PARAM = -1001021, HOST_AREA_COMPUTED = -1001022, HOST_ID_PARAM = -1001023, HOST_PERIMETER_COMPUTED = -1001024,
     HOST_VOLUME_COMPUTED = -1001025, INSTANCE_HEAD_HEIGHT_PARAM = -1001026, INSTANCE_SILL_HEIGHT_PARAM = -1001027, LEADER_ARROWHEAD = -1001028, LEADER_OFFSET_SHEET = -1001029,
     LEVEL_ELEV = -1001030, LEVEL_PARAM = -1001031, LINE_COLOR = -1001032, LINE_PEN = -1001033, MATERIAL_ID_PARAM = -1001034,
-    MATERIAL_NAME = -1001035, PHASE_CREATED = -1001036, PHASE_DEMOLISHED = -1001037, PROJECT_NAME = -1001038, PROJECT_NUMBER = -1001039,
+    MATERIAL_NAME = -1001035, PHASE_CREATED = -1001036, PHASE_DEMOLISHED = -1001037,
     RASTER_SHEETHEIGHT = -1001040, RASTER_SHEETWIDTH = -1001041, ROOF_ATTR_THICKNESS_PARAM = -1001042, ROOF_BASE_LEVEL_PARAM = -1001043, ROOF_LEVEL_OFFSET_PARAM = -1001044,
     ROOM_AREA = -1001045, ROOM_LEVEL_ID = -1001046, ROOM_LOWER_OFFSET = -1001047, ROOM_NAME = -1001048, ROOM_NUMBER = -1001049,
     ROOM_PERIMETER = -1001050, ROOM_UPPER_LEVEL = -1001051, ROOM_UPPER_OFFSET = -1001052, ROOM_VOLUME = -1001053, SCHEDULE_LEVEL_PARAM = -1001054,

@@ -1,5 +1,5 @@
-// Stand-in for Revit 2024's API (Autodesk.Revit.DB.Structure): in-memory, only the members this project calls. See README.
+// Stand-in for Revit 2024's API (Autodesk.Revit.DB.Structure): nothing here is called; the namespace only stays for a using in 003's ImportCommon.cs. See README.
 
 namespace Autodesk.Revit.DB.Structure;
 
-public enum StructuralType { NonStructural = 0, Beam = 1, Brace = 2, Column = 3, Footing = 4, UnknownFraming = 5 }
+public enum StructuralType { NonStructural = 0 }

@@ -4,18 +4,17 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB;
 
-public enum TransactionStatus { Uninitialized = 0, Started = 1, RolledBack = 2, Committed = 3, Pending = 4, Error = 5, Proceed = 6 }
+public enum TransactionStatus { Uninitialized = 0, Started = 1, RolledBack = 2, Committed = 3 }
 
 public partial class Transaction : IDisposable
 {
     readonly Document doc;
     FailureHandlingOptions options = new FailureHandlingOptions();
     public Transaction(Document document) { doc = document; }
-    public Transaction(Document document, string name) { doc = document; Name = name; }
-    public string Name { get; set; }
+    public Transaction(Document document, string name) { doc = document; }
     public TransactionStatus Status { get; private set; } = TransactionStatus.Uninitialized;
 
-    public TransactionStatus Start(string name) { Name = name; return Start(); }
+    public TransactionStatus Start(string name) => Start();
     public TransactionStatus Start()
     {
         if (Status == TransactionStatus.Started || doc.scopes.Any(s => s.Tx != null))
@@ -23,8 +22,7 @@ public partial class Transaction : IDisposable
         doc.PushScope(this);
         return Status = TransactionStatus.Started;
     }
-    public TransactionStatus Commit() => Commit(options);
-    public TransactionStatus Commit(FailureHandlingOptions options)
+    public TransactionStatus Commit()
     {
         CheckOpen();
         doc.RunUpdaters();
@@ -32,8 +30,7 @@ public partial class Transaction : IDisposable
         doc.PopScope(true);
         return Status = TransactionStatus.Committed;
     }
-    public TransactionStatus RollBack() => RollBack(options);
-    public TransactionStatus RollBack(FailureHandlingOptions options)
+    public TransactionStatus RollBack()
     {
         CheckOpen();
         doc.PopScope(false);
@@ -76,11 +73,8 @@ public partial class TransactionGroup : IDisposable
 {
     readonly Document doc;
     Document.Scope scope;
-    public TransactionGroup(Document document) { doc = document; }
-    public TransactionGroup(Document document, string name) { doc = document; Name = name; }
-    public string Name { get; set; }
+    public TransactionGroup(Document document, string name) { doc = document; }
     public TransactionStatus Status { get; private set; } = TransactionStatus.Uninitialized;
-    public TransactionStatus Start(string name) { Name = name; return Start(); }
     public TransactionStatus Start()
     {
         if (doc.scopes.Any(s => s.Tx != null)) throw new Autodesk.Revit.Exceptions.InvalidOperationException("A transaction group can't start while a transaction is open.");
@@ -88,7 +82,6 @@ public partial class TransactionGroup : IDisposable
         scope = doc.scopes.Peek();
         return Status = TransactionStatus.Started;
     }
-    public TransactionStatus Commit() { End(true); return Status = TransactionStatus.Committed; }
     public TransactionStatus Assimilate() { End(true); return Status = TransactionStatus.Committed; }
     public TransactionStatus RollBack() { End(false); return Status = TransactionStatus.RolledBack; }
     void End(bool commit)
@@ -101,4 +94,5 @@ public partial class TransactionGroup : IDisposable
 
 public partial class FailureHandlingOptions
 {
+    internal FailureHandlingOptions() { }
 }

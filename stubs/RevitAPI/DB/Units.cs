@@ -12,7 +12,6 @@ public partial class ForgeTypeId : IEquatable<ForgeTypeId>
     public ForgeTypeId() { TypeId = ""; }
     public ForgeTypeId(string typeId) { TypeId = typeId ?? ""; }
     public string TypeId { get; }
-    public bool Empty() => TypeId.Length == 0;
     public bool Equals(ForgeTypeId other) => !(other is null) && other.TypeId == TypeId;
     public override bool Equals(object obj) => Equals(obj as ForgeTypeId);
     public override int GetHashCode() => TypeId.GetHashCode();
@@ -38,8 +37,8 @@ public static partial class UnitTypeId
     public static ForgeTypeId Meters => U(3.28083989501312); public static ForgeTypeId StationingMeters => U(3.28083989501312);
     public static ForgeTypeId MetersCentimeters => U(3.28083989501312); public static ForgeTypeId Decimeters => U(0.328083989501312);
     public static ForgeTypeId Centimeters => U(0.0328083989501312); public static ForgeTypeId Millimeters => U(0.00328083989501312);
-    public static ForgeTypeId Feet => U(1); public static ForgeTypeId StationingFeet => U(1); public static ForgeTypeId FeetFractionalInches => U(1);
-    public static ForgeTypeId Inches => U(0.0833333333333333); public static ForgeTypeId FractionalInches => U(0.0833333333333333);
+    public static ForgeTypeId StationingFeet => U(1); public static ForgeTypeId FeetFractionalInches => U(1);
+    public static ForgeTypeId FractionalInches => U(0.0833333333333333);
     public static ForgeTypeId SquareMeters => U(10.7639104167097); public static ForgeTypeId SquareCentimeters => U(0.00107639104167097);
     public static ForgeTypeId SquareMillimeters => U(1.07639104167097e-05); public static ForgeTypeId SquareFeet => U(1);
     public static ForgeTypeId SquareInches => U(0.00694444444444444); public static ForgeTypeId Acres => U(43560);
@@ -85,7 +84,7 @@ public static partial class UnitTypeId
     public static ForgeTypeId Kilonewtons => U(3280.83989501312); public static ForgeTypeId Meganewtons => U(3280839.89501312);
     public static ForgeTypeId Kips => U(14593.9029372064); public static ForgeTypeId PoundsForce => U(14.5939029372064);
     public static ForgeTypeId TonnesForce => U(32174.0485564304); public static ForgeTypeId UsTonnesForce => U(29187.8058744127);
-    public static ForgeTypeId KilogramsForce => U(32.1740485564304); public static ForgeTypeId NewtonsPerMeter => U(1);
+    public static ForgeTypeId NewtonsPerMeter => U(1);
     public static ForgeTypeId DekanewtonsPerMeter => U(10); public static ForgeTypeId KilonewtonsPerMeter => U(1000);
     public static ForgeTypeId MeganewtonsPerMeter => U(1000000); public static ForgeTypeId KipsPerFoot => U(14593.9029372064);
     public static ForgeTypeId KipsPerInch => U(175126.835246476); public static ForgeTypeId PoundsForcePerFoot => U(14.5939029372064);
@@ -341,37 +340,26 @@ public static partial class UnitUtils
         var f = Factor(unitTypeId);
         return value / f[0] - f[1];
     }
-    public static double Convert(double value, ForgeTypeId currentUnitTypeId, ForgeTypeId desiredUnitTypeId) =>
-        ConvertFromInternalUnits(ConvertToInternalUnits(value, currentUnitTypeId), desiredUnitTypeId);
 }
 
 public partial class FormatOptions
 {
-    ForgeTypeId unit;
-    public FormatOptions() { UseDefault = true; }
+    readonly ForgeTypeId unit;
     public FormatOptions(ForgeTypeId unitTypeId) { unit = unitTypeId; Accuracy = DefaultAccuracy(unitTypeId); }
-    public FormatOptions(FormatOptions other) { unit = other.unit; Accuracy = other.Accuracy; UseDefault = other.UseDefault; }
-    public bool UseDefault { get; set; }
-    public double Accuracy { get; set; } = 0.01;
+    public double Accuracy { get; }
     public ForgeTypeId GetUnitTypeId() => unit;
-    public void SetUnitTypeId(ForgeTypeId unitTypeId) { unit = unitTypeId; UseDefault = false; }
     internal static double DefaultAccuracy(ForgeTypeId unit) =>
         unit == UnitTypeId.Millimeters ? 1 : unit == UnitTypeId.FeetFractionalInches || unit == UnitTypeId.FractionalInches ? 1.0 / 256 : 0.01;
 }
 
 public partial class Units
 {
-    readonly Dictionary<ForgeTypeId, FormatOptions> options = new Dictionary<ForgeTypeId, FormatOptions>();
     public Units(UnitSystem unitSystem) { UnitSystem = unitSystem; }
-    public Units(Units other) { UnitSystem = other.UnitSystem; foreach (var o in other.options) options[o.Key] = new FormatOptions(o.Value); }
+    public Units(Units other) { UnitSystem = other.UnitSystem; }
     internal UnitSystem UnitSystem { get; }
-    public FormatOptions GetFormatOptions(ForgeTypeId specTypeId)
-    {
-        if (options.TryGetValue(specTypeId, out var o)) return new FormatOptions(o);
-        var unit = SpecTypeId.DisplayUnits.TryGetValue(specTypeId, out var u) ? u[(int)UnitSystem] : UnitTypeId.General;
-        return new FormatOptions(unit);
-    }
-    public void SetFormatOptions(ForgeTypeId specTypeId, FormatOptions options) { this.options[specTypeId] = new FormatOptions(options); }
+    /// <summary>The project's display unit of a spec: its metric or imperial default.</summary>
+    public FormatOptions GetFormatOptions(ForgeTypeId specTypeId) =>
+        new FormatOptions(SpecTypeId.DisplayUnits.TryGetValue(specTypeId, out var u) ? u[(int)UnitSystem] : UnitTypeId.General);
 }
 
 public static partial class UnitFormatUtils

@@ -1,16 +1,13 @@
 // Stand-in for Revit 2024's API (Autodesk.Revit.Exceptions): in-memory, only the members this project calls. See README.
-using System;
 
 namespace Autodesk.Revit.Exceptions;
 
 public partial class ApplicationException : System.ApplicationException
 {
-    public ApplicationException() { }
     public ApplicationException(string message) : base(message) { }
 }
 public partial class InvalidOperationException : ApplicationException
 {
-    public InvalidOperationException() { }
     public InvalidOperationException(string message) : base(message) { }
 }
 public partial class ModificationOutsideTransactionException : InvalidOperationException
@@ -18,13 +15,8 @@ public partial class ModificationOutsideTransactionException : InvalidOperationE
     public ModificationOutsideTransactionException()
         : base("Modification of the document is forbidden. Typically, this is because there is no open transaction; only closed transactions are allowed.") { }
 }
-public partial class ModificationForbiddenException : InvalidOperationException
-{
-    public ModificationForbiddenException(string message) : base(message) { }
-}
 public partial class ArgumentException : ApplicationException
 {
-    public ArgumentException() { }
     public ArgumentException(string message) : base(message) { }
 }
 public partial class ArgumentNullException : ArgumentException
@@ -35,17 +27,12 @@ public partial class ArgumentOutOfRangeException : ArgumentException
 {
     public ArgumentOutOfRangeException(string message) : base(message) { }
 }
-public partial class InvalidObjectException : InvalidOperationException
-{
-    public InvalidObjectException(string message) : base(message) { }
-}
 public partial class FileNotFoundException : ApplicationException
 {
     public FileNotFoundException(string message) : base(message) { }
 }
 public partial class OperationCanceledException : ApplicationException
 {
-    public OperationCanceledException() { }
     public OperationCanceledException(string message) : base(message) { }
 }
 

@@ -49,7 +49,7 @@ namespace Autodesk.Revit.DB.Events
 {
     public abstract partial class RevitAPIPostDocEventArgs : EventArgs
     {
-        protected RevitAPIPostDocEventArgs(Document document) { Document = document; }
+        internal RevitAPIPostDocEventArgs(Document document) { Document = document; }
         public Document Document { get; }
     }
     public partial class DocumentOpenedEventArgs : RevitAPIPostDocEventArgs { internal DocumentOpenedEventArgs(Document d) : base(d) { } }

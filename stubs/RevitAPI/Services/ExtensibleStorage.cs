@@ -12,9 +12,8 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
     public partial class Field
     {
-        internal Field(Schema schema, string name, ContainerType container, Type keyType, Type valueType)
-        { Schema = schema; FieldName = name; ContainerType = container; KeyType = keyType; ValueType = valueType; }
-        public Schema Schema { get; }
+        internal Field(string name, ContainerType container, Type keyType, Type valueType)
+        { FieldName = name; ContainerType = container; KeyType = keyType; ValueType = valueType; }
         public string FieldName { get; }
         public ContainerType ContainerType { get; }
         public Type KeyType { get; }
@@ -34,7 +33,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         internal readonly List<Field> fields = new List<Field>();
         internal Schema(Guid guid) { GUID = guid; }
         public Guid GUID { get; }
-        public string SchemaName { get; internal set; }
         public static Schema Lookup(Guid guid) { lock (schemas) return schemas.TryGetValue(guid, out var s) ? s : null; }
         public Field GetField(string fieldName) => fields.FirstOrDefault(f => f.FieldName == fieldName);
         internal void Register()
@@ -51,8 +49,8 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
     {
         readonly Schema schema;
         public SchemaBuilder(Guid guid) { schema = new Schema(guid); }
-        public SchemaBuilder SetSchemaName(string schemaName) { schema.SchemaName = schemaName; return this; }
-        /// <summary>Stand-in: access levels are not enforced.</summary>
+        /// <summary>Stand-in: the name and access levels are not used.</summary>
+        public SchemaBuilder SetSchemaName(string schemaName) => this;
         public SchemaBuilder SetReadAccessLevel(AccessLevel readAccessLevel) => this;
         public SchemaBuilder SetWriteAccessLevel(AccessLevel writeAccessLevel) => this;
         public FieldBuilder AddSimpleField(string fieldName, Type fieldType) => Add(fieldName, ContainerType.Simple, null, fieldType);
@@ -61,7 +59,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         FieldBuilder Add(string name, ContainerType c, Type key, Type value)
         {
             if (schema.GetField(name) != null) throw new Autodesk.Revit.Exceptions.ArgumentException("A field named \"" + name + "\" already exists.");
-            var f = new Field(schema, name, c, key, value);
+            var f = new Field(name, c, key, value);
             schema.fields.Add(f);
             return new FieldBuilder();
         }

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB.IFC
 {
-    public partial class ExporterIFCUtils
+    public static partial class ExporterIFCUtils
     {
         /// <summary>Groups planar loops: each group is an outer loop followed by the loops directly inside it (its holes).</summary>
         public static IList<IList<CurveLoop>> SortCurveLoops(IList<CurveLoop> loops)

@@ -7,15 +7,14 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum PrintRange { Current = 0, Visible = 1, Select = 2 }
+    public enum PrintRange { Current = 0, Select = 2 }
 
     public interface IPrintSetting { }
 
     /// <summary>A named print setting of the document.</summary>
     public partial class PrintSetting : Element, IPrintSetting
     {
-        /// <summary>Stand-in (host/test/model reader): add it with Document.AddElement.</summary>
-        public PrintSetting(Document document, string name) : base(document) { this.name = name; }
+        internal PrintSetting(Document document, string name) : base(document) { this.name = name; }
     }
 
     public partial class ViewSet : IEnumerable
@@ -29,8 +28,7 @@ namespace Autodesk.Revit.DB
     public partial class ViewSheetSet : Element
     {
         internal List<ElementId> viewIds = new List<ElementId>();
-        /// <summary>Stand-in (host/test/model reader): add it with Document.AddElement.</summary>
-        public ViewSheetSet(Document document, string name, IEnumerable<ElementId> views) : base(document) { this.name = name; viewIds.AddRange(views); }
+        internal ViewSheetSet(Document document, string name, IEnumerable<ElementId> views) : base(document) { this.name = name; viewIds.AddRange(views); }
         public ViewSet Views { get { var s = new ViewSet(); foreach (var v in viewIds.Select(Document.GetElement).OfType<View>()) s.Insert(v); return s; } }
     }
 
@@ -42,10 +40,8 @@ namespace Autodesk.Revit.DB
 
     public partial class PrintManager
     {
-        readonly Document doc;
-        internal PrintManager(Document doc)
+        internal PrintManager()
         {
-            this.doc = doc;
             try { PrinterName = new System.Drawing.Printing.PrinterSettings().PrinterName ?? ""; } catch { PrinterName = ""; }
         }
         public PrintRange PrintRange { get; set; } = PrintRange.Current;
@@ -56,7 +52,7 @@ namespace Autodesk.Revit.DB
         /// <summary>Records the job of one view or sheet.</summary>
         public bool SubmitPrint(View view)
         {
-            RevitStandIn.Host.PrintJobs.Add(new RevitStandIn.PrintJob(doc, PrinterName, (PrintSetup.CurrentPrintSetting as Element)?.Name ?? "<In-Session>", view.Name));
+            RevitStandIn.Host.PrintJobs.Add(new RevitStandIn.PrintJob(PrinterName, (PrintSetup.CurrentPrintSetting as Element)?.Name ?? "<In-Session>", view.Name));
             Console.WriteLine("Print: '" + view.Name + "' to '" + PrinterName + "'");
             return true;
         }
@@ -65,7 +61,7 @@ namespace Autodesk.Revit.DB
     public partial class Document
     {
         PrintManager printManager;
-        public PrintManager PrintManager => printManager ?? (printManager = new PrintManager(this));
+        public PrintManager PrintManager => printManager ?? (printManager = new PrintManager());
         public ICollection<ElementId> GetPrintSettingIds() => AllElements.OfType<PrintSetting>().Select(e => e.Id).ToList();
     }
 }

@@ -18,8 +18,8 @@ namespace RevitStandIn
         public static UIControlledApplication ControlledApplication { get; private set; }
         public static UIDocument ActiveUIDocument { get; private set; }
         public static List<PrintJob> PrintJobs { get; } = new List<PrintJob>();
-        /// <summary>Queued picks: ElementId, Reference, or null for a cancel.</summary>
-        internal static readonly Queue<object> picks = new Queue<object>();
+        /// <summary>Queued picks: an element id, or null for a cancel.</summary>
+        internal static readonly Queue<ElementId> picks = new Queue<ElementId>();
 
         /// <summary>A fresh UIControlledApplication (empty ribbon) for an add-in with this id (the manifest's ClientId).</summary>
         public static UIControlledApplication CreateControlledApplication(Guid addInId = default(Guid)) =>
@@ -36,7 +36,6 @@ namespace RevitStandIn
         public static int RunPendingEvents() => ExternalEvent.RunPending(UIApplication);
 
         public static void QueuePick(ElementId id) => picks.Enqueue(id);
-        public static void QueuePick(Reference reference) => picks.Enqueue(reference);
         public static void QueuePickCancel() => picks.Enqueue(null);
 
         /// <summary>Tabs, panels (titles) and buttons (name: text | tooltip), one a line.</summary>
@@ -87,8 +86,7 @@ namespace RevitStandIn
     /// <summary>One PrintManager.SubmitPrint: which view went to which printer with which print setting.</summary>
     public sealed partial class PrintJob
     {
-        internal PrintJob(Document document, string printer, string printSetting, string view) { Document = document; Printer = printer; PrintSetting = printSetting; View = view; }
-        public Document Document { get; }
+        internal PrintJob(string printer, string printSetting, string view) { Printer = printer; PrintSetting = printSetting; View = view; }
         public string Printer { get; }
         public string PrintSetting { get; }
         public string View { get; }

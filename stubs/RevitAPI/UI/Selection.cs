@@ -5,7 +5,7 @@ using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.UI.Selection
 {
-    public enum ObjectType { Nothing = 0, Element = 1 }
+    public enum ObjectType { Element = 1 }
 
     public interface ISelectionFilter
     {
@@ -29,13 +29,11 @@ namespace Autodesk.Revit.UI.Selection
             if (!string.IsNullOrEmpty(statusPrompt)) Console.WriteLine("Pick: " + statusPrompt);
             while (RevitStandIn.Host.picks.Count > 0)
             {
-                var p = RevitStandIn.Host.picks.Dequeue();
-                if (p == null) break;
-                var r = p as Reference;
-                var e = uidoc.Document.GetElement(r != null ? r.ElementId : (ElementId)p);
+                var id = RevitStandIn.Host.picks.Dequeue();
+                if (id == null) break;
+                var e = uidoc.Document.GetElement(id);
                 if (e == null) continue;
-                if (r == null) r = new Reference(e) { GlobalPoint = PointOf(e) };
-                if (selectionFilter == null || selectionFilter.AllowElement(e)) return r;
+                if (selectionFilter == null || selectionFilter.AllowElement(e)) return new Reference(e) { GlobalPoint = PointOf(e) };
                 Console.WriteLine("Pick: element " + e.Id + " is not allowed here.");
             }
             throw new Autodesk.Revit.Exceptions.OperationCanceledException("The user aborted the pick operation.");

@@ -129,14 +129,14 @@ namespace Autodesk.Revit.UI
 
     public abstract partial class RibbonItemData
     {
-        protected RibbonItemData(string name) { Name = name; }
+        internal RibbonItemData(string name) { Name = name; }
         public string Name { get; }
         public string Text { get; set; }
     }
 
     public abstract partial class ButtonData : RibbonItemData
     {
-        protected ButtonData(string name, string text) : base(name) { Text = text; }
+        internal ButtonData(string name, string text) : base(name) { Text = text; }
     }
 
     public partial class PushButtonData : ButtonData
@@ -190,8 +190,8 @@ namespace Autodesk.Revit.UI
     }
 
     // --- TaskDialog: written to the console ---
-    public enum TaskDialogIcon { TaskDialogIconNone = 0, TaskDialogIconWarning = 4 }
-    public enum TaskDialogResult { None = 0, Close = 8 }
+    public enum TaskDialogIcon { TaskDialogIconWarning = 4 }
+    public enum TaskDialogResult { Close = 8 }
 
     public partial class TaskDialog
     {

@@ -209,12 +209,12 @@ static void copyTo(char16_t* dst, size_t n, const std::string& s)
     memcpy(dst, w.c_str(), (w.size() + 1) * 2);
 }
 
-API void LocalizationManager_GetLang(LangInfo* info, const char16_t* identificator)
+API void LocalizationManager_GetLang(LangInfo* info, const char16_t*) // the current language
 {
     struct Lang { const char *code, *full, *name; int lcid; };
     static const Lang langs[] = { { "en", "en-US", "English", 1033 }, { "cs", "cs-CZ", "Čeština", 1029 },
-        { "sk", "sk-SK", "Slovenčina", 1051 }, { "de", "de-DE", "Deutsch", 1031 }, { "pl", "pl-PL", "Polski", 1045 } };
-    std::string code = (identificator && *identificator ? utf8(identificator) : currentLanguage()).substr(0, 2);
+        { "sk", "sk-SK", "Slovenčina", 1051 } };
+    std::string code = currentLanguage().substr(0, 2);
     Lang l = { code.c_str(), code.c_str(), code.c_str(), 0 };
     for (const Lang& k : langs) if (code == k.code) l = k;
     memset(info, 0, sizeof(LangInfo));

@@ -114,12 +114,6 @@ API bool SolveriaXMLProperties_HasUniquePropertyValue(XMLElementWrapper* p, cons
     return p->e->FirstChildElement(name) != nullptr;
 }
 
-API char16_t* SolveriaXMLProperties_GetUniquePropertyValue(XMLElementWrapper* p, const char* name)
-{
-    TiXmlElement* e = p->e->FirstChildElement(name);
-    return bstr(e && e->GetText() ? e->GetText() : "");
-}
-
 API bool SolveriaXMLProperties_SetUniquePropertyValue(XMLElementWrapper* p, const char* name, const char16_t* value)
 {
     if (!name || !*name) return false;
@@ -130,8 +124,6 @@ API bool SolveriaXMLProperties_SetUniquePropertyValue(XMLElementWrapper* p, cons
     if (!v.empty()) e->LinkEndChild(new TiXmlText(v));
     return true;
 }
-
-API TiXmlElement* SolveriaXMLProperties_GetFirstUniqueProperty(XMLElementWrapper* p) { return p->e->FirstChildElement(); }
 
 // ---- property sets: a set pointer IS its <PropertySet> element ----
 
@@ -148,7 +140,6 @@ API char16_t* SolveriaXMLPropertySet_GetName(TiXmlElement* set)
 
 API TiXmlElement* TiXmlElement_FirstChildElement(TiXmlElement* e) { return e ? e->FirstChildElement() : nullptr; }
 API TiXmlElement* TiXmlElement_NextSibling(TiXmlElement* e) { return e ? e->NextSiblingElement() : nullptr; }
-API char16_t* TiXmlElement_Name(TiXmlElement* e) { return bstr(e ? e->ValueStr() : ""); }
 API char16_t* TiXmlElement_TextValue(TiXmlElement* e) { return bstr(e && e->GetText() ? e->GetText() : ""); }
 
 API char16_t* TiXmlElement_Attribute(TiXmlElement* e, const char16_t* name)

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Drawing;
 using Autodesk.Revit.DB;
 
-
 using MelroBex.Handlers.Element;
 using MelroBex.Handlers;
 using MelroBex.Handlers.Element.Definitions;

@@ -5,14 +5,13 @@ using Autodesk.Revit.DB;
 using MelroBex.Handlers;
 using MelroBex.Handlers.Element;
 using MelroBex.Handlers.Element.Definitions;
-using Solveria.Common;
 using RevitElement = Autodesk.Revit.DB.Element;
 
 namespace Solveria.Addon.Element
 {
     /// <summary>
     /// Shared work of the slab, roof, object and opening handlers: the elements of one kind in the active document,
-    /// listed, found by an info's id, deleted (in a transaction of their own).
+    /// listed, found by an info's id, deleted.
     /// </summary>
     internal abstract class ModelHandlerBase : BaseTypeHandler
     {
@@ -44,7 +43,7 @@ namespace Solveria.Addon.Element
             List<ElementId> eIds;
             using (var col = new FilteredElementCollector(Doc))
                 eIds = Collect(col.WhereElementIsNotElementType()).Where(e => ids.Contains(e.Id.ToString())).Select(e => e.Id).ToList();
-            UserDataStorage.Modify(Doc, "SolveRia - delete elements", () => Doc.Delete(eIds));
+            Doc.Delete(eIds);
         }
 
         protected T GetElement<T>(TElementInfo info) where T : RevitElement

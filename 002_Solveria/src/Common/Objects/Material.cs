@@ -17,7 +17,7 @@ namespace Solveria.Common.Objects
 
         public string GetPath(string file) => Path.Combine(Folder ?? "", file);
 
-        public virtual void Dispose() { }
+        public void Dispose() { }
     }
 
     /// <summary>

@@ -9,14 +9,13 @@ namespace MelroBex.Handlers.Element
 {
     /// <summary>
     /// What is read of an element (lengths in m, areas in m², volumes in m³, angles in degrees). Geometry, ElementPlacement,
-    /// Parameters, UserData and CompositeQuantities exist only when their DetailsType is asked for (Parameters with ExtendedInfo).
+    /// UserData and CompositeQuantities exist only when their DetailsType is asked for.
     /// </summary>
     public class TElementInfo
     {
         [JsonProperty(Order = -2)] public TElementHeader Header;
         public TGeometry Geometry;
         public TElementPlacement? ElementPlacement;
-        public TObjectParameters Parameters;
         public SolveriaUserData UserData;
         public TCompositeQuantities CompositeQuantities;
 
@@ -27,8 +26,6 @@ namespace MelroBex.Handlers.Element
                 Geometry = new TGeometry();
             if (aDetails.HasFlag(DetailsType.Placement))
                 ElementPlacement = new TElementPlacement { Relations = new List<TRelation>() };
-            if (aDetails.HasFlag(DetailsType.ExtendedInfo))
-                Parameters = new TObjectParameters();
             if (aDetails.HasFlag(DetailsType.UserData))
                 UserData = new SolveriaUserData();
             if (aDetails.HasFlag(DetailsType.CompositeQuantities))
