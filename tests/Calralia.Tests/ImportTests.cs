@@ -84,7 +84,8 @@ namespace Calralia.Tests
         {
             T.NewProject();
             Solveria.Addon.RevitAddon.Instance.OpenCatalogue(AddonCommand.CADDetails);
-            T.Download(Dir("detail"));
+            // The drawing holds a face of no area: DetailFailure dismisses the warning Revit posts for it.
+            Assert.DoesNotContain("Revit warning", T.Output(() => T.Download(Dir("detail"))));
             var view = Named<ViewDrafting>("Calralia Detail");
             Assert.Equal("detail.dxf", new FilteredElementCollector(T.Doc, view.Id).OfClass(typeof(ImportInstance)).Single().Name);
         }

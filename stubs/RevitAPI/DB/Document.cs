@@ -237,17 +237,37 @@ public partial class Document
         defaults[key] = id;
     }
 
-    /// <summary>Imports a CAD file as an ImportInstance (the stand-in reads no DWG content: the instance has no geometry).</summary>
+    /// <summary>Imports a CAD file as an ImportInstance (the instance has no geometry). Of a DXF's content the stand-in reads
+    /// only its 3DFACE entities: a face whose corners enclose no area is ignored with the warning Revit posts for it.</summary>
     public bool Import(string file, DWGImportOptions options, View pDBView, out ElementId elementId)
     {
         CheckModifiable();
         if (!System.IO.File.Exists(file)) throw new Autodesk.Revit.Exceptions.FileNotFoundException("The file \"" + file + "\" doesn't exist.");
+        if (file.EndsWith(".dxf", StringComparison.OrdinalIgnoreCase) && HasBadFace(System.IO.File.ReadAllLines(file)))
+            postedFailures.Add(BuiltInFailures.ImportFailures.BadFaceFoundInDwg);
         var type = (CADLinkType)AddElement(new CADLinkType(this) { name = System.IO.Path.GetFileName(file) });
         var i = new ImportInstance(this) { typeId = type.Id, locPoint = XYZ.Zero };
         if (options.ThisViewOnly || pDBView?.ViewType == ViewType.DraftingView) i.ownerViewId = pDBView.Id; else i.levelId = pDBView?.levelId ?? ElementId.InvalidElementId;
         i.name = type.name;
         elementId = AddElement(i).Id;
         return true;
+    }
+
+    /// <summary>DXF group codes 10-13/20-23 hold a 3DFACE's corners (x, y); a face is bad when its plan area is zero.</summary>
+    static bool HasBadFace(string[] dxf)
+    {
+        for (int i = 1; i < dxf.Length; i += 2)
+        {
+            if (dxf[i].Trim() != "3DFACE") continue;
+            var c = new double[8];
+            for (int j = i + 1; j + 1 < dxf.Length && dxf[j].Trim() != "0"; j += 2)
+                if (int.TryParse(dxf[j].Trim(), out int code) && (code >= 10 && code <= 13 || code >= 20 && code <= 23))
+                    c[(code % 10) * 2 + code / 20] = double.Parse(dxf[j + 1], System.Globalization.CultureInfo.InvariantCulture);
+            double area = 0;
+            for (int k = 0; k < 4; k++) area += c[k * 2] * c[(k + 1) % 4 * 2 + 1] - c[(k + 1) % 4 * 2] * c[k * 2 + 1];
+            if (Math.Abs(area) < 1e-9) return true;
+        }
+        return false;
     }
 }
 

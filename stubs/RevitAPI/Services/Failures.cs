@@ -1,5 +1,5 @@
 // Stand-in for Revit 2024's API (Autodesk.Revit.DB failures: IFailuresPreprocessor, FailuresAccessor, BuiltInFailures): only the members this project calls. See README.
-// Warnings posted during a transaction (Document.postedFailures; the stand-in's members post none so far) go, at Commit,
+// Warnings posted during a transaction (Document.postedFailures: a CAD import posts the bad-face one) go, at Commit,
 // to the preprocessor set in its FailureHandlingOptions; the warnings left are written to the console.
 using System;
 using System.Collections.Generic;
