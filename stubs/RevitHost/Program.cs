@@ -56,6 +56,12 @@ namespace RevitHost
                 case "pick":
                     if (arg == "cancel") Host.QueuePickCancel(); else Host.QueuePick(new ElementId(long.Parse(arg)));
                     break;
+                case "select":
+                    // Selects as a Revit user does before a command; "select" alone clears the selection.
+                    Host.ActiveUIDocument.Selection.SetElementIds(arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)
+                        .Select(s => new ElementId(long.Parse(s))).ToList());
+                    Console.WriteLine("Selected: " + Host.ActiveUIDocument.Selection.GetElementIds().Count);
+                    break;
                 case "list":
                     foreach (var e in new FilteredElementCollector(doc))
                         if (arg == "" || TypeNames(e).Contains(arg, StringComparer.OrdinalIgnoreCase))
@@ -68,7 +74,7 @@ namespace RevitHost
                         Console.WriteLine(p.Definition.Name + " = " + (p.StorageType == StorageType.String ? p.AsString() : p.AsValueString()));
                     break;
                 default:
-                    Console.WriteLine("Commands: ribbon | click <button name> | pick <element id> | pick cancel | list [class] | params <element id> | help | quit");
+                    Console.WriteLine("Commands: ribbon | click <button name> | pick <element id> | pick cancel | select [<element id> ...] | list [class] | params <element id> | help | quit");
                     break;
             }
             return true;
