@@ -54,7 +54,7 @@ namespace Calralia.Tests
         public void AttributesAreListedAndRead()
         {
             string Names(string type) => string.Join(",", Get("/attributes/" + type)["attributes"].Select(a => (string)a["Name"]));
-            Assert.Equal("Brick,Plaster|Door,Window,Chair|Brick 300,Slab 200,Roof 200|Level 1,Level 2", string.Join("|", new[] { "material", "object", "sandwich", "story" }.Select(Names)));
+            Assert.Equal("Brick,Plaster|Door,Window,Chair|Brick 300,Slab 200,Roof 200,Ceiling 50|Level 1,Level 2", string.Join("|", new[] { "material", "object", "sandwich", "story" }.Select(Names)));
             var layers = Get("/attributes/sandwich/20")["attributes"]["Layers"];
             Assert.Equal("31 0.1 Variable,30 0.2 Core", string.Join(",", layers.Select(l => l["BuildingMaterial"] + " " + l["Thickness"] + " " + l["Flags"])));
             Assert.Equal("Level 2|3", Vals(Get("/attributes/story/11"), "Name", "Level"));
