@@ -138,8 +138,8 @@ namespace TalriTor
             }
             catch (Exception ex)
             {
-                // A load failure is written to the console only, and startup still succeeds.
-                Console.WriteLine(ex.Message);
+                // A load failure is shown to the user, and startup still succeeds.
+                System.Windows.Forms.MessageBox.Show($"Cannot load wind load library!\n{ex.Message}");
             }
         }
 
@@ -259,12 +259,13 @@ namespace TalriTor
             if (file.Contains(mask))
             {
                 // Group 1 is the existing value after the key, up to the next '=' or newline. The
-                // new path is put in front with '|', e.g. "=C:\Tex" becomes "=D:\New|C:\Tex".
+                // new path is put in front with '|', e.g. "=C:\Tex" becomes "=D:\New|C:\Tex";
+                // the same text elsewhere in the file is left as it is.
                 Match m = Regex.Match(file, @"\[Directories\]*[^\[\]]+" + mask + @"(.[^=\n]+)");
                 if (m.Success)
                 {
                     var previousValue = m.Groups[1].Value;
-                    file = file.Replace(previousValue, texturePath + "|" + previousValue);
+                    file = file.Insert(m.Groups[1].Index, texturePath + "|");
                 }
                 else
                 {

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -14,12 +15,12 @@ namespace Calralia.Tests
     {
         public CadastreTests(AddinFixture f) { }
 
-        /// <summary>Hands data/cadastre to the add-in (the map's image sits in the texture folder, as the catalogue leaves it); returns the console output.</summary>
-        static string Import()
+        /// <summary>Hands data/cadastre (or another folder) to the add-in (the map's image sits in the texture folder, as the catalogue leaves it); returns the console output.</summary>
+        static string Import(string folder = null)
         {
             T.NewProject();
             File.Copy(T.Data("cadastre/ortho.png"), Solveria.Addon.RevitAddon.Instance.TextureDir + "ortho.png", true);
-            return T.Output(() => T.Download(T.Data("cadastre")));
+            return T.Output(() => T.Download(folder ?? T.Data("cadastre")));
         }
 
         static E[] All<E>() => new FilteredElementCollector(T.Doc).OfClass(typeof(E)).Cast<E>().ToArray();
@@ -44,6 +45,42 @@ namespace Calralia.Tests
             Assert.Equal(3, notes[0].Width);
             var image = All<ImageInstance>().Single();
             Assert.Equal(Utils.ConvertMetersToFeet(100), image.Width, 6);
+        }
+
+        [Fact]
+        public void ImageInBothFoldersComesInOnceAndSymbolFileWithoutItsTypeIsMissing()
+        {
+            string rvtCopy = Solveria.Addon.RevitAddon.Instance.RvtDir + "ortho.png";
+            string symbols = Path.GetFullPath(Path.Combine(typeof(TalriTor.Common.LayerSelectionForm).Assembly.Location, "../../Resources/MapSymbols"));
+            Directory.CreateDirectory(symbols);
+            File.WriteAllText(Path.Combine(symbols, "BT_Tree.rfa"), "<RevitModel kind=\"family\" name=\"BT_Tree\" category=\"OST_DetailComponents\"><Element class=\"FamilySymbol\" id=\"10\" name=\"Oak\"/></RevitModel>");
+            File.Copy(T.Data("cadastre/ortho.png"), rvtCopy, true);
+            try
+            {
+                Assert.Contains("MissingSymbol:BT_Tree", Import());
+                Assert.Single(All<ImageInstance>());
+            }
+            finally { File.Delete(rvtCopy); Directory.Delete(symbols, true); }
+        }
+
+        [Fact]
+        public void DecimalsAreReadWhateverTheCulture()
+        {
+            // A copy of the map: a shift of 5.5 m, a label turned by 12.5 degrees, an image placed at (3, 4).
+            var dir = Path.Combine(Path.GetTempPath(), "calralia_map");
+            Directory.CreateDirectory(dir);
+            foreach (var file in Directory.GetFiles(T.Data("cadastre"))) File.Copy(file, Path.Combine(dir, Path.GetFileName(file)), true);
+            File.WriteAllText(Path.Combine(dir, "map.transform"), "5.5,5.5");
+            File.WriteAllText(Path.Combine(dir, "map.svg"), File.ReadAllText(T.Data("cadastre/map.svg")).Replace("rotate(90)", "rotate(12.5)").Replace("<image ", "<image x=\"3\" y=\"4\" "));
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try { Import(dir); }
+            finally { CultureInfo.CurrentCulture = culture; CultureInfo.DefaultThreadCurrentCulture = null; }
+            Assert.Contains(All<ModelLine>(), l => ((LocationCurve)l.Location).Curve.GetEndPoint(1).IsAlmostEqualTo(new XYZ(Utils.ConvertMetersToFeet(15.5), Utils.ConvertMetersToFeet(15.5), 0)));
+            var note = All<TextNote>().Single(n => n.Text == "123/4");
+            Assert.Equal(12.5 * System.Math.PI / 180, ((LocationPoint)note.Location).Rotation, 6);
+            var image = XmlParser.DeserializeElement<TalriTor.Cadastre.Objects.Svg>(Path.Combine(dir, "map.svg")).Groups.SelectMany(g => g.Images).Single();
+            Assert.Equal("3 4", image.GetPosition().X + " " + image.GetPosition().Y);
         }
 
         [Fact]

@@ -51,6 +51,24 @@ namespace Calralia.Tests
         }
 
         [Fact]
+        public void ZoneListsEachOpeningOnceAndBareLayerIsQuantified()
+        {
+            // Wall 104 stands 1.5 m into the room from wall 100 at x = 1 m, so wall 100 bounds the room in two segments;
+            // the exterior layer of Brick 300 has no material, nor has the wall category.
+            var model = File.ReadAllText(T.Data("exchange/model.rvt"))
+                .Replace("<Layer function=\"Finish1\" width=\"0.328083989501312\" material=\"31\"/>", "<Layer function=\"Finish1\" width=\"0.328083989501312\"/>")
+                .Replace("<Element class=\"Floor\"", "<Element class=\"Wall\" id=\"104\" type=\"20\" level=\"10\" height=\"9.84251968503937\"><Curve kind=\"Line\" start=\"3.28083989501312,0,0\" end=\"3.28083989501312,4.92125984251969,0\"/></Element>\n  <Element class=\"Floor\"");
+            var path = Path.Combine(Path.GetTempPath(), "calralia_split.rvt");
+            File.WriteAllText(path, model);
+            Host.RaiseDocumentOpened(Host.OpenDocument(path));
+            var zone = Get("/elements/zone/400");
+            Assert.Equal(2, zone.SelectTokens("Placement.RelatedWallParts[?(@.Wall == '100')]").Count());
+            Assert.Equal("300|310", string.Join(",", zone["Placement"]["RelatedDoors"]) + "|" + string.Join(",", zone["Placement"]["RelatedWindows"]));
+            var layers = Get("/elements/wall/100?details=32")["CompositeQuantities"]["Layers"];
+            Assert.Equal("-1 0,30 ", string.Join(",", layers.Select(l => l["BuildingMaterialId"] + " " + ((double)l["Volume"] == 0 ? "0" : ""))));
+        }
+
+        [Fact]
         public void AttributesAreListedAndRead()
         {
             string Names(string type) => string.Join(",", Get("/attributes/" + type)["attributes"].Select(a => (string)a["Name"]));

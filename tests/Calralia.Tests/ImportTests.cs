@@ -107,21 +107,31 @@ namespace Calralia.Tests
             var doc = T.NewProject();
             var type = (WallType)doc.GetElement(new ElementId(50));
             Wall wall;
-            using (var t = new Transaction(doc, "wall")) { t.Start(); wall = Wall.Create(doc, Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0)), type.Id, new ElementId(10), 10, 0, false, false); t.Commit(); }
+            using (var t = new Transaction(doc, "wall"))
+            {
+                t.Start();
+                // an interior finish without a material, as a layer may be
+                var cs = type.GetCompoundStructure();
+                cs.SetLayers(cs.GetLayers().Concat(new[] { new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Finish2, ElementId.InvalidElementId) }).ToList());
+                cs.SetNumberOfShellLayers(ShellLayerType.Interior, 1);
+                type.SetCompoundStructure(cs);
+                wall = Wall.Create(doc, Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0)), type.Id, new ElementId(10), 10, 0, false, false);
+                t.Commit();
+            }
             Host.ActiveUIDocument.Selection.SetElementIds(new[] { wall.Id });
             string[] rows = null;
             T.OnNextForm<LayerSelectionForm>(f =>
             {
                 var list = (ListView)f.Controls["lvLayers"];
                 rows = list.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
-                list.Items[1].Selected = true;
+                list.Items[2].Selected = true;
                 ((Button)f.Controls["btnApplyMaterial"]).PerformClick();
                 f.Close();
             });
             Host.ClickButton("btnMaterials");
             T.Download(Dir("material"));
-            Assert.Equal(new[] { "Vnitřní hranice nosné části", "Default", "Vnější hranice nosné části" }, rows);
-            Assert.Equal("Calralia Brick", Names(type.GetCompoundStructure()));
+            Assert.Equal(new[] { "", "Vnitřní hranice nosné části", "Default", "Vnější hranice nosné části" }, rows);
+            Assert.Equal("Calralia Brick", T.Doc.GetElement(type.GetCompoundStructure().GetLayers()[0].MaterialId).Name);
         }
     }
 }

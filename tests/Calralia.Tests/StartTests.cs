@@ -30,6 +30,16 @@ namespace Calralia.Tests
             Assert.NotEmpty(UpdaterRegistry.GetRegisteredUpdaterInfos());
         }
 
+        [Fact]
+        public void TextureFolderGoesInFrontOfTheKeysValueAlone()
+        {
+            var ini = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Autodesk\Revit\" + Host.Application.VersionName + @"\Revit.ini";
+            f.App.OnShutdown(Host.ControlledApplication);
+            File.WriteAllText(ini, "[Directories]\r\nAdditionalRenderAppearancePaths=C:\\Tex\r\nDataLibraryLocations=C:\\Tex\r\n", System.Text.Encoding.Unicode);
+            f.Restart();
+            Assert.Equal("[Directories]\r\nAdditionalRenderAppearancePaths=" + Solveria.Addon.RevitAddon.Instance.TextureDir + "|C:\\Tex\r\nDataLibraryLocations=C:\\Tex\r\n", File.ReadAllText(ini));
+        }
+
         [Theory]
         [InlineData("btnMaterials", "materials")]
         [InlineData("btnSandwiches", "sandwiches")]

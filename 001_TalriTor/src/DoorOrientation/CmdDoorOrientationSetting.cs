@@ -158,7 +158,7 @@ namespace TalriTor.DoorOrientation
         {
             // Offers only families whose category id is -2000023 and that are not already listed.
             // The query runs when ElementForm enumerates it.
-            var families = new FilteredElementCollector(doc).OfClass(typeof(Family)).Cast<Family>().Where(x => x.FamilyCategory.Id.IntegerValue == -2000023 && lvElements.FindItemWithText(x.Id.ToString()) == null);
+            var families = new FilteredElementCollector(doc).OfClass(typeof(Family)).Cast<Family>().Where(x => x.FamilyCategory?.Id.IntegerValue == -2000023 && !lvElements.Items.Cast<ListViewItem>().Any(i => i.Text == x.Id.ToString()));
             ElementForm f = new ElementForm(families);
             var dd = f.ShowDialog();
             // Selected stays null unless the user confirmed with at least one row chosen.
@@ -171,6 +171,7 @@ namespace TalriTor.DoorOrientation
                     lvElements.Items.Add(new ListViewItem(item));
                 }
             }
+            f.Dispose();
         }
 
         private void btmRevomeExc_Click(object sender, EventArgs e)

@@ -109,12 +109,12 @@ namespace TalriTor.LayersTag
         /// </summary>
         private void AddParam(Document doc)
         {
+            Application app = doc.Application;
+            // The user's shared parameter file path is saved here so it can be put back below.
+            string revitSharedParamName = app.SharedParametersFilename.Clone() as string;
             try
             {
                 string sharedParamTxt = Solveria.Common.Settings.SharedParamTxt;
-                Application app = doc.Application;
-                // The user's shared parameter file path is saved here so it can be put back below.
-                string revitSharedParamName = app.SharedParametersFilename.Clone() as string;
                 using (Transaction t = new Transaction(doc))
                 {
                     t.Start("SolveRia - Adding wall layer parameters");
@@ -125,8 +125,8 @@ namespace TalriTor.LayersTag
                     DefinitionFile definitionFile = app.OpenSharedParameterFile();
                     if (definitionFile == null)
                     {
-                        // A throw here or below skips the restore of the user's file path, so the
-                        // add-in's file stays set.
+                        // A throw here or below is reported by the catch; the user's file path is
+                        // restored in finally.
                         throw new System.Exception(LocalizedStrings.ErrTxtParamNotFound);
                     }
                     Category categoryWall = doc.Settings.Categories[BuiltInCategory.OST_Walls];
@@ -162,6 +162,10 @@ namespace TalriTor.LayersTag
             catch (System.Exception ex)
             {
                 TaskDialog.Show(LocalizedStrings.Error, ex.Message);
+            }
+            finally
+            {
+                app.SharedParametersFilename = revitSharedParamName;
             }
         }
     }

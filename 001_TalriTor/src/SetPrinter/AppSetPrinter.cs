@@ -69,6 +69,7 @@ namespace TalriTor.SetPrinter
 
             PrintForm dataForm = new PrintForm(doc);
             dataForm.ShowDialog();
+            dataForm.Dispose();
 
                
 

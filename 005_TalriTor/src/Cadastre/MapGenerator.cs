@@ -437,8 +437,9 @@ namespace TalriTor.Cadastre
                         PlaceImage(item, item.ImageFilePath, group, svgOrigin, doc, view, ref aOutTextures, 0);
                     }
 
+                    // The texture folder is tried only when the image is not at its own path.
                     string strFile = RevitAddon.Instance.TextureDir + item.ImageFile;
-                    if ((System.IO.File.Exists(strFile)))
+                    if (!item.ImageFilePathExists && System.IO.File.Exists(strFile))
                     {
                         PlaceImage(item, strFile, group, svgOrigin, doc, view, ref aOutTextures, 0);
                     }
@@ -498,7 +499,7 @@ namespace TalriTor.Cadastre
                 {
                     try
                     {
-                        return double.Parse(match.Groups[1].Value);
+                        return double.Parse(match.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     catch (Exception)
                     {
@@ -525,6 +526,8 @@ namespace TalriTor.Cadastre
             {
                 Point position = use.GetPosition();
                 XYZ point = ConvertToXyz(position.X, position.Y, svgOrigin, elevation);
+                // The project north rotation applies to symbols as to paths and labels.
+                point = Transform.CreateRotation(XYZ.BasisZ, -doc.ActiveProjectLocation.GetProjectPosition(XYZ.Zero).Angle).OfPoint(point);
                 FamilySymbol fs = null;
                 fs = GetRvtFamilySymbol(use.SymbolId.Trim('#'), doc);
 
@@ -539,7 +542,12 @@ namespace TalriTor.Cadastre
                         Document fDoc = app.ActiveUIDocument.Document;
 
                         TalriTor.Common.FamilyLoadOption loadOpts = new TalriTor.Common.FamilyLoadOption();
-                        fDoc.LoadFamilySymbol(filename, use.SymbolId.Trim('#'), out fs);
+                        // A file without the named type loads nothing; the symbol is then missing.
+                        if (!fDoc.LoadFamilySymbol(filename, use.SymbolId.Trim('#'), out fs))
+                        {
+                            Console.WriteLine($"\nMissingSymbol:" + use.GetSymbolId());
+                            continue;
+                        }
                     }
                     else
                     {
@@ -793,6 +801,8 @@ namespace TalriTor.Cadastre
                 level = CreateLevel(name, elevation);
 
             ViewPlan view = ViewPlan.Create(doc, viewType.Id, level.Id);
+            // A new plan has no sketch plane; the map's model lines are drawn on the level's.
+            view.SketchPlane = SketchPlane.Create(doc, level.Id);
             view.Name = name;
             view.Scale = scale;
             view.ViewTemplateId = ElementId.InvalidElementId;

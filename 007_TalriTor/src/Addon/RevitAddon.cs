@@ -137,15 +137,14 @@ namespace TalriTor.Addon
             }
 
             var svgFiles = aFiles.Where(x => x.EndsWith(".svg"));
-            // Map files are keyed by file size, so two maps with the same byte length make Add
-            // throw.
-            var svgFilesInOrder = new Dictionary<long, string>();
+            // Map files are listed with their size; two maps may have the same byte length.
+            var svgFilesInOrder = new List<KeyValuePair<long, string>>();
             foreach (var file in svgFiles)
             {
                 FileInfo f = new FileInfo(file);
                 long size = f.Length;
 
-                svgFilesInOrder.Add(size, file);
+                svgFilesInOrder.Add(new KeyValuePair<long, string>(size, file));
             }
 
             if(svgFilesInOrder.Count > 0)
@@ -167,9 +166,8 @@ namespace TalriTor.Addon
 
                         var svgFileName = "";
 
-                        // The transform file is found by a substring match, so a name that
-                        // contains another map's base name can pick up the wrong transform.
-                        var transformFile = aFiles.Where(x => x.Contains(startName) && x.Contains(".transform")).FirstOrDefault();
+                        // The transform file is the one named after the map's base name.
+                        var transformFile = aFiles.Where(x => x == startName + ".transform").FirstOrDefault();
                         MelroBex.Point2D transformPoint = new MelroBex.Point2D();
                         if(transformFile != null)
                         {
@@ -206,8 +204,8 @@ namespace TalriTor.Addon
                 MelroBex.Point2D returnPoint = new MelroBex.Point2D();
                 try
                 {
-                    returnPoint.X = Double.Parse(lines[0]);
-                    returnPoint.Y = Double.Parse(lines[1]);
+                    returnPoint.X = Double.Parse(lines[0], System.Globalization.CultureInfo.InvariantCulture);
+                    returnPoint.Y = Double.Parse(lines[1], System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch (Exception)
                 {
@@ -222,7 +220,7 @@ namespace TalriTor.Addon
                 // values hold the offset; fewer than six parts make this throw.
                 Console.WriteLine("ParseTransformation - 6 parts");
 
-                return new MelroBex.Point2D() { X = Double.Parse(lines[4]), Y = Double.Parse(lines[5]) };
+                return new MelroBex.Point2D() { X = Double.Parse(lines[4], System.Globalization.CultureInfo.InvariantCulture), Y = Double.Parse(lines[5], System.Globalization.CultureInfo.InvariantCulture) };
             }
         }
 

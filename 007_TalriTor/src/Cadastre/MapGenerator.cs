@@ -497,12 +497,11 @@ namespace TalriTor.Cadastre
                         PlaceImage(image, image.ImageFilePath, group, svgOrigin, doc, view, ref aOutTextures);
                     }
 
-                    // This path is tried in addition to ImageFilePath rather than instead of it,
-                    // so when both files exist the image is placed twice and reported twice in
-                    // aOutTextures.
+                    // This path is tried only when the image is not at ImageFilePath, so an image
+                    // found in both places is placed and reported once.
                     string tryTexPath = Solveria.Addon.RevitAddon.Instance.TextureDir + image.ImageFile;
 
-                    if (System.IO.File.Exists(tryTexPath))
+                    if (!image.ImageFilePathExists && System.IO.File.Exists(tryTexPath))
                     {
                         PlaceImage(image, tryTexPath, group, svgOrigin, doc, view, ref aOutTextures);
                     }
@@ -581,7 +580,7 @@ namespace TalriTor.Cadastre
                     {
                         try
                         {
-                            return double.Parse(match.Groups[1].Value);
+                            return double.Parse(match.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
                         }
                         catch (Exception)
                         {
@@ -608,6 +607,8 @@ namespace TalriTor.Cadastre
             {
                 Point usePos = use.GetPosition();
                 XYZ point = ConvertToXyz(usePos.X, usePos.Y, svgOrigin, elevation, 1000);
+                // The project north rotation applies to symbols as to lines and labels.
+                point = Transform.CreateRotation(XYZ.BasisZ, -doc.ActiveProjectLocation.GetProjectPosition(XYZ.Zero).Angle).OfPoint(point);
                 FamilySymbol rvtFamilySymbol = null;
 
                 // SVG symbol references start with '#'; the family type is looked up by the bare
@@ -621,7 +622,12 @@ namespace TalriTor.Cadastre
                     if (File.Exists(mapResource))
                     {
                         var uIDoc = app.ActiveUIDocument.Document;
-                        uIDoc.LoadFamilySymbol(mapResource, use.SymbolId.Trim('#'), out rvtFamilySymbol);
+                        // A file without the named type loads nothing; the symbol is then missing.
+                        if (!uIDoc.LoadFamilySymbol(mapResource, use.SymbolId.Trim('#'), out rvtFamilySymbol))
+                        {
+                            Console.WriteLine("\nMissingSymbol:" + use.GetSymbolId());
+                            continue;
+                        }
                     }
                     else
                     {
@@ -833,9 +839,8 @@ namespace TalriTor.Cadastre
                 newTxt.get_Parameter(BuiltInParameter.TEXT_SHOW_BORDER).Set(ElementId.InvalidElementId);
                 newTxt.get_Parameter(BuiltInParameter.TEXT_SHOW_PROPERTIES_ON_CREATE).Set(1);//1 or zero
                 newTxt.get_Parameter(BuiltInParameter.TEXT_STYLE_BOLD).Set(Convert.ToInt16(bold));//0 or 1
-                // The width factor is calculated from a feet conversion of 12 divided by 100,
-                // applying the same conversion as the lengths set around it.
-                newTxt.get_Parameter(BuiltInParameter.TEXT_WIDTH_SCALE).Set(Utils.ConvertToFeet(12) / 100);
+                // The width factor has no unit: 1 keeps the font's own width.
+                newTxt.get_Parameter(BuiltInParameter.TEXT_WIDTH_SCALE).Set(1.0);
                 newTxt.get_Parameter(BuiltInParameter.TEXT_SIZE).Set(Utils.ConvertToFeet(height));
                 newTxt.get_Parameter(BuiltInParameter.TEXT_OFFSET_DIM_LINE).Set(0);
                 subTrans.Commit();
@@ -944,6 +949,8 @@ namespace TalriTor.Cadastre
             }
 
             ViewPlan viewPlan = ViewPlan.Create(doc, vftype.Id, level.Id);
+            // A new plan has no sketch plane; the map's model lines are drawn on the level's.
+            viewPlan.SketchPlane = SketchPlane.Create(doc, level.Id);
             viewPlan.Name = name;
             viewPlan.Scale = scale;
             viewPlan.ViewTemplateId = ElementId.InvalidElementId;

@@ -74,11 +74,11 @@ namespace TalriTor.Common
                     lvLayers.Items.Add(listViewItemA);
                 }
 
-                ListViewItem listViewItem = new ListViewItem(material.Name);
+                // A layer without a material (an invalid id) gets empty name and manufacturer cells.
+                ListViewItem listViewItem = new ListViewItem(material?.Name);
                 listViewItem.SubItems.Add(numLayers.ToString());
-                // The manufacturer parameter is read straight from the material, and the layer's
-                // material must exist, because both results are dereferenced without checks.
-                listViewItem.SubItems.Add(material.get_Parameter(BuiltInParameter.ALL_MODEL_MANUFACTURER).AsString());
+                // The manufacturer parameter is read straight from the material.
+                listViewItem.SubItems.Add(material?.get_Parameter(BuiltInParameter.ALL_MODEL_MANUFACTURER).AsString());
                 listViewItem.SubItems.Add(String.Format("{0:0.0}", Utils.ConvertToMillimeters(layers[numLayers].Width)));
                 listViewItem.SubItems.Add(layers[numLayers].Function.ToString());
                 lvLayers.Items.Add(listViewItem);

@@ -38,7 +38,7 @@ public partial class Document
 
     public ModelCurve NewModelCurve(Curve geometryCurve, SketchPlane sketchPlane)
     {
-        var pl = sketchPlane.GetPlane();
+        var pl = (sketchPlane ?? throw new Autodesk.Revit.Exceptions.ArgumentNullException("sketchPlane")).GetPlane();
         foreach (var p in geometryCurve.Tessellate())
             if (Math.Abs((p - pl.Origin).DotProduct(pl.Normal)) > 1e-6) throw new Autodesk.Revit.Exceptions.ArgumentException("Curve must be in the plane.");
         var mc = new ModelLine(doc) { locCurve = geometryCurve };

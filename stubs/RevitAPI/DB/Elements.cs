@@ -41,7 +41,12 @@ public partial class View : Element
     public int Scale { get => Get("Scale", 100); set => Set("Scale", value); }
     public ElementId ViewTemplateId { get => Get("ViewTemplateId", ElementId.InvalidElementId); set => Set("ViewTemplateId", value); }
     public Level GenLevel => Document.GetElement(levelId) as Level;
-    public SketchPlane SketchPlane => Document.GetElement(Get("SketchPlane", ElementId.InvalidElementId)) as SketchPlane;
+    /// <summary>null until one is set, for a view made by the API (as in Revit); views read from a model file have one at their level.</summary>
+    public SketchPlane SketchPlane
+    {
+        get => Document.GetElement(Get("SketchPlane", ElementId.InvalidElementId)) as SketchPlane;
+        set => Set("SketchPlane", (value ?? throw new Autodesk.Revit.Exceptions.ArgumentNullException("value")).Id);
+    }
     public void SetCategoryHidden(ElementId categoryId, bool hide)
     {
         var h = Get("Hidden", new long[0]).Where(c => c != categoryId.Value);
@@ -59,7 +64,7 @@ public partial class View : Element
             default: return base.BuiltInParam(bip);
         }
     }
-    /// <summary>Makes a view of a kind with its own sketch plane (plans: at the level).</summary>
+    /// <summary>Makes a view of a kind, named after baseName; it has no sketch plane yet.</summary>
     internal static T Make<T>(Document doc, T v, ElementId typeId, string baseName) where T : View
     {
         v.typeId = typeId;
@@ -67,10 +72,6 @@ public partial class View : Element
         while (doc.AllElements.Any(e => e is View && e.name == baseName + (n == 1 ? "" : " " + n))) n++;
         v.name = baseName + (n == 1 ? "" : " " + n);
         doc.AddElement(v);
-        var z = (doc.GetElement(v.levelId) as Level)?.elevation ?? 0;
-        var sp = SketchPlane.Create(doc, Plane.CreateByNormalAndOrigin(XYZ.BasisZ, new XYZ(0, 0, z)));
-        sp.ownerViewId = v.Id;
-        v.props["SketchPlane"] = sp.Id;
         return v;
     }
     internal override bool DependsOn(ElementId id) => levelId == id;
@@ -113,6 +114,10 @@ public partial class SketchPlane : Element
     internal SketchPlane(Document document) : base(document) { }
     public Plane GetPlane() => plane;
     public static SketchPlane Create(Document document, Plane plane) => (SketchPlane)document.AddElement(new SketchPlane(document) { plane = plane });
+    /// <summary>The horizontal plane of a level (the stand-in's datums are levels only).</summary>
+    public static SketchPlane Create(Document document, ElementId datumId) =>
+        document.GetElement(datumId) is Level l ? Create(document, Plane.CreateByNormalAndOrigin(XYZ.BasisZ, new XYZ(0, 0, l.elevation)))
+        : throw new Autodesk.Revit.Exceptions.ArgumentException("ElementId must correspond to a grid, reference plane, or level.");
 }
 
 public partial class ProjectInfo : Element

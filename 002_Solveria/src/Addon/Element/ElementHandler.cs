@@ -90,7 +90,7 @@ namespace Solveria.Addon.Element
                             // material, and both passes must apply the same fallback or the lookup
                             // in the second pass would miss the key.
                             if (mid == ElementId.InvalidElementId)
-                                mid = ho.Category.Material.Id;
+                                mid = ho.Category.Material?.Id ?? ElementId.InvalidElementId;
 
                             if (mws.TryGetValue(mid, out double v))
                                 mws[mid] = v + layer.BT_WidthInMeters();
@@ -106,7 +106,7 @@ namespace Solveria.Addon.Element
                         {
                             var mid = layer.MaterialId;
                             if (mid == ElementId.InvalidElementId)
-                                mid = ho.Category.Material.Id;
+                                mid = ho.Category.Material?.Id ?? ElementId.InvalidElementId;
 
                             // The fallback can still be invalid; such layers are emitted as "-1"
                             // with zero quantities so the layer count still matches the compound
@@ -236,10 +236,10 @@ namespace Solveria.Addon.Element
                 var sideFaceScope = HostObjectUtils.GetSideFaces(hostObject, ShellLayerType.Exterior);
 
                 // get the faces
-                var faceScope = hostObject.GetGeometryObjectFromReference(sideFaceScope[0]) as Face;
+                var faceScope = sideFaceScope.Count > 0 ? hostObject.GetGeometryObjectFromReference(sideFaceScope[0]) as Face : null;
 
-                // The reference may not resolve to a Face, in which case OutlineNormal is left
-                // unset.
+                // With no side face, or a reference that does not resolve to a Face,
+                // OutlineNormal is left unset.
                 if (faceScope != null)
                     target.OutlineNormal = faceScope.ComputeNormal(new UV(0, 0)).ToPoint3D();
             }

@@ -79,6 +79,7 @@ namespace Solveria.Addon.Element
                         SpatialElementBoundaryOptions spOptions = new SpatialElementBoundaryOptions();
                         IList<IList<BoundarySegment>> segmentsArray = zone.GetBoundarySegments(spOptions);
                         int edgeId = 0;
+                        var relatedOpenings = new HashSet<ElementId>();
                         foreach (IList<BoundarySegment> segments in segmentsArray)
                         {
                             foreach (var segment in segments)
@@ -106,8 +107,9 @@ namespace Solveria.Addon.Element
                                         {
                                             BoundingBoxXYZ bBox = w.get_BoundingBox(null);
                                             // An opening counts as related when either corner of
-                                            // its bounding box lies inside the room.
-                                            if (room.IsPointInRoom(bBox.Min) || room.IsPointInRoom(bBox.Max))
+                                            // its bounding box lies inside the room; it is listed
+                                            // once, however many segments its wall bounds.
+                                            if ((room.IsPointInRoom(bBox.Min) || room.IsPointInRoom(bBox.Max)) && relatedOpenings.Add(w.Id))
                                             {
                                                 var fi = w as FamilyInstance;
                                                 // Openings are classed by their family's category;

@@ -105,6 +105,7 @@ namespace Solveria.Addon.Element
                         SpatialElementBoundaryOptions soptions = new SpatialElementBoundaryOptions();
                         IList<IList<BoundarySegment>> allBoundarySegments = space.GetBoundarySegments(soptions);
                         int edgeNumber = 0;
+                        var relatedInserts = new HashSet<Autodesk.Revit.DB.ElementId>();
 
                         foreach (IList<BoundarySegment> boundarySegmentsInLoop in allBoundarySegments)
                         {
@@ -142,18 +143,18 @@ namespace Solveria.Addon.Element
                                             Autodesk.Revit.DB.BoundingBoxXYZ insertedElementBoundingBox = insertedElement.get_BoundingBox(null);
 
                                             // checking is element in room
-                                            if (!room.IsPointInRoom(insertedElementBoundingBox.Min) && !room.IsPointInRoom(insertedElementBoundingBox.Max))
+                                            if ((!room.IsPointInRoom(insertedElementBoundingBox.Min) && !room.IsPointInRoom(insertedElementBoundingBox.Max))
+                                                || !relatedInserts.Add(insertedElement.Id))
                                             {
                                                 // An insert counts if either bounding box corner
                                                 // lies inside the room; one with neither corner
-                                                // inside is skipped.
+                                                // inside, or one already listed from another
+                                                // segment of its wall, is skipped.
                                                 continue;
                                             }
 
                                             if (insertedElement.Symbol.Family.FamilyCategoryId.IntegerValue == (int)Autodesk.Revit.DB.BuiltInCategory.OST_Windows)
                                             {
-                                                // A window or door in a wall met again on another
-                                                // segment is added again each time.
                                                 info.Placement.AddRelatedWindow(insertedElement.Id.ToString());
                                             }
                                             else if (insertedElement.Symbol.Family.FamilyCategoryId.IntegerValue == (int)Autodesk.Revit.DB.BuiltInCategory.OST_Doors)

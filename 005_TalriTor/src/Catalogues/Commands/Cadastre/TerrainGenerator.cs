@@ -48,6 +48,7 @@ namespace TalriTor.Catalogues.Commands.Cadastre
             // the same base name in different folders share one material.
             string materialName = System.IO.Path.GetFileNameWithoutExtension(texturePath);
 
+            Document appearanceDoc = null;
             using (Transaction t = new Transaction(doc))
             {
                 t.Start("BT Generating of Topography Surface");
@@ -65,7 +66,6 @@ namespace TalriTor.Catalogues.Commands.Cadastre
                 // offsets stay zero.
                 if (textureImageInfo != null)
                 {
-                    Document appearanceDoc = null;
                     string appearanceFile = Solveria.Common.Settings.OrthoDefaultAppearence;
 
                     CalculateTextureScalesAndPositions(points,texturePath, textureImageInfo, out xScale, out yScale, out offsetX, out offsetY);
@@ -80,6 +80,8 @@ namespace TalriTor.Catalogues.Commands.Cadastre
 
                 t.Commit();
             }
+            // The template project opened for its appearance is closed once the copy is committed.
+            appearanceDoc?.Close(false);
 
             // Manually adjust properties of apperance asset
             string appearnce = "BT Ortho";

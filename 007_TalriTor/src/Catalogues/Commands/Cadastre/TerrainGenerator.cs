@@ -40,6 +40,7 @@ namespace TalriTor.Catalogues.Commands.Cadastre
             var rotation = Transform.CreateRotation(XYZ.BasisZ, -myLocation);
 
             string materialName = Path.GetFileNameWithoutExtension(texturePath);
+            Document materialsDocument = null;
             using (Transaction transaction = new Transaction(doc))
             {  
                 transaction.Start("BT Generating of Topography Surface");  
@@ -56,7 +57,6 @@ namespace TalriTor.Catalogues.Commands.Cadastre
 				{
                     string applicationExeFile = System.Reflection.Assembly.GetExecutingAssembly().Location;
                     
-                    Document materialsDocument = null;
                     string appearanceName = Settings.OrthoDefaultAppearence;
                     // Scales and offsets are computed from the rotated foot coordinates, so they
                     // follow the same orientation as the surface.
@@ -68,12 +68,14 @@ namespace TalriTor.Catalogues.Commands.Cadastre
                         // The named appearance is looked up in the document and, if absent, copied
                         // from the file given by the settings value.
                         var appearanceAssetId = GetRenderAppearance(doc, ref materialsDocument,"AS04_CIHLA_01_CERVENA", appearanceName, materialName);
-                        ApplyTextureToTopography(topographySurface, appearanceAssetId, texturePath, textureImageInfo, finalOffsetYInches, finalOffsetXInches, xScale, yScale);
+                        ApplyTextureToTopography(topographySurface, appearanceAssetId, texturePath, textureImageInfo, finalOffsetXInches, finalOffsetYInches, xScale, yScale);
                     }
                 }
 
                 transaction.Commit();
             }
+            // The template project opened for its appearance is closed once the copy is committed.
+            materialsDocument?.Close(false);
 
             // Runs in a second transaction so the appearance asset duplicated in the first one is
             // committed and can be found by its "_Appearance" name.

@@ -9,10 +9,10 @@ namespace TalriTor.Catalogues.Commands.Cadastre.Objects
     public class SvgImage : Transformable
     {
         [System.Xml.Serialization.XmlAttribute("x")]
-        public double X { get; set; }
+        public override double X { get; set; }
 
         [System.Xml.Serialization.XmlAttribute("y")]
-        public double Y { get; set; }
+        public override double Y { get; set; }
 
         [System.Xml.Serialization.XmlAttribute("width")]
         public double Width { get; set; }

@@ -12,10 +12,10 @@ namespace TalriTor.Catalogues.Commands.Cadastre.Objects
     public class SvgImage : Transformable
     {
         [XmlAttribute("x")]
-        public double X { get; set; }
+        public override double X { get; set; }
 
         [XmlAttribute("y")]
-        public double Y { get; set; }
+        public override double Y { get; set; }
 
         [XmlAttribute("width")]
         public double Width { get; set; }

@@ -11,10 +11,10 @@ namespace TalriTor.Catalogues.Commands.Cadastre.Objects.Abstract
     public class Placeable
     {
         [System.Xml.Serialization.XmlAttribute("x")]
-        public double X { get; set; }
+        public virtual double X { get; set; }
 
         [System.Xml.Serialization.XmlAttribute("y")]
-        public double Y { get; set; }
+        public virtual double Y { get; set; }
 
         /// <summary>
         /// returns coordinates of the texture

@@ -7,10 +7,10 @@ namespace TalriTor.Catalogues.Commands.Cadastre.Objects.Abstract
     public class Placeable
     {
         [XmlAttribute("x")]
-        public double X { get; set; }
+        public virtual double X { get; set; }
 
         [XmlAttribute("y")]
-        public double Y { get; set; }
+        public virtual double Y { get; set; }
 
         /// <summary>
         /// Returns a new point each call, so changing it does not move this object.
@@ -32,7 +32,7 @@ namespace TalriTor.Catalogues.Commands.Cadastre.Objects.Abstract
 
         /// <summary>
         /// Returns radians, or 0 when no transform, no rotate or an unparsable number is found. The
-        /// pattern takes no sign, so "rotate(-30)" does not match and gives 0.
+        /// angle may be signed, so "rotate(-30)" gives -30 degrees.
         /// </summary>
         public double GetRotation()
         {
@@ -40,7 +40,7 @@ namespace TalriTor.Catalogues.Commands.Cadastre.Objects.Abstract
 
             if (!String.IsNullOrEmpty(Transform))
             {
-                var rotate = System.Text.RegularExpressions.Regex.Match(Transform, @"rotate\(([0-9.]+)");
+                var rotate = System.Text.RegularExpressions.Regex.Match(Transform, @"rotate\(([-+]?[0-9.]+)");
                 if (rotate.Success)
                 {
 
