@@ -65,7 +65,8 @@ namespace Calralia.Tests
             Assert.Equal(2, zone.SelectTokens("Placement.RelatedWallParts[?(@.Wall == '100')]").Count());
             Assert.Equal("300|310", string.Join(",", zone["Placement"]["RelatedDoors"]) + "|" + string.Join(",", zone["Placement"]["RelatedWindows"]));
             var layers = Get("/elements/wall/100?details=32")["CompositeQuantities"]["Layers"];
-            Assert.Equal("-1 0,30 ", string.Join(",", layers.Select(l => l["BuildingMaterialId"] + " " + ((double)l["Volume"] == 0 ? "0" : ""))));
+            Assert.Equal(new[] { "-1", "30" }, layers.Select(l => (string)l["BuildingMaterialId"]));   // the bare layer: "-1", no quantities
+            Assert.Equal(0.0, (double)layers[0]["Volume"]);
         }
 
         [Fact]
