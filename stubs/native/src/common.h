@@ -1,6 +1,6 @@
 // Stand-in for the maker's native core SolveRia_Common_Calralia: declarations shared by its
 // sources (string helpers, config, the add-in object that is also the loopback HTTP server).
-// The exported functions follow the P/Invoke declarations in 004_MelroBex/src/SolveriaCommon.cs.
+// The exported functions follow the P/Invoke declarations in MelroBex/SolveriaCommon.cs.
 // See README.
 #pragma once
 #include <atomic>
