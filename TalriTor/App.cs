@@ -80,16 +80,14 @@ namespace TalriTor
 
             revitVersion = a.ControlledApplication.VersionNumber;
 
-            // Same value as CompileConfig.BRAND_GUID.
-            addon.Init("48a12c81");
+            addon.Init(CompileConfig.BRAND_GUID);
 
             // ReloadLocalization dereferences appManager and catalogueManager, so this event must
             // not fire before both are created below.
             addon.OnLocalizationChanged += ReloadLocalization;
 
-            // Same name as CompileConfig.BT_TAB. An existing tab with this name is reused, because
-            // CreateTab ignores the exception.
-            CreateTab(a, "Calralia");
+            // An existing tab with this name is reused, because CreateTab ignores the exception.
+            CreateTab(a, CompileConfig.BT_TAB);
 
             catalogueManager = new CatalogueManager();
 
@@ -97,7 +95,7 @@ namespace TalriTor
             // skips it then.
             if (catalogueManager.HasPanelCatalogues)
             {
-                cataloguePanel = a.CreateRibbonPanel("Calralia", LocalizedStrings.PanelCatalogues);
+                cataloguePanel = a.CreateRibbonPanel(CompileConfig.BT_TAB, LocalizedStrings.PanelCatalogues);
                 catalogueManager.CreateCommands(cataloguePanel);
             }
 
@@ -106,11 +104,11 @@ namespace TalriTor
             appManager = new AppManager();
             appManager.RegisterAll(a);
 
-            projectToolPanel = a.CreateRibbonPanel("Calralia", LocalizedStrings.PanelProjectTools);
+            projectToolPanel = a.CreateRibbonPanel(CompileConfig.BT_TAB, LocalizedStrings.PanelProjectTools);
             appManager.SetProjectButtons(projectToolPanel);
-            familyToolPanel = a.CreateRibbonPanel("Calralia", LocalizedStrings.PanelFamilyTools);
+            familyToolPanel = a.CreateRibbonPanel(CompileConfig.BT_TAB, LocalizedStrings.PanelFamilyTools);
             appManager.SetFamilyButtons(familyToolPanel);
-            settingPanel = a.CreateRibbonPanel("Calralia", LocalizedStrings.PanelSettings);
+            settingPanel = a.CreateRibbonPanel(CompileConfig.BT_TAB, LocalizedStrings.PanelSettings);
             appManager.SetSetting(settingPanel);
 
             LoadWindLoadLibrary();

@@ -1,7 +1,7 @@
 namespace TalriTor
 {
     /// <summary>
-    /// Compile-time switches. BT_TAB and BRAND_GUID match the literals passed in App.OnStartup.
+    /// Compile-time switches. BT_TAB names the ribbon tab; BRAND_GUID is the brand given to the addon.
     /// </summary>
     class CompileConfig
     {

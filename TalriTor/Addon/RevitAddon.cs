@@ -32,7 +32,7 @@ namespace TalriTor.Addon
 
 
         public RevitAddon(UIControlledApplication app, String configFile)
-                     : base(app, configFile, new MelroBex.BTVersion() { major = 2, minor = 6, build = 5028, assemblyDate = "21.12.2020" })
+                     : base(app, configFile, new MelroBex.BTVersion() { major = CompileConfig.VersionMajor, minor = CompileConfig.VersionMinor, build = CompileConfig.VersionBuild, assemblyDate = "21.12.2020" })
         {
             // Enable synchronisation of SolveRia Elements (defaultPaths, defaultlocation and other elements)
             UseElementSynchroniser();

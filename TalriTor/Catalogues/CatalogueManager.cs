@@ -95,7 +95,7 @@ namespace TalriTor.Catalogues
             if(LandanoCatalogues.Count() > 0)
             {
                 
-                RibbonPanel ribbonPanel = a.CreateRibbonPanel("Calralia", "LANDANO IFC");
+                RibbonPanel ribbonPanel = a.CreateRibbonPanel(CompileConfig.BT_TAB, "LANDANO IFC");
 
                 foreach (var catalogue in LandanoCatalogues)
                 {
