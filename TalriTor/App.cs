@@ -65,8 +65,7 @@ namespace TalriTor
 
         private string GetAsciiUserName()
         {
-            string userName = RemoveStringDiacritics(System.Environment.UserName);
-            return userName;
+            return RemoveStringDiacritics(System.Environment.UserName);
         }
 
         public Result OnStartup(UIControlledApplication a)
@@ -131,8 +130,8 @@ namespace TalriTor
                     return;
                 }
             
-                // The returned assembly is not used; only loading it into the process matters.
-                System.Reflection.Assembly assembly = System.Reflection.Assembly.LoadFrom(libraryPath);
+                // Only loading it into the process matters.
+                System.Reflection.Assembly.LoadFrom(libraryPath);
             }
             catch (Exception ex)
             {
@@ -262,7 +261,6 @@ namespace TalriTor
                 Match m = Regex.Match(file, @"\[Directories\]*[^\[\]]+" + mask + @"(.[^=\n]+)");
                 if (m.Success)
                 {
-                    var previousValue = m.Groups[1].Value;
                     file = file.Insert(m.Groups[1].Index, texturePath + "|");
                 }
                 else

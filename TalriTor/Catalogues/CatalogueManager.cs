@@ -40,8 +40,6 @@ namespace TalriTor.Catalogues
         /// </summary>
         private void LoadCatalogues()
         {
-            var localization = RevitAddon.Instance.Lang;
-
             // The first list fills the main panel; the second stays empty, so the extra panel is
             // never created.
             IList<BaseCatalogue> foo = new List<BaseCatalogue>();

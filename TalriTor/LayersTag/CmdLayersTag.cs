@@ -24,7 +24,6 @@ namespace TalriTor.LayersTag
         {
             UIApplication uiapp = commandData.Application;
             UIDocument uidoc = uiapp.ActiveUIDocument;
-            Application app = uiapp.Application;
             Document doc = uidoc.Document;
 
             // The current default multi-category tag is saved before the tag family loads, then
@@ -47,7 +46,7 @@ namespace TalriTor.LayersTag
             }
 
             TagHandler th = new TagHandler();
-            IndependentTag tag = th.CreateIndependentTag(doc, rElem, rElem.GlobalPoint);
+            th.CreateIndependentTag(doc, rElem, rElem.GlobalPoint);
 
             try
             {

@@ -64,7 +64,6 @@ namespace TalriTor.SetPrinter
         {
             UIApplication uiapp = commandData.Application;
             UIDocument uidoc = uiapp.ActiveUIDocument;
-            Autodesk.Revit.ApplicationServices.Application app = uiapp.Application;
             Document doc = uidoc.Document;
 
             PrintForm dataForm = new PrintForm(doc);

@@ -67,7 +67,6 @@ namespace TalriTor.UnitConverter
         {
             UIApplication uiapp = commandData.Application;
             UIDocument uidoc = uiapp.ActiveUIDocument;
-            Autodesk.Revit.ApplicationServices.Application app = uiapp.Application;
             Document doc = uidoc.Document;
 
             DisplayUnit displayUnit = doc.DisplayUnitSystem;
