@@ -156,9 +156,9 @@ namespace TalriTor.DoorOrientation
 
         private void btnAddExc_Click(object sender, EventArgs e)
         {
-            // Offers only families whose category id is -2000023 and that are not already listed.
+            // Offers only door families that are not already listed.
             // The query runs when ElementForm enumerates it.
-            var families = new FilteredElementCollector(doc).OfClass(typeof(Family)).Cast<Family>().Where(x => x.FamilyCategory?.Id.IntegerValue == -2000023 && !lvElements.Items.Cast<ListViewItem>().Any(i => i.Text == x.Id.ToString()));
+            var families = new FilteredElementCollector(doc).OfClass(typeof(Family)).Cast<Family>().Where(x => x.FamilyCategory?.Id.IntegerValue == (int)BuiltInCategory.OST_Doors && !lvElements.Items.Cast<ListViewItem>().Any(i => i.Text == x.Id.ToString()));
             ElementForm f = new ElementForm(families);
             var dd = f.ShowDialog();
             // Selected stays null unless the user confirmed with at least one row chosen.
