@@ -45,8 +45,8 @@ namespace TalriTor.LayersTag
                 return Result.Cancelled;
             }
 
-            TagHandler th = new TagHandler();
-            th.CreateIndependentTag(doc, rElem, rElem.GlobalPoint);
+            TagHandler tagHandler = new TagHandler();
+            tagHandler.CreateIndependentTag(doc, rElem, rElem.GlobalPoint);
 
             try
             {
@@ -74,30 +74,30 @@ namespace TalriTor.LayersTag
         /// exists, and renames what was loaded to that fixed name so the existence check finds it
         /// next time.
         /// </summary>
-        private void LoadTagFamily(Document doc, string familyName)
+        private void LoadTagFamily(Document doc, string familyPath)
         {
             Family family = default(Family);
             // Family documents are left unchanged.
             if (!doc.IsFamilyDocument)
             {
-                Element f = new FilteredElementCollector(doc).OfClass(typeof(Family)).Where(x => x.Name == Solveria.Common.Settings.RealLayerTagFamilyName).FirstOrDefault();
-                if (f != null)
+                Element existingFamily = new FilteredElementCollector(doc).OfClass(typeof(Family)).Where(x => x.Name == Solveria.Common.Settings.RealLayerTagFamilyName).FirstOrDefault();
+                if (existingFamily != null)
                 {
                     return;
                 }
-                if (File.Exists(familyName))
+                if (File.Exists(familyPath))
                 {
                     using (Transaction tran = new Transaction(doc))
                     {
                         tran.Start("SolveRia - Loading layers tag family");
-                        doc.LoadFamily(familyName, out family);
+                        doc.LoadFamily(familyPath, out family);
                         if (family != null) family.Name = Solveria.Common.Settings.RealLayerTagFamilyName;
                         tran.Commit();
                     }
                 }
                 else
                 {
-                    Solveria.Common.Utils.ShowRevitDialog(LocalizedStrings.Error, LocalizedStrings.LayerTagNotFound, familyName);
+                    Solveria.Common.Utils.ShowRevitDialog(LocalizedStrings.Error, LocalizedStrings.LayerTagNotFound, familyPath);
                 }
             }
         }
@@ -140,14 +140,14 @@ namespace TalriTor.LayersTag
                     var binding = app.Create.NewTypeBinding(catSet);
                     UIApplication uiapp = new UIApplication(app);
                     UIDocument uidoc = uiapp.ActiveUIDocument;
-                    Document docn = uidoc.Document;
-                    var map = docn.ParameterBindings;
+                    Document activeDoc = uidoc.Document;
+                    var map = activeDoc.ParameterBindings;
                     // First throws when no group is named "Layers"; the catch below reports it.
-                    var grup = definitionFile.Groups.Where(g => g.Name == "Layers").First();
-                    var definitions = grup.Definitions;
-                    foreach (var dd in definitions)
+                    var group = definitionFile.Groups.Where(g => g.Name == "Layers").First();
+                    var definitions = group.Definitions;
+                    foreach (var definition in definitions)
                     {
-                        var externalDef = dd as ExternalDefinition;
+                        var externalDef = definition as ExternalDefinition;
                         if (externalDef == null)
                         {
                             throw new System.Exception(LocalizedStrings.ErrParamNotFound);
