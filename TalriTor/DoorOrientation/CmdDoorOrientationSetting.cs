@@ -129,8 +129,8 @@ namespace TalriTor.DoorOrientation
         /// </summary>
         private void btnSave_Click(object sender, EventArgs e)
         {
-            var dd = MessageBox.Show(LocalizedStrings.MsgSaveDoorSettings, LocalizedStrings.Question, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-            if (dd == DialogResult.Yes)
+            var answer = MessageBox.Show(LocalizedStrings.MsgSaveDoorSettings, LocalizedStrings.Question, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+            if (answer == DialogResult.Yes)
             {
                 // Exceptions, the variant and both tag texts are stored before UpdateAll runs, so
                 // the update runs after the new values are written.
@@ -159,19 +159,19 @@ namespace TalriTor.DoorOrientation
             // Offers only door families that are not already listed.
             // The query runs when ElementForm enumerates it.
             var families = new FilteredElementCollector(doc).OfClass(typeof(Family)).Cast<Family>().Where(x => x.FamilyCategory?.Id.IntegerValue == (int)BuiltInCategory.OST_Doors && !lvElements.Items.Cast<ListViewItem>().Any(i => i.Text == x.Id.ToString()));
-            ElementForm f = new ElementForm(families);
-            var dd = f.ShowDialog();
+            ElementForm form = new ElementForm(families);
+            var result = form.ShowDialog();
             // Selected stays null unless the user confirmed with at least one row chosen.
-            if (dd == DialogResult.OK && f.Selected != null)
+            if (result == DialogResult.OK && form.Selected != null)
             {
-                foreach (var item in f.Selected)
+                foreach (var item in form.Selected)
                 {
                     // Each entry is an id and name pair, giving the same two columns the
                     // constructor fills.
                     lvElements.Items.Add(new ListViewItem(item));
                 }
             }
-            f.Dispose();
+            form.Dispose();
         }
 
         private void btmRevomeExc_Click(object sender, EventArgs e)
