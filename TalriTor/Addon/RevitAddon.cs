@@ -198,19 +198,19 @@ namespace TalriTor.Addon
         {
             // The content is split on commas; a value of exactly two parts is read as the X and Y
             // of the offset.
-            var lines = System.IO.File.ReadAllText(transformFile).Split(',');
-            if (lines.Length == 2)
+            var parts = System.IO.File.ReadAllText(transformFile).Split(',');
+            if (parts.Length == 2)
             {
                 MelroBex.Point2D returnPoint = new MelroBex.Point2D();
                 try
                 {
-                    returnPoint.X = Double.Parse(lines[0], System.Globalization.CultureInfo.InvariantCulture);
-                    returnPoint.Y = Double.Parse(lines[1], System.Globalization.CultureInfo.InvariantCulture);
+                    returnPoint.X = Double.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture);
+                    returnPoint.Y = Double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch (Exception)
                 {
-                    returnPoint.X = Double.Parse(lines[0].Replace('.', ','));
-                    returnPoint.Y = Double.Parse(lines[1].Replace('.', ','));
+                    returnPoint.X = Double.Parse(parts[0].Replace('.', ','));
+                    returnPoint.Y = Double.Parse(parts[1].Replace('.', ','));
                 }
                 return returnPoint;
             }
@@ -220,7 +220,7 @@ namespace TalriTor.Addon
                 // values hold the offset; fewer than six parts make this throw.
                 Console.WriteLine("ParseTransformation - 6 parts");
 
-                return new MelroBex.Point2D() { X = Double.Parse(lines[4], System.Globalization.CultureInfo.InvariantCulture), Y = Double.Parse(lines[5], System.Globalization.CultureInfo.InvariantCulture) };
+                return new MelroBex.Point2D() { X = Double.Parse(parts[4], System.Globalization.CultureInfo.InvariantCulture), Y = Double.Parse(parts[5], System.Globalization.CultureInfo.InvariantCulture) };
             }
         }
 

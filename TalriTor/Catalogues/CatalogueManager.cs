@@ -42,19 +42,19 @@ namespace TalriTor.Catalogues
         {
             // The first list fills the main panel; the second stays empty, so the extra panel is
             // never created.
-            IList<BaseCatalogue> foo = new List<BaseCatalogue>();
-            IList<BaseCatalogue> foo2 = new List<BaseCatalogue>();
+            IList<BaseCatalogue> catalogues = new List<BaseCatalogue>();
+            IList<BaseCatalogue> landanoCatalogues = new List<BaseCatalogue>();
 
-            foo.Add(new MaterialCatalogue());
-            foo.Add(new SandwichCatalogue());
-            foo.Add(new PaletteCatalogue());
-            foo.Add(new WindLoadCatalogue());
-            foo.Add(new SettingCatalogue());
+            catalogues.Add(new MaterialCatalogue());
+            catalogues.Add(new SandwichCatalogue());
+            catalogues.Add(new PaletteCatalogue());
+            catalogues.Add(new WindLoadCatalogue());
+            catalogues.Add(new SettingCatalogue());
 
             // Both lists are copied into arrays so the exposed collections cannot be changed
             // later.
-            this.Catalogues = foo.ToArray();
-            this.LandanoCatalogues = foo2.ToArray();
+            this.Catalogues = catalogues.ToArray();
+            this.LandanoCatalogues = landanoCatalogues.ToArray();
         }
 
         /// <summary>

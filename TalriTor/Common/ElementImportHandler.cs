@@ -141,7 +141,7 @@ namespace TalriTor.Common
             // dispose whichever of them was created.
             MapGenerator districtMapGenerator = null;
             Catalogues.Commands.Cadastre.TerrainGenerator textureGenerator = null;
-            var list = new List<MapGenerator.TextureImageInfo>();
+            var textureInfos = new List<MapGenerator.TextureImageInfo>();
             try
             {
                 if (svg != null)
@@ -149,7 +149,7 @@ namespace TalriTor.Common
                     districtMapGenerator = new MapGenerator(app.ActiveUIDocument.Document);
                     // Texture placement data found while drawing the map is collected into the
                     // list and used later by the terrain step.
-                    districtMapGenerator.CreateMapGrouped(svg, app, transformPoint, ref list);
+                    districtMapGenerator.CreateMapGrouped(svg, app, transformPoint, ref textureInfos);
                 } 
 
                 // The terrain is built only once per text file, because the caller passes the same
@@ -159,9 +159,9 @@ namespace TalriTor.Common
                     MapGenerator.TextureImageInfo textureData = null;
                     // When no map was drawn, or none reported texture data, the terrain is
                     // generated with null texture data.
-                    if (list.Count > 0)
+                    if (textureInfos.Count > 0)
                     {
-                        textureData = list[0];
+                        textureData = textureInfos[0];
                     }
 
                     // The last supplied image is taken as the terrain texture; an empty sequence

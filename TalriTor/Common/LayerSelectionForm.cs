@@ -56,40 +56,40 @@ namespace TalriTor.Common
             var coreStartIndex = cs.GetFirstCoreLayerIndex();
             var coreEndIndex = cs.GetLastCoreLayerIndex();
 
-            var numLayers = layers.Count;
+            var layerIndex = layers.Count;
             // Layers are listed from the last index to the first, so the core boundary rows come
             // before and after the core block.
-            while (numLayers-- > 0)
+            while (layerIndex-- > 0)
             {
-                Material material = doc.GetElement(layers[numLayers].MaterialId) as Material;
+                Material material = doc.GetElement(layers[layerIndex].MaterialId) as Material;
 
                 // The boundary rows carry index -1 in the hidden column so that selecting one
                 // changes no layer.
-                if (numLayers == coreEndIndex)
+                if (layerIndex == coreEndIndex)
                 {
-                    ListViewItem listViewItemA = new ListViewItem("Vnitřní hranice nosné části");
-                    listViewItemA.BackColor = System.Drawing.Color.Gray;
-                    listViewItemA.ForeColor = System.Drawing.Color.White;
-                    listViewItemA.SubItems.Add("-1");
-                    lvLayers.Items.Add(listViewItemA);
+                    ListViewItem innerBoundaryItem = new ListViewItem("Vnitřní hranice nosné části");
+                    innerBoundaryItem.BackColor = System.Drawing.Color.Gray;
+                    innerBoundaryItem.ForeColor = System.Drawing.Color.White;
+                    innerBoundaryItem.SubItems.Add("-1");
+                    lvLayers.Items.Add(innerBoundaryItem);
                 }
 
                 // A layer without a material (an invalid id) gets empty name and manufacturer cells.
                 ListViewItem listViewItem = new ListViewItem(material?.Name);
-                listViewItem.SubItems.Add(numLayers.ToString());
+                listViewItem.SubItems.Add(layerIndex.ToString());
                 // The manufacturer parameter is read straight from the material.
                 listViewItem.SubItems.Add(material?.get_Parameter(BuiltInParameter.ALL_MODEL_MANUFACTURER).AsString());
-                listViewItem.SubItems.Add(String.Format("{0:0.0}", Utils.ConvertToMillimeters(layers[numLayers].Width)));
-                listViewItem.SubItems.Add(layers[numLayers].Function.ToString());
+                listViewItem.SubItems.Add(String.Format("{0:0.0}", Utils.ConvertToMillimeters(layers[layerIndex].Width)));
+                listViewItem.SubItems.Add(layers[layerIndex].Function.ToString());
                 lvLayers.Items.Add(listViewItem);
 
-                if (numLayers == coreStartIndex)
+                if (layerIndex == coreStartIndex)
                 {
-                    ListViewItem listViewItemC = new ListViewItem("Vnější hranice nosné části");
-                    listViewItemC.BackColor = System.Drawing.Color.Gray;
-                    listViewItemC.ForeColor = System.Drawing.Color.White;
-                    listViewItemC.SubItems.Add("-1");
-                    lvLayers.Items.Add(listViewItemC);
+                    ListViewItem outerBoundaryItem = new ListViewItem("Vnější hranice nosné části");
+                    outerBoundaryItem.BackColor = System.Drawing.Color.Gray;
+                    outerBoundaryItem.ForeColor = System.Drawing.Color.White;
+                    outerBoundaryItem.SubItems.Add("-1");
+                    lvLayers.Items.Add(outerBoundaryItem);
                 }
             }
         }

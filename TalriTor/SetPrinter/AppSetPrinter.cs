@@ -36,8 +36,8 @@ namespace TalriTor.SetPrinter
             mainButton.AvailabilityClassName = typeof(CmdAvailableProject).FullName;
             if (System.IO.File.Exists(btnHelpFile))
             {
-                ContextualHelp otherHelpCodePageT0P1 = new ContextualHelp(ContextualHelpType.Url, btnHelpFile);
-                mainButton.SetContextualHelp(otherHelpCodePageT0P1);
+                ContextualHelp contextHelp = new ContextualHelp(ContextualHelpType.Url, btnHelpFile);
+                mainButton.SetContextualHelp(contextHelp);
             }
 
             UpdateLocalization();
