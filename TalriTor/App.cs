@@ -243,10 +243,10 @@ namespace TalriTor
         /// Edits the per-version Revit.ini directly and writes it back as UTF-16. A missing
         /// Revit.ini makes ReadAllText throw out of OnStartup.
         /// </summary>
-        private void SetTexturesPath(String texturePath, String revitVersion)
+        private void SetTexturesPath(String texturePath, String revitVersionName)
         {
             string mask = @"AdditionalRenderAppearancePaths=";
-            String path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Autodesk\Revit\" + revitVersion + @"\Revit.ini";
+            String path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Autodesk\Revit\" + revitVersionName + @"\Revit.ini";
             String file = File.ReadAllText(path);
 
             // Any occurrence of the path in the file, not only under the key, counts as already

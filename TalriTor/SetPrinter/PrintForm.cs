@@ -61,13 +61,13 @@ namespace TalriTor.SetPrinter
                     // its set name is listed as not printed.
                     if (row.Cells[1].Value != null && row.Cells[2].Value != null)
                     {
-                        string dwgSet = row.Cells[0].Value.ToString();
+                        string sheetSetName = row.Cells[0].Value.ToString();
                         string printerName = row.Cells[1].Value.ToString();
                         string printSetting = row.Cells[2].Value.ToString();
 
                         // An exception here stops the loop, so sets in later rows are not printed
                         // and no summary is shown.
-                        manager.Print(printerName, dwgSet, printSetting);
+                        manager.Print(printerName, sheetSetName, printSetting);
                         number++;
                     }
                     else
