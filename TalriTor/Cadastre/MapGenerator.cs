@@ -286,8 +286,6 @@ namespace TalriTor.Cadastre
         /// <param name="elevation">Elevation of the insertion point</param>
         private void PlaceImage(SvgImage image, string strFileName, Group group, Point origin, Document doc, View view, ref List<TextureImageInfo> aOutTextures, double elevation = 0)
         {
-            string strFile = image.ImageFile;
-
             Point groupTranslation = group.GetTranslation() ?? new Point(0, 0);
             Point imageTranslation = image.GetTranslation() ?? new Point(0, 0);
             Point translation = new Point(
@@ -338,9 +336,8 @@ namespace TalriTor.Cadastre
                 if (Math.Abs(rotation) > 0)
                 {
                     
-                    var insertPoint = insert;
-                    var zPointOnLineNew = new XYZ(insertPoint.X, insertPoint.Y, insertPoint.Z + 10);
-                    Line axis = Line.CreateBound(insertPoint, zPointOnLineNew);
+                    var zPointOnLineNew = new XYZ(insert.X, insert.Y, insert.Z + 10);
+                    Line axis = Line.CreateBound(insert, zPointOnLineNew);
                     
                     instance.Location.Rotate(axis, -rotation);
                 }
@@ -408,7 +405,7 @@ namespace TalriTor.Cadastre
 
             foreach (Line line in lines)
             {
-                var result = doc.Create.NewModelCurve(line, view.SketchPlane) as ModelLine;
+                doc.Create.NewModelCurve(line, view.SketchPlane);
             }
         }
 
@@ -541,7 +538,6 @@ namespace TalriTor.Cadastre
                     {
                         Document fDoc = app.ActiveUIDocument.Document;
 
-                        TalriTor.Common.FamilyLoadOption loadOpts = new TalriTor.Common.FamilyLoadOption();
                         // A file without the named type loads nothing; the symbol is then missing.
                         if (!fDoc.LoadFamilySymbol(filename, use.SymbolId.Trim('#'), out fs))
                         {
@@ -560,7 +556,6 @@ namespace TalriTor.Cadastre
                 using (SubTransaction st = new SubTransaction(doc))
                 {
                     st.Start();
-                    Autodesk.Revit.Creation.Application applicationCreator = app.Application.Create;
                     FamilyInstance instance = doc.Create.NewFamilyInstance(point, fs, view);
 
                     if (instance != null)
