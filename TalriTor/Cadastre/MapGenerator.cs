@@ -342,12 +342,12 @@ namespace TalriTor.Cadastre
                     instance.Location.Rotate(axis, -rotation);
                 }
 
-                double halfWidth = image.Width * scaleX;
-                double halfHeight = image.Height * scaleY;
+                double widthMeters = image.Width * scaleX;
+                double heightMeters = image.Height * scaleY;
 
                 // Half widths/heights in Revit feet.
-                double halfWidthFt = Utils.ConvertMetersToFeet(halfWidth) / 2.0;
-                double halfHeightFt = -Utils.ConvertMetersToFeet(halfHeight) / 2.0; // flip Y
+                double halfWidthFt = Utils.ConvertMetersToFeet(widthMeters) / 2.0;
+                double halfHeightFt = -Utils.ConvertMetersToFeet(heightMeters) / 2.0; // flip Y
 
                 // Translate relative to the insertion point.
                 XYZ bottomLeftRotated = new XYZ(
@@ -367,8 +367,8 @@ namespace TalriTor.Cadastre
                     TexturePath = image.ImageFile,
                     BLXmeters = textureBottomLeftX,
                     BLYmeters = textureBottomLeftY,
-                    Widthmeters = halfWidth,
-                    Heightmeters = halfHeight,
+                    Widthmeters = widthMeters,
+                    Heightmeters = heightMeters,
                     RotationAngleRad = rotation
                 };
                 aOutTextures.Add(textureImage);
@@ -565,13 +565,13 @@ namespace TalriTor.Cadastre
             }
         }
 
-        private FamilySymbol GetRvtFamilySymbol(string v, Autodesk.Revit.DB.Document document)
+        private FamilySymbol GetRvtFamilySymbol(string name, Autodesk.Revit.DB.Document document)
         {
             return new FilteredElementCollector(doc)
                        .OfClass(typeof(FamilySymbol))
                        .OfCategory(BuiltInCategory.OST_DetailComponents)
-                       .Where(x => x.Name == v)
-                       .FirstOrDefault(x => x.Name == v) as FamilySymbol;
+                       .Where(x => x.Name == name)
+                       .FirstOrDefault(x => x.Name == name) as FamilySymbol;
         }
 
         private bool AreSame(IEnumerable<Point> pointsSubpath, IEnumerable<Point> points)
@@ -632,20 +632,20 @@ namespace TalriTor.Cadastre
 
         private int GetRvtColor(string rgb)
         {
-            string[] temp = rgb.Split(',');
-            if (temp.Count() != 3)
+            string[] rgbParts = rgb.Split(',');
+            if (rgbParts.Count() != 3)
                 return 0;
 
-            return System.Drawing.ColorTranslator.ToWin32(System.Drawing.Color.FromArgb(Convert.ToByte(temp[0]), Convert.ToByte(temp[1]), Convert.ToByte(temp[2])));
+            return System.Drawing.ColorTranslator.ToWin32(System.Drawing.Color.FromArgb(Convert.ToByte(rgbParts[0]), Convert.ToByte(rgbParts[1]), Convert.ToByte(rgbParts[2])));
         }
 
         private ElementId CreateLineStyle(Document doc, string name, string color = "0,0,0", int pen = 1)
         {
             Category lineCat = doc.Settings.Categories.get_Item(BuiltInCategory.OST_Lines);
-            foreach (Category counter in lineCat.SubCategories)
+            foreach (Category subCategory in lineCat.SubCategories)
             {
-                if (string.Equals(counter.Name, name))
-                    return counter.GetGraphicsStyle(GraphicsStyleType.Projection).Id;
+                if (string.Equals(subCategory.Name, name))
+                    return subCategory.GetGraphicsStyle(GraphicsStyleType.Projection).Id;
             }
 
             Category newCategory;
@@ -655,9 +655,9 @@ namespace TalriTor.Cadastre
 
                 newCategory = doc.Settings.Categories.NewSubcategory(lineCat, name);
 
-                string[] temp = color.Split(',');
-                if (temp.Length == 3)
-                    newCategory.LineColor = new Autodesk.Revit.DB.Color(Convert.ToByte(temp[0]), Convert.ToByte(temp[1]), Convert.ToByte(temp[2]));
+                string[] rgbParts = color.Split(',');
+                if (rgbParts.Length == 3)
+                    newCategory.LineColor = new Autodesk.Revit.DB.Color(Convert.ToByte(rgbParts[0]), Convert.ToByte(rgbParts[1]), Convert.ToByte(rgbParts[2]));
 
                 transaction.Commit();
             }
@@ -753,7 +753,7 @@ namespace TalriTor.Cadastre
         {
             // find the view with the same name
 
-            IEnumerable<ViewPlan> view = new FilteredElementCollector(doc)
+            IEnumerable<ViewPlan> views = new FilteredElementCollector(doc)
                 .OfClass(typeof(ViewPlan))
                 .Cast<ViewPlan>()
                 .Where(x => x.Name == name);
@@ -764,8 +764,8 @@ namespace TalriTor.Cadastre
             {
                 st.Start();
 
-                if (view.Count() > 0)
-                    viewPlan = view.FirstOrDefault();
+                if (views.Count() > 0)
+                    viewPlan = views.FirstOrDefault();
                 else
                     viewPlan = CreateView(name, elevation, scale);
            
