@@ -91,8 +91,8 @@ namespace TalriTor.Cadastre
             int total = 0;
             // Project north angle at the internal origin; rotating by its negative turns
             // survey-oriented SVG coordinates into the model's orientation.
-            double m_angle2 = doc.ActiveProjectLocation.GetProjectPosition(XYZ.Zero).Angle;
-            Transform transformation = Transform.CreateRotation(XYZ.BasisZ, -m_angle2);
+            double angle = doc.ActiveProjectLocation.GetProjectPosition(XYZ.Zero).Angle;
+            Transform transformation = Transform.CreateRotation(XYZ.BasisZ, -angle);
 
             View view = doc.ActiveView;
 
@@ -107,26 +107,26 @@ namespace TalriTor.Cadastre
                     failOpt.SetFailuresPreprocessor(new InaccurateLine());
                     transaction.SetFailureHandlingOptions(failOpt);
 
-                    Dictionary<string, ElementId> textStyles = new Dictionary<string, ElementId>();
+                    Dictionary<string, ElementId> styles = new Dictionary<string, ElementId>();
 
                     foreach (Group group in svg.Groups)
                     {
-                        string textStyleId = GetTextStyleKey(group);
+                        string textStyleKey = GetTextStyleKey(group);
                         // Text styles and line styles share one dictionary keyed by string, so a
                         // line style name equal to a text style key reuses the text style's id
                         // instead of creating a line style.
-                        if (!string.IsNullOrEmpty(textStyleId) && !textStyles.ContainsKey(textStyleId))
+                        if (!string.IsNullOrEmpty(textStyleKey) && !styles.ContainsKey(textStyleKey))
                         {
-                            ElementId textTypeId = CreateTextStyle(doc, textStyleId, group.FontSize, group.FontName, group.Color, group.IsBold, group.IsItalic);
-                            textStyles.Add(textStyleId, textTypeId);
+                            ElementId textTypeId = CreateTextStyle(doc, textStyleKey, group.FontSize, group.FontName, group.Color, group.IsBold, group.IsItalic);
+                            styles.Add(textStyleKey, textTypeId);
                         }
 
                         // Each distinct line style name is created once per run; later groups with
                         // the same name reuse the first id even if their color or pen differ.
-                        if (!string.IsNullOrEmpty(group.LineStyle) && !textStyles.ContainsKey(group.LineStyle))
+                        if (!string.IsNullOrEmpty(group.LineStyle) && !styles.ContainsKey(group.LineStyle))
                         {
                             ElementId lineStyleId = CreateLineStyle(doc, group.LineStyle, group.Color, group.Pen);
-                            textStyles.Add(group.LineStyle, lineStyleId);
+                            styles.Add(group.LineStyle, lineStyleId);
                         }
                         // The progress total counts only paths and labels, which are the two kinds
                         // of item that call Increment; images and symbol uses do not advance the
@@ -155,27 +155,27 @@ namespace TalriTor.Cadastre
                     // Z of every generated element.
                     view = CreateViewLevel("BT_" + Solveria.LocalizedStrings.Layout, 0, ViewFamily.FloorPlan);
 
-                    double ceilingElevation = view.GenLevel.ProjectElevation;
+                    double elevation = view.GenLevel.ProjectElevation;
 
                     foreach (Group g in svg.Groups)
                     {
                         GenerateImages(svgOrigin, view, g, ref aOutTextures);
                         Element textStyleEl = null;
                         string key = GetTextStyleKey(g);
-                        if (key != "" && textStyles.ContainsKey(key))
+                        if (key != "" && styles.ContainsKey(key))
                         {
-                            textStyleEl = doc.GetElement(textStyles[key]);
+                            textStyleEl = doc.GetElement(styles[key]);
                         }
 
                         ElementId lineStyleId = null;
-                        if (g.LineStyle != null && textStyles.ContainsKey(g.LineStyle))
+                        if (g.LineStyle != null && styles.ContainsKey(g.LineStyle))
                         {
-                            lineStyleId = textStyles[g.LineStyle];
+                            lineStyleId = styles[g.LineStyle];
                         }
 
-                        GeneratePaths(transformation, svgOrigin, view, ceilingElevation, allElems, g, lineStyleId);
-                        GenerateLabels(transformation, svgOrigin, view, ceilingElevation, allElems, g, textStyleEl);
-                        GenerateSymbolUses(app, svgOrigin, view, ceilingElevation, allElems, g);
+                        GeneratePaths(transformation, svgOrigin, view, elevation, allElems, g, lineStyleId);
+                        GenerateLabels(transformation, svgOrigin, view, elevation, allElems, g, textStyleEl);
+                        GenerateSymbolUses(app, svgOrigin, view, elevation, allElems, g);
                     }
 
                     transaction.Commit();
@@ -193,10 +193,10 @@ namespace TalriTor.Cadastre
                     // items produces no group.
                     if (allElems.Count > 0)
                     {
-                        GroupType revitGroup = doc.Create.NewGroup(allElems).GroupType;
+                        GroupType groupType = doc.Create.NewGroup(allElems).GroupType;
                         // A GUID suffix keeps the group type name unique across repeated imports
                         // into the same project.
-                        revitGroup.Name = Solveria.LocalizedStrings.Map + "_" + Guid.NewGuid().ToString();
+                        groupType.Name = Solveria.LocalizedStrings.Map + "_" + Guid.NewGuid().ToString();
                     }
 
 
@@ -221,8 +221,8 @@ namespace TalriTor.Cadastre
             if (svg == null) return false;
 
             int total = 0;
-            double m_angle2 = doc.ActiveProjectLocation.GetProjectPosition(XYZ.Zero).Angle;
-            Transform transformation = Transform.CreateRotation(XYZ.BasisZ, -m_angle2);
+            double angle = doc.ActiveProjectLocation.GetProjectPosition(XYZ.Zero).Angle;
+            Transform transformation = Transform.CreateRotation(XYZ.BasisZ, -angle);
 
             View view = doc.ActiveView;
 
@@ -233,21 +233,21 @@ namespace TalriTor.Cadastre
                 failOpt.SetFailuresPreprocessor(new InaccurateLine());
                 transaction.SetFailureHandlingOptions(failOpt);
 
-                Dictionary<string, ElementId> textStyles = new Dictionary<string, ElementId>();
+                Dictionary<string, ElementId> styles = new Dictionary<string, ElementId>();
 
                 foreach (Group group in svg.Groups)
                 {
-                    string textStyleId = GetTextStyleKey(group);
-                    if (!string.IsNullOrEmpty(textStyleId) && !textStyles.ContainsKey(textStyleId))
+                    string textStyleKey = GetTextStyleKey(group);
+                    if (!string.IsNullOrEmpty(textStyleKey) && !styles.ContainsKey(textStyleKey))
                     {
-                        ElementId textTypeId = CreateTextStyle(doc, textStyleId, group.FontSize, group.FontName, group.Color, group.IsBold, group.IsItalic);
-                        textStyles.Add(textStyleId, textTypeId);
+                        ElementId textTypeId = CreateTextStyle(doc, textStyleKey, group.FontSize, group.FontName, group.Color, group.IsBold, group.IsItalic);
+                        styles.Add(textStyleKey, textTypeId);
                     }
 
-                    if (!string.IsNullOrEmpty(group.LineStyle) && !textStyles.ContainsKey(group.LineStyle))
+                    if (!string.IsNullOrEmpty(group.LineStyle) && !styles.ContainsKey(group.LineStyle))
                     {
                         ElementId lineStyleId = CreateLineStyle(doc, group.LineStyle, group.Color, group.Pen);
-                        textStyles.Add(group.LineStyle, lineStyleId);
+                        styles.Add(group.LineStyle, lineStyleId);
                     }
                     total += group.Paths.Count;
                     total += group.Labels.Count;
@@ -265,7 +265,7 @@ namespace TalriTor.Cadastre
 
                 view = CreateViewLevel("BT_" + Solveria.LocalizedStrings.Layout, 0, ViewFamily.FloorPlan);
 
-                double ceilingElevation = view.GenLevel.ProjectElevation;
+                double elevation = view.GenLevel.ProjectElevation;
 
                 ICollection<ElementId> allElems = new List<ElementId>();
                 foreach (Group g in svg.Groups)
@@ -273,26 +273,26 @@ namespace TalriTor.Cadastre
                     GenerateImages(svgOrigin, view, g, ref aOutTextures);
                     Element textStyleEl = null;
                     string key = GetTextStyleKey(g);
-                    if (key != "" && textStyles.ContainsKey(key))
+                    if (key != "" && styles.ContainsKey(key))
                     {
-                        textStyleEl = doc.GetElement(textStyles[key]);
+                        textStyleEl = doc.GetElement(styles[key]);
                     }
 
                     ElementId lineStyleId = null;
-                    if (g.LineStyle != null && textStyles.ContainsKey(g.LineStyle))
+                    if (g.LineStyle != null && styles.ContainsKey(g.LineStyle))
                     {
-                        lineStyleId = textStyles[g.LineStyle];
+                        lineStyleId = styles[g.LineStyle];
                     }
 
-                    GeneratePaths(transformation, svgOrigin, view, ceilingElevation, allElems, g, lineStyleId);
-                    GenerateLabels(transformation, svgOrigin, view, ceilingElevation, allElems, g, textStyleEl);
-                    GenerateSymbolUses(app, svgOrigin, view, ceilingElevation, allElems, g);
+                    GeneratePaths(transformation, svgOrigin, view, elevation, allElems, g, lineStyleId);
+                    GenerateLabels(transformation, svgOrigin, view, elevation, allElems, g, textStyleEl);
+                    GenerateSymbolUses(app, svgOrigin, view, elevation, allElems, g);
                 }
 
                 if (allElems.Count > 0)
                 {
-                    GroupType revitGroup = doc.Create.NewGroup(allElems).GroupType;
-                    revitGroup.Name = Solveria.LocalizedStrings.Map + "_" + Guid.NewGuid().ToString();
+                    GroupType groupType = doc.Create.NewGroup(allElems).GroupType;
+                    groupType.Name = Solveria.LocalizedStrings.Map + "_" + Guid.NewGuid().ToString();
                 }
 
                 progressForm.CloseForm();
@@ -360,8 +360,8 @@ namespace TalriTor.Cadastre
 
             // Images get the same project-north rotation as lines and labels so that all map
             // content stays aligned.
-            double m_angle2 = doc.ActiveProjectLocation.GetProjectPosition(XYZ.Zero).Angle;
-            Transform transformation = Transform.CreateRotation(XYZ.BasisZ, -m_angle2);
+            double angle = doc.ActiveProjectLocation.GetProjectPosition(XYZ.Zero).Angle;
+            Transform transformation = Transform.CreateRotation(XYZ.BasisZ, -angle);
             //Apply transformations
             XYZ referencePoint = transformation.OfPoint(new XYZ(Solveria.Common.Utils.ConvertMetersToFeet((totalTranslation.X - origin.X)), Solveria.Common.Utils.ConvertMetersToFeet((totalTranslation.Y - origin.Y)), elevation));
 
@@ -388,21 +388,20 @@ namespace TalriTor.Cadastre
                 //Rotation
                 if (Math.Abs(totalRotation) > 0)
                 {
-                    XYZ rotationPoint = referencePoint;
-                    XYZ rotationPointPlus10 = new XYZ(rotationPoint.X, rotationPoint.Y, rotationPoint.Z + 10);
-                    Line axis = Line.CreateBound(rotationPoint, rotationPointPlus10);
+                    XYZ rotationPointPlus10 = new XYZ(referencePoint.X, referencePoint.Y, referencePoint.Z + 10);
+                    Line axis = Line.CreateBound(referencePoint, rotationPointPlus10);
                     imageInstance.Location.Rotate(axis, -totalRotation);
                 }
 
                 double boxWidth = image.Width * scaleX;
                 double boxHeight = image.Height * scaleY;
 
-                double BLx = Solveria.Common.Utils.ConvertMetersToFeet(boxWidth) / 2;
-                double BLY = -Solveria.Common.Utils.ConvertMetersToFeet(boxHeight) / 2;
+                double halfWidthFt = Solveria.Common.Utils.ConvertMetersToFeet(boxWidth) / 2;
+                double halfHeightFt = -Solveria.Common.Utils.ConvertMetersToFeet(boxHeight) / 2;
 
-                // BLY is negative, so subtracting it moves the corner up. With a box of 4 x 2 (in
-                // feet), the corner lands at reference + (-2, +1) before rotation.
-                XYZ BL = new XYZ(referencePoint.X - BLx, referencePoint.Y - BLY, referencePoint.Z);
+                // halfHeightFt is negative, so subtracting it moves the corner up. With a box of 4 x 2
+                // (in feet), the corner lands at reference + (-2, +1) before rotation.
+                XYZ BL = new XYZ(referencePoint.X - halfWidthFt, referencePoint.Y - halfHeightFt, referencePoint.Z);
                 BL = RotatePoint(BL, referencePoint,  -totalRotation);
 
                 // Values written to the output are in meters and use the same -rotation as the
@@ -436,26 +435,26 @@ namespace TalriTor.Cadastre
             double boxCenterOffsetY = -boxHeight / 2;
 
             // Rohové body neotočeného boxu
-            XYZ pt1 = new XYZ(refPoint.X - boxCenterOffsetX, refPoint.Y - boxCenterOffsetY, refPoint.Z);
-            XYZ pt2 = new XYZ(refPoint.X + boxCenterOffsetX, refPoint.Y - boxCenterOffsetY, refPoint.Z);
-            XYZ pt3 = new XYZ(refPoint.X - boxCenterOffsetX, refPoint.Y + boxCenterOffsetY, refPoint.Z);
-            XYZ pt4 = new XYZ(refPoint.X + boxCenterOffsetX, refPoint.Y + boxCenterOffsetY, refPoint.Z);
+            XYZ bottomLeft = new XYZ(refPoint.X - boxCenterOffsetX, refPoint.Y - boxCenterOffsetY, refPoint.Z);
+            XYZ bottomRight = new XYZ(refPoint.X + boxCenterOffsetX, refPoint.Y - boxCenterOffsetY, refPoint.Z);
+            XYZ topLeft = new XYZ(refPoint.X - boxCenterOffsetX, refPoint.Y + boxCenterOffsetY, refPoint.Z);
+            XYZ topRight = new XYZ(refPoint.X + boxCenterOffsetX, refPoint.Y + boxCenterOffsetY, refPoint.Z);
 
             // Otočené body
-            pt1 = RotatePoint(pt1, refPoint, -rotation);
-            pt2 = RotatePoint(pt2, refPoint, -rotation);
-            pt3 = RotatePoint(pt3, refPoint, -rotation);
-            pt4 = RotatePoint(pt4, refPoint, -rotation);
+            bottomLeft = RotatePoint(bottomLeft, refPoint, -rotation);
+            bottomRight = RotatePoint(bottomRight, refPoint, -rotation);
+            topLeft = RotatePoint(topLeft, refPoint, -rotation);
+            topRight = RotatePoint(topRight, refPoint, -rotation);
 
             // Vytvoř debug čáry
             Line[] lines = new Line[] {
                         Line.CreateBound(new XYZ(0, 0,0), new XYZ(10, 0, 0)),
                         Line.CreateBound(new XYZ(refPoint.X, refPoint.Y, 0), new XYZ(0, 0, 0)),
-                        Line.CreateBound(new XYZ(pt1.X - 10, pt1.Y - 10, 0),pt1),
-                        Line.CreateBound(pt1, pt2),
-                        Line.CreateBound(pt2, pt4),
-                        Line.CreateBound(pt4, pt3),
-                        Line.CreateBound(pt3, pt1)
+                        Line.CreateBound(new XYZ(bottomLeft.X - 10, bottomLeft.Y - 10, 0),bottomLeft),
+                        Line.CreateBound(bottomLeft, bottomRight),
+                        Line.CreateBound(bottomRight, topRight),
+                        Line.CreateBound(topRight, topLeft),
+                        Line.CreateBound(topLeft, bottomLeft)
                     };
 
             // V rámci transakce vykresli debug čáry
@@ -621,9 +620,9 @@ namespace TalriTor.Cadastre
                     mapResource = System.IO.Path.Combine(mapResource, use.SymbolId.Trim('#')) + ".rfa";
                     if (File.Exists(mapResource))
                     {
-                        var uIDoc = app.ActiveUIDocument.Document;
+                        var activeDoc = app.ActiveUIDocument.Document;
                         // A file without the named type loads nothing; the symbol is then missing.
-                        if (!uIDoc.LoadFamilySymbol(mapResource, use.SymbolId.Trim('#'), out rvtFamilySymbol))
+                        if (!activeDoc.LoadFamilySymbol(mapResource, use.SymbolId.Trim('#'), out rvtFamilySymbol))
                         {
                             Console.WriteLine("\nMissingSymbol:" + use.GetSymbolId());
                             continue;
@@ -657,10 +656,10 @@ namespace TalriTor.Cadastre
         /// Only detail component types whose name equals the id are matched; the first match wins
         /// when names collide.
         /// </summary>
-        private FamilySymbol GetRvtFamilySymbol(string v, Document document)
+        private FamilySymbol GetRvtFamilySymbol(string name, Document document)
         {
             return new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol))
-                    .OfCategory(BuiltInCategory.OST_DetailComponents).Where(x => x.Name == v)
+                    .OfCategory(BuiltInCategory.OST_DetailComponents).Where(x => x.Name == name)
                                                                 .FirstOrDefault() as FamilySymbol;
         }
 
@@ -702,9 +701,8 @@ namespace TalriTor.Cadastre
         /// <param name="elements"></param>
         private void CreatePolyline(Path path, Point svgOrigin, Transform tranformation, ElementId lineStyle, View view, ICollection<ElementId> elements, double elevation = 0)
         {
-            // lastPoint holds the first point and is used only to close the ring when path.Closed
-            // is true.
-            XYZ lastPoint = XYZ.Zero;
+            // firstPoint is used only to close the ring when path.Closed is true.
+            XYZ firstPoint = XYZ.Zero;
             XYZ prevPoint = XYZ.Zero;
             bool first = true;
 
@@ -714,7 +712,7 @@ namespace TalriTor.Cadastre
 
                 if (first)
                 {
-                    lastPoint = actualPoint;
+                    firstPoint = actualPoint;
                     first = false;
                 }
                 else
@@ -732,7 +730,7 @@ namespace TalriTor.Cadastre
 
             if (path.Closed)
             {
-                ModelLine cl = ModelDetailLine(doc, tranformation.OfPoint(prevPoint), tranformation.OfPoint(lastPoint), lineStyle, view);
+                ModelLine cl = ModelDetailLine(doc, tranformation.OfPoint(prevPoint), tranformation.OfPoint(firstPoint), lineStyle, view);
                 if (cl != null)
                 {
                     elements.Add(cl.Id);
@@ -922,12 +920,12 @@ namespace TalriTor.Cadastre
                     viewPlan = CreateView(name, elevation, scale);
                 }
 
-                Parameter certainChildParameter = viewPlan.get_Parameter(BuiltInParameter.VIEWER_SHOW_CROP_REGION);
-                if (certainChildParameter != null)
+                Parameter cropRegionParameter = viewPlan.get_Parameter(BuiltInParameter.VIEWER_SHOW_CROP_REGION);
+                if (cropRegionParameter != null)
                 {
-                    if (!certainChildParameter.IsReadOnly)
+                    if (!cropRegionParameter.IsReadOnly)
                     {
-                        certainChildParameter.Set(1);
+                        cropRegionParameter.Set(1);
                     }
                 }
                 subTrans.Commit();
