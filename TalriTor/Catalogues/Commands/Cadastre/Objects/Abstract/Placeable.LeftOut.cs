@@ -65,16 +65,16 @@ namespace TalriTor.Catalogues.Commands.Cadastre.Objects.Abstract
 
             if (!String.IsNullOrEmpty(Transform))
             {
-                var rotate = System.Text.RegularExpressions.Regex.Match(Transform, @"translate\(\s*([-+]?[0-9]*\.?[0-9]+)\s+([-+]?[0-9]*\.?[0-9]+)\s*\)");
-                if (rotate.Success)
+                var match = System.Text.RegularExpressions.Regex.Match(Transform, @"translate\(\s*([-+]?[0-9]*\.?[0-9]+)\s+([-+]?[0-9]*\.?[0-9]+)\s*\)");
+                if (match.Success)
                 {
 
                     try
                     {
                         translation = new Point
                         {
-                            X = Double.Parse(rotate.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture),
-                            Y = Double.Parse(rotate.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture),
+                            X = Double.Parse(match.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture),
+                            Y = Double.Parse(match.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture),
                         };
                     }
                     catch { }
@@ -93,16 +93,16 @@ namespace TalriTor.Catalogues.Commands.Cadastre.Objects.Abstract
 
             if (!String.IsNullOrEmpty(Transform))
             {
-                var rotate = System.Text.RegularExpressions.Regex.Match(Transform, @"scale\(\s*([-+]?[0-9]*\.?[0-9]+)\s+([-+]?[0-9]*\.?[0-9]+)\s*\)");
-                if (rotate.Success)
+                var match = System.Text.RegularExpressions.Regex.Match(Transform, @"scale\(\s*([-+]?[0-9]*\.?[0-9]+)\s+([-+]?[0-9]*\.?[0-9]+)\s*\)");
+                if (match.Success)
                 {
 
                     try
                     {
                         scale = new Point
                         {
-                            X = Double.Parse(rotate.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture),
-                            Y = Double.Parse(rotate.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture),
+                            X = Double.Parse(match.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture),
+                            Y = Double.Parse(match.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture),
                         };
                     }
                     catch { }
