@@ -52,8 +52,7 @@ namespace TalriTor.Catalogues.Commands.Cadastre
             using (Transaction t = new Transaction(doc))
             {
                 t.Start("BT Generating of Topography Surface");
-                IEnumerable<XYZ> pointsNorm = GetPointsFromFile(fileName, rotationTransform);
-                List<XYZ> points = pointsNorm.ToList();
+                List<XYZ> points = GetPointsFromFile(fileName, rotationTransform).ToList();
                 // The points are materialized into a list first because the scale and offset
                 // calculation enumerates them again, and the reader is lazy.
                 TopographySurface topoSurface = TopographySurface.Create(doc, points);
@@ -84,7 +83,7 @@ namespace TalriTor.Catalogues.Commands.Cadastre
             appearanceDoc?.Close(false);
 
             // Manually adjust properties of apperance asset
-            string appearnce = "BT Ortho";
+            string description = "BT Ortho";
             string keyword = "";
 
             using (Transaction transaction = new Transaction(doc, "Modify Appearance Asset Properties"))
@@ -98,7 +97,7 @@ namespace TalriTor.Catalogues.Commands.Cadastre
 
                 if (appearanceAsset != null)
                 {
-                    ModifyAppearanceAssetProperties(appearanceAsset, appearnce, keyword); 
+                    ModifyAppearanceAssetProperties(appearanceAsset, description, keyword); 
                 }
                 transaction.Commit();
             }
@@ -326,16 +325,16 @@ namespace TalriTor.Catalogues.Commands.Cadastre
 
                     if (diffuseProperty != null)
                     {
-                        Autodesk.Revit.DB.Visual.Asset connectedAsset2 = diffuseProperty.GetConnectedProperty(0) as Autodesk.Revit.DB.Visual.Asset;
+                        Autodesk.Revit.DB.Visual.Asset connectedAsset = diffuseProperty.GetConnectedProperty(0) as Autodesk.Revit.DB.Visual.Asset;
 
                         // Texture settings are applied only when the diffuse slot holds a bitmap
                         // asset. Any other connection leaves the material without the photo.
-                        if (connectedAsset2 != null && connectedAsset2.Name == "UnifiedBitmapSchema")
+                        if (connectedAsset != null && connectedAsset.Name == "UnifiedBitmapSchema")
                         {
                             // Print the names of all connected asset properties for debugging.
-                            PrintConnectedAssetNames(connectedAsset2);
+                            PrintConnectedAssetNames(connectedAsset);
 
-                            var texture = connectedAsset2.FindByName(UnifiedBitmap.UnifiedbitmapBitmap) as AssetPropertyString;
+                            var texture = connectedAsset.FindByName(UnifiedBitmap.UnifiedbitmapBitmap) as AssetPropertyString;
 
                             // The path is set only when the property accepts it. Otherwise the
                             // template's bitmap stays in place.
@@ -345,7 +344,7 @@ namespace TalriTor.Catalogues.Commands.Cadastre
                             }
 
                             // Set texture rotation, offset, and scale
-                            SetTextureScaleAndOffset(connectedAsset2, rotation, offsetXInches, offsetYInches, scaleX, scaleY);
+                            SetTextureScaleAndOffset(connectedAsset, rotation, offsetXInches, offsetYInches, scaleX, scaleY);
                         }
                     }
                     scope.Commit(true);
@@ -419,20 +418,20 @@ namespace TalriTor.Catalogues.Commands.Cadastre
 
                 if (diffuseProperty != null)
                 {
-                    Autodesk.Revit.DB.Visual.Asset connectedAsset2 = diffuseProperty.GetConnectedProperty(0) as Autodesk.Revit.DB.Visual.Asset;
-                    if (connectedAsset2 != null && connectedAsset2.Name == "UnifiedBitmapSchema")
+                    Autodesk.Revit.DB.Visual.Asset connectedAsset = diffuseProperty.GetConnectedProperty(0) as Autodesk.Revit.DB.Visual.Asset;
+                    if (connectedAsset != null && connectedAsset.Name == "UnifiedBitmapSchema")
                     {
                         // Print the names of all connected asset properties for debugging.
-                        PrintConnectedAssetNames(connectedAsset2);
+                        PrintConnectedAssetNames(connectedAsset);
 
-                        var texture = connectedAsset2.FindByName(UnifiedBitmap.UnifiedbitmapBitmap) as AssetPropertyString;
+                        var texture = connectedAsset.FindByName(UnifiedBitmap.UnifiedbitmapBitmap) as AssetPropertyString;
                         if (texture != null && texture.IsValidValue(texturePath))
                         {
                             texture.Value = texturePath;
                         }
 
                         // Set texture rotation, offset, and scale
-                        SetTextureScaleAndOffset(connectedAsset2, rotation, offsetXInches, offsetYInches, scaleX, scaleY);
+                        SetTextureScaleAndOffset(connectedAsset, rotation, offsetXInches, offsetYInches, scaleX, scaleY);
                     }
                 }
                 scope.Commit(true);
@@ -463,9 +462,9 @@ namespace TalriTor.Catalogues.Commands.Cadastre
             double offsetY = blMeshMeters.Y - blTextureMeters.Y;
 
             // Negate the offset
-            XYZ rotatedOffset = new XYZ(-offsetX, -offsetY, 0);
+            XYZ negatedOffset = new XYZ(-offsetX, -offsetY, 0);
 
-            return rotatedOffset;
+            return negatedOffset;
         }
 
         /// <summary>
