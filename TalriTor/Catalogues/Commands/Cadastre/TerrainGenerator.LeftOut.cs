@@ -36,8 +36,8 @@ namespace TalriTor.Catalogues.Commands.Cadastre
             // Reads the angle of the active project location at the origin; the points are rotated
             // by its negative so the surface lines up with the project's orientation rather than
             // true north.
-            var myLocation = doc.ActiveProjectLocation.GetProjectPosition(XYZ.Zero).Angle;
-            var rotation = Transform.CreateRotation(XYZ.BasisZ, -myLocation);
+            var angle = doc.ActiveProjectLocation.GetProjectPosition(XYZ.Zero).Angle;
+            var rotationTransform = Transform.CreateRotation(XYZ.BasisZ, -angle);
 
             string materialName = Path.GetFileNameWithoutExtension(texturePath);
             Document materialsDocument = null;
@@ -48,16 +48,14 @@ namespace TalriTor.Catalogues.Commands.Cadastre
                 // Materialized to a list because the reader is lazy and the points are enumerated
                 // again for the surface and for the texture extents; a blank or non-numeric file
                 // throws here, inside the open transaction.
-                List<XYZ> pointsInFeet = GetPointsFromFile(fileName,rotation).ToList();
+                List<XYZ> pointsInFeet = GetPointsFromFile(fileName,rotationTransform).ToList();
                 // Creating the surface needs an open transaction, so this must stay after Start.
                 TopographySurface topographySurface = TopographySurface.Create(doc, pointsInFeet);
 
                 double xScale = 0, yScale=0, finalOffsetXInches=0, finalOffsetYInches=0;
                 if (textureImageInfo != null)
 				{
-                    string applicationExeFile = System.Reflection.Assembly.GetExecutingAssembly().Location;
-                    
-                    string appearanceName = Settings.OrthoDefaultAppearence;
+                    string appearanceFile = Settings.OrthoDefaultAppearence;
                     // Scales and offsets are computed from the rotated foot coordinates, so they
                     // follow the same orientation as the surface.
                     CalculateTextureScalesAndPositions(pointsInFeet, texturePath, textureImageInfo, out xScale, out yScale, out finalOffsetXInches, out finalOffsetYInches);
@@ -67,7 +65,7 @@ namespace TalriTor.Catalogues.Commands.Cadastre
                     {
                         // The named appearance is looked up in the document and, if absent, copied
                         // from the file given by the settings value.
-                        var appearanceAssetId = GetRenderAppearance(doc, ref materialsDocument,"AS04_CIHLA_01_CERVENA", appearanceName, materialName);
+                        var appearanceAssetId = GetRenderAppearance(doc, ref materialsDocument,"AS04_CIHLA_01_CERVENA", appearanceFile, materialName);
                         ApplyTextureToTopography(topographySurface, appearanceAssetId, texturePath, textureImageInfo, finalOffsetXInches, finalOffsetYInches, xScale, yScale);
                     }
                 }
@@ -182,8 +180,8 @@ namespace TalriTor.Catalogues.Commands.Cadastre
         /// </summary>
         ElementId GetRenderAppearance(Document targetDoc, ref Document appearanceDoc, string appearanceName, string appearanceFile, string requestedName)
         {
-            var appearanceSym = AppearanceAssetElement.GetAppearanceAssetElementByName(targetDoc, requestedName);
-            if (appearanceSym == null)
+            var appearanceAsset = AppearanceAssetElement.GetAppearanceAssetElementByName(targetDoc, requestedName);
+            if (appearanceAsset == null)
             {
                 if (appearanceFile != null)
                 {
@@ -194,10 +192,10 @@ namespace TalriTor.Catalogues.Commands.Cadastre
                         // The opened document is handed back through the ref parameter; this
                         // method does not close it.
                         appearanceDoc = uiApp.Application.OpenDocumentFile(appearanceFile);
-                        appearanceSym = AppearanceAssetElement.GetAppearanceAssetElementByName(appearanceDoc, appearanceName);
-                        if (appearanceSym == null)
+                        appearanceAsset = AppearanceAssetElement.GetAppearanceAssetElementByName(appearanceDoc, appearanceName);
+                        if (appearanceAsset == null)
                             throw new Exception(String.Format("{0}:\n {1}", LocalizedStrings.ErrMaterialNotFound, appearanceName));
-                        ICollection<ElementId> ids = new List<ElementId> { appearanceSym.Id };
+                        ICollection<ElementId> ids = new List<ElementId> { appearanceAsset.Id };
                         var id = CopyElements(appearanceDoc, targetDoc, ids).FirstOrDefault();
                         // The copy may yield no id, in which case the default id is returned and
                         // not renamed.
@@ -213,7 +211,7 @@ namespace TalriTor.Catalogues.Commands.Cadastre
                     return ElementId.InvalidElementId;
             }
             else
-                return appearanceSym.Id;
+                return appearanceAsset.Id;
         }
 
         /// <summary>
@@ -266,13 +264,13 @@ namespace TalriTor.Catalogues.Commands.Cadastre
                     Asset editableAsset = appearanceScope.Start(appearanceAssetElement.Id);
                     // Only a diffuse slot whose first connected asset is a unified bitmap gets the
                     // texture; other appearances are left as duplicated.
-                    AssetProperty runtimeMassTemplate = editableAsset.FindByName("generic_diffuse");
-                    if (runtimeMassTemplate != null)
+                    AssetProperty diffuseProperty = editableAsset.FindByName("generic_diffuse");
+                    if (diffuseProperty != null)
                     {
-                        Asset connectedAsset = runtimeMassTemplate.GetConnectedProperty(0) as Asset;
+                        Asset connectedAsset = diffuseProperty.GetConnectedProperty(0) as Asset;
                         if (connectedAsset != null && connectedAsset.Name == "UnifiedBitmapSchema")
                         {
-                            var assetNames = PrintConnectedAssetNames(connectedAsset);
+                            PrintConnectedAssetNames(connectedAsset);
                             AssetPropertyString texturePathAsset = connectedAsset.FindByName(UnifiedBitmap.UnifiedbitmapBitmap) as AssetPropertyString;
                             // Path to your texture file
                             if (texturePathAsset != null && texturePathAsset.IsValidValue(texturePath))
@@ -329,14 +327,14 @@ namespace TalriTor.Catalogues.Commands.Cadastre
                 // Throws if the material's appearance id does not resolve to an appearance asset
                 // element.
                 Asset editableAsset = appearanceScope.Start(appearanceAssetElement.Id);
-                AssetProperty runtimeMassTemplate = editableAsset.FindByName("generic_diffuse");  // This typically refers to diffuse texture.
+                AssetProperty diffuseProperty = editableAsset.FindByName("generic_diffuse");  // This typically refers to diffuse texture.
 
-                if (runtimeMassTemplate != null)
+                if (diffuseProperty != null)
                 {
-                    Asset connectedAsset = runtimeMassTemplate.GetConnectedProperty(0) as Asset;
+                    Asset connectedAsset = diffuseProperty.GetConnectedProperty(0) as Asset;
                     if (connectedAsset != null && connectedAsset.Name == "UnifiedBitmapSchema")
                     {
-                        var assetNames = PrintConnectedAssetNames(connectedAsset);
+                        PrintConnectedAssetNames(connectedAsset);
                         AssetPropertyString texturePathAsset = connectedAsset.FindByName(UnifiedBitmap.UnifiedbitmapBitmap) as AssetPropertyString;
                         if ( texturePathAsset != null && texturePathAsset.IsValidValue(texturePath))
                         {
@@ -368,7 +366,7 @@ namespace TalriTor.Catalogues.Commands.Cadastre
         public static XYZ CalculateSimpleOffset(XYZ blTextureMeters, XYZ blMeshMeters, double rotationAngleRad)
         {
 
-            // Step 1: Calculate the differences
+            // Calculate the differences
             double dx = blMeshMeters.X - blTextureMeters.X;
             double dy = blMeshMeters.Y - blTextureMeters.Y;
 
@@ -381,15 +379,12 @@ namespace TalriTor.Catalogues.Commands.Cadastre
             return valueInFeet * 0.3048; // 0.3048 meters in one foot
         }
         /// <summary>
-        /// Measures from the bottom-left of the point bounding box; the max values are not used. An
-        /// empty list throws in Min.
+        /// Measures from the bottom-left of the point bounding box. An empty list throws in Min.
         /// </summary>
         public static XYZ CalculateTextureOffsets(List<XYZ> pointsInFeet, TextureImageInfo textureInfo)
         {
             double minX = pointsInFeet.Min(p => p.X);
-            double maxX = pointsInFeet.Max(p => p.X);
             double minY = pointsInFeet.Min(p => p.Y);
-            double maxY = pointsInFeet.Max(p => p.Y);
 
             double minXmeters = Utils.ConvertToMeters(minX);
             double minYmeters = Utils.ConvertToMeters(minY);
@@ -408,9 +403,7 @@ namespace TalriTor.Catalogues.Commands.Cadastre
         public void CalculateTextureScalesAndPositions(List<XYZ> pointsInFeet, string texturePath, TextureImageInfo textureImageInfo, out double xScale, out double yScale, out double finalOffsetXInches, out double finalOffsetYInches)
         {
             double minX = pointsInFeet.Min(p => p.X);
-            double maxX = pointsInFeet.Max(p => p.X);
             double minY = pointsInFeet.Min(p => p.Y);
-            double maxY = pointsInFeet.Max(p => p.Y);
 
             GetImageSizeFromFile(texturePath, out int imageWidthPx, out int imageHeightPx);
 
