@@ -59,10 +59,10 @@ namespace TalriTor.Cadastre.Objects
                     continue;
                 }
 
-                double[] a = tokens.Skip(i).Take(ArgCounts[index]).Select(t => double.Parse(t, CultureInfo.InvariantCulture)).ToArray();
-                i += a.Length;
-                double newX = upper == 'V' ? x : a[upper == 'H' ? 0 : a.Length - 2] + (relative ? x : 0);
-                double newY = upper == 'H' ? y : a[a.Length - 1] + (relative ? y : 0);
+                double[] args = tokens.Skip(i).Take(ArgCounts[index]).Select(t => double.Parse(t, CultureInfo.InvariantCulture)).ToArray();
+                i += args.Length;
+                double newX = upper == 'V' ? x : args[upper == 'H' ? 0 : args.Length - 2] + (relative ? x : 0);
+                double newY = upper == 'H' ? y : args[args.Length - 1] + (relative ? y : 0);
                 if (upper == 'M' || current == null)
                 {
                     current = new Path { points = new List<Point>() };

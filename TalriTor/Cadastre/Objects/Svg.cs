@@ -19,10 +19,10 @@ namespace TalriTor.Cadastre.Objects
         /// <summary>Origin of the map: min-x and min-y of the viewBox, else 0,0.</summary>
         public Point GetOrigin()
         {
-            string[] v = (ViewBox ?? "").Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
-            if (v.Length < 2)
+            string[] values = (ViewBox ?? "").Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
+            if (values.Length < 2)
                 return new Point(0, 0);
-            return new Point(double.Parse(v[0], CultureInfo.InvariantCulture), double.Parse(v[1], CultureInfo.InvariantCulture));
+            return new Point(double.Parse(values[0], CultureInfo.InvariantCulture), double.Parse(values[1], CultureInfo.InvariantCulture));
         }
     }
 }
