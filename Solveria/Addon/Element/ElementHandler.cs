@@ -188,7 +188,7 @@ namespace Solveria.Addon.Element
                 {
                     if (geometryObject is Solid solid)
                     {
-                        foreach (Face face in ((Solid)geometryObject).Faces)
+                        foreach (Face face in solid.Faces)
                         {
                             var generatedElements = wall.GetGeneratingElementIds(face);
                             // A face cut or shaped by a neighbour lists that neighbour here; the
