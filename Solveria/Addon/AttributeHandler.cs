@@ -145,8 +145,8 @@ namespace Solveria.Addon
         {
             using (FilteredElementCollector col = new FilteredElementCollector(App.ActiveUIDocument.Document))
             {
-                IEnumerable<ElementId> rooms = col.WhereElementIsNotElementType().OfClass(typeof(Material)).ToElementIds().Where(x => x != ElementId.InvalidElementId);
-                foreach (ElementId elementId in rooms)
+                IEnumerable<ElementId> materialIds = col.WhereElementIsNotElementType().OfClass(typeof(Material)).ToElementIds().Where(x => x != ElementId.InvalidElementId);
+                foreach (ElementId elementId in materialIds)
                 {
                     yield return elementId.ToString();
                 }
@@ -225,8 +225,8 @@ namespace Solveria.Addon
         {
             using (FilteredElementCollector col = new FilteredElementCollector(App.ActiveUIDocument.Document))
             {
-                IEnumerable<ElementId> rooms = col.WhereElementIsNotElementType().OfClass(typeof(Family)).ToElementIds().Where(x => x != ElementId.InvalidElementId);
-                foreach (ElementId elementId in rooms)
+                IEnumerable<ElementId> familyIds = col.WhereElementIsNotElementType().OfClass(typeof(Family)).ToElementIds().Where(x => x != ElementId.InvalidElementId);
+                foreach (ElementId elementId in familyIds)
                 {
                     yield return elementId.ToString();
                 }
@@ -312,8 +312,8 @@ namespace Solveria.Addon
 
                 using (ElementFilter filter = new ElementMulticlassFilter(types))
                 {
-                    IEnumerable<ElementId> rooms = col.WhereElementIsElementType().WherePasses(filter).ToElementIds().Where(x => x != ElementId.InvalidElementId);
-                    foreach (ElementId elementId in rooms)
+                    IEnumerable<ElementId> typeIds = col.WhereElementIsElementType().WherePasses(filter).ToElementIds().Where(x => x != ElementId.InvalidElementId);
+                    foreach (ElementId elementId in typeIds)
                     {
                         yield return elementId.ToString();
                     }
@@ -430,8 +430,8 @@ namespace Solveria.Addon
         {
             using (FilteredElementCollector col = new FilteredElementCollector(App.ActiveUIDocument.Document))
             {
-                ICollection<ElementId> rooms = col.OfClass(typeof(Level)).ToElementIds();
-                foreach (ElementId elementId in rooms)
+                ICollection<ElementId> levelIds = col.OfClass(typeof(Level)).ToElementIds();
+                foreach (ElementId elementId in levelIds)
                 {
                     yield return elementId.ToString();
                 }
