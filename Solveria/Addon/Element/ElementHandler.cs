@@ -233,15 +233,15 @@ namespace Solveria.Addon.Element
             }
             else // use side face and calculate normal
             {
-                var sideFaceScope = HostObjectUtils.GetSideFaces(hostObject, ShellLayerType.Exterior);
+                var sideFaces = HostObjectUtils.GetSideFaces(hostObject, ShellLayerType.Exterior);
 
                 // get the faces
-                var faceScope = sideFaceScope.Count > 0 ? hostObject.GetGeometryObjectFromReference(sideFaceScope[0]) as Face : null;
+                var sideFace = sideFaces.Count > 0 ? hostObject.GetGeometryObjectFromReference(sideFaces[0]) as Face : null;
 
                 // With no side face, or a reference that does not resolve to a Face,
                 // OutlineNormal is left unset.
-                if (faceScope != null)
-                    target.OutlineNormal = faceScope.ComputeNormal(new UV(0, 0)).ToPoint3D();
+                if (sideFace != null)
+                    target.OutlineNormal = sideFace.ComputeNormal(new UV(0, 0)).ToPoint3D();
             }
 
             DumpGeometry(geometry, target);
