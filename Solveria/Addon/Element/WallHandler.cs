@@ -106,8 +106,8 @@ namespace Solveria.Addon.Element
                     info.Quantities.InteriorSurface.Gross = info.Quantities.ExteriorSurface.Gross;
                     // Plan footprint area, e.g. a 5 m long, 0.3 m thick wall gives 1.5 m².
                     info.Quantities.Area = wall.BT_Length() * wall.BT_Thickness();
-                    info.Quantities.Thickness.Min = wall.BT_Thickness(); ;
-                    info.Quantities.Thickness.Max = wall.BT_Thickness(); ;
+                    info.Quantities.Thickness.Min = wall.BT_Thickness();
+                    info.Quantities.Thickness.Max = wall.BT_Thickness();
                     info.Quantities.Volume.Net = wall.BT_NetVolume();
                     info.Quantities.Volume.Gross = grs[1];
                     info.Quantities.Length.Min = wall.BT_Length();
