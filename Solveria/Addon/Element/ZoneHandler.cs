@@ -27,8 +27,8 @@ namespace Solveria.Addon.Element
             using (var col = new FilteredElementCollector(this.baseHandler.App.ActiveUIDocument.Document))
             {
                 // No instance filter is applied here, unlike the wall listing.
-                foreach (var w in col.OfClass(typeof(SpatialElement)).Where(x => ids.Contains(x.Id.ToString())))
-                    eIds.Add(w.Id);
+                foreach (var zone in col.OfClass(typeof(SpatialElement)).Where(x => ids.Contains(x.Id.ToString())))
+                    eIds.Add(zone.Id);
             }
             this.baseHandler.App.ActiveUIDocument.Document.Delete(eIds);
         }
