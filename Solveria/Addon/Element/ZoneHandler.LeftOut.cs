@@ -111,11 +111,11 @@ namespace Solveria.Addon.Element
                         {
                             foreach (BoundarySegment boundarySegment in boundarySegmentsInLoop)
                             {
-                                Autodesk.Revit.DB.Element walltemp = document.GetElement(boundarySegment.ElementId);
+                                Autodesk.Revit.DB.Element boundaryElement = document.GetElement(boundarySegment.ElementId);
 
                                 // Boundaries formed by room separation lines or other non-wall
                                 // elements are not counted as corners.
-                                if (walltemp is Wall wall && wall != null)
+                                if (boundaryElement is Wall wall && wall != null)
                                 {
                                     wallsEdgeValue++;
 
