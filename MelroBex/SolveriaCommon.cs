@@ -176,7 +176,7 @@ namespace MelroBex
         /// The buffer and its length are passed separately because LPArray passes only a pointer;
         /// aDataLength must not exceed the array length.
         /// </summary>
-        [DllImport(KDLLImportName)] internal static extern int        SolveriaUserData_ReadFromMemory( IntPtr aUserData, [MarshalAs( UnmanagedType.LPArray )] byte[] zData, int aDataLength );
+        [DllImport(KDLLImportName)] internal static extern int        SolveriaUserData_ReadFromMemory( IntPtr aUserData, [MarshalAs( UnmanagedType.LPArray )] byte[] aData, int aDataLength );
         /// <summary>
         /// LPStr return: the marshaller copies the narrow string and then frees the native pointer
         /// with the COM task allocator.
