@@ -3,19 +3,10 @@ using MelroBex.SolveriaGeometry;
 using MelroBex.Handlers;
 using MelroBex.Handlers.Element;
 using MelroBex.Handlers.Element.Definitions;
-using MelroBex.Handlers.ModelStructure;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using TEnumDisplayType = MelroBex.Handlers.Element.TEnumDisplayType;
-using TEnumSlotDataType = MelroBex.Handlers.Element.TEnumSlotDataType;
-using TEnumTableDataType = MelroBex.Handlers.Element.TEnumTableDataType;
-using TLayerFunction = MelroBex.Handlers.Element.TLayerFunction;
-using TLayerPositioning = MelroBex.Handlers.Element.TLayerPositioning;
-using TLayerPriority = MelroBex.Handlers.Element.TLayerPriority;
-using TSchaechtungComponentFuction = MelroBex.Handlers.Element.TSchaechtungComponentFuction;
-using TSchlitzWand = MelroBex.Handlers.Element.TSchlitzWand;
 using TWallInfo = MelroBex.Handlers.Element.TWallInfo;
 using TWindowInfo = MelroBex.Handlers.Element.TWindowInfo;
 
@@ -23,7 +14,6 @@ namespace Solveria.Addon.Element
 {
     using Autodesk.Revit.DB;
     using MelroBex.Handlers.Element.Definitions;
-    using MelroBex.Utility;
     using Common;
     using System.Collections;
 

@@ -7,18 +7,9 @@ using MelroBex;
 using MelroBex.Handlers;
 using MelroBex.Handlers.Element;
 using MelroBex.Handlers.Element.Definitions;
-using MelroBex.Handlers.ModelStructure;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TEnumDisplayType = MelroBex.Handlers.Element.TEnumDisplayType;
-using TEnumSlotDataType = MelroBex.Handlers.Element.TEnumSlotDataType;
-using TEnumTableDataType = MelroBex.Handlers.Element.TEnumTableDataType;
-using TLayerFunction = MelroBex.Handlers.Element.TLayerFunction;
-using TLayerPositioning = MelroBex.Handlers.Element.TLayerPositioning;
-using TLayerPriority = MelroBex.Handlers.Element.TLayerPriority;
-using TSchaechtungComponentFuction = MelroBex.Handlers.Element.TSchaechtungComponentFuction;
-using TSchlitzWand = MelroBex.Handlers.Element.TSchlitzWand;
 
 namespace Solveria.Addon.Element
 {

@@ -6,18 +6,14 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Autodesk.Revit.DB.Visual;
 using Autodesk.Revit.UI;
-using TalriTor.Catalogues.Commands.ReadData;
 using System.Linq.Expressions;
 using System.Reflection;
-using ceExtensions;
 using Solveria;
 using Solveria.Common;
 using TalriTor.Common;
 using System.Drawing;
 using TalriTor.Cadastre.MapGenerator;
-using Solveria.Data;
 using System.Globalization;
-using ceDefinition;
 using Application = Autodesk.Revit.ApplicationServices.Application;
 
 namespace TalriTor.Catalogues.Commands.Cadastre

@@ -1,7 +1,6 @@
 using System.Xml.Serialization;
 using Solveria.Addon;
 using System.IO;
-using sdExtensions;
 using TalriTor.Catalogues.Commands.Cadastre.Objects.Abstract;
 
 namespace TalriTor.Catalogues.Commands.Cadastre.Objects
