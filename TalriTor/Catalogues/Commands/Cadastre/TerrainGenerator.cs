@@ -382,8 +382,7 @@ namespace TalriTor.Catalogues.Commands.Cadastre
                     }
                 }
             }
-            string propAssetNamesConc = String.Join(", ", propAssetNames);
-            return propAssetNamesConc;
+            return String.Join(", ", propAssetNames);
         }
 
         /// <summary>
