@@ -20,7 +20,8 @@ namespace Calralia.Tests
         public static readonly string Dir = Path.GetDirectoryName(typeof(AddinFixture).Assembly.Location);
         public IExternalApplication App { get; private set; }
 
-        public AddinFixture() => Restart();
+        /// <summary>Starts in English, whatever language a user left in the machine's config file.</summary>
+        public AddinFixture() { Restart(); T.Http("POST", "/language/en"); }
 
         /// <summary>Starts the add-in (again, after a test shut it down) with a new empty project.</summary>
         public void Restart()
